@@ -1,0 +1,12 @@
+namespace ObraTra.API
+{
+    /// <summary>
+    /// This class has no members beyond its constructor.
+    /// </summary>
+    public class AccessGroup_DAO
+    {
+        public AccessGroup_DAO()
+        {
+        }
+    }
+}

@@ -1,0 +1,56 @@
+namespace ObraTra.BelsaNixAccessManager
+{
+    public partial class frmEditAccessRightDetails
+    {
+        protected global::System.Web.UI.WebControls.Localize Localize1;
+        protected global::ObraTra.Account.MessageController ucMessageBox;
+        protected global::System.Web.UI.WebControls.HyperLink hyperGoBackToList;
+        protected global::System.Web.UI.WebControls.Localize Localize2;
+        protected global::System.Web.UI.WebControls.Label lblRightName;
+        protected global::System.Web.UI.WebControls.TextBox txtRightName;
+        protected global::System.Web.UI.WebControls.Label lblGroupName;
+        protected global::System.Web.UI.WebControls.TextBox txtGroupName;
+        protected global::System.Web.UI.WebControls.Label lblTerminal;
+        protected global::System.Web.UI.WebControls.TextBox txtTerminal;
+        protected global::System.Web.UI.WebControls.Label lblQuickAccess;
+        protected global::System.Web.UI.WebControls.RadioButtonList optQuickAccess;
+        protected global::System.Web.UI.WebControls.ListItem liEnable;
+        protected global::System.Web.UI.WebControls.ListItem liDisable;
+        protected global::System.Web.UI.WebControls.Localize Localize3;
+        protected global::System.Web.UI.WebControls.Label lblExistingRightName;
+        protected global::System.Web.UI.WebControls.DropDownList ddlExistingRightName;
+        protected global::System.Web.UI.WebControls.GridView gvAccessRight;
+        protected global::System.Web.UI.WebControls.ObjectDataSource objDataSourceAccessRight;
+        protected global::System.Web.UI.WebControls.Localize Localize4;
+        protected global::System.Web.UI.WebControls.Label lblDaysSun;
+        protected global::System.Web.UI.WebControls.CheckBox chkDaySun;
+        protected global::System.Web.UI.WebControls.Label lblDayMon;
+        protected global::System.Web.UI.WebControls.CheckBox chkDayMon;
+        protected global::System.Web.UI.WebControls.Label lblDayTue;
+        protected global::System.Web.UI.WebControls.CheckBox chkDayTue;
+        protected global::System.Web.UI.WebControls.Label lblDayWed;
+        protected global::System.Web.UI.WebControls.CheckBox chkDayWed;
+        protected global::System.Web.UI.WebControls.Label lblDayThu;
+        protected global::System.Web.UI.WebControls.CheckBox chkDayThu;
+        protected global::System.Web.UI.WebControls.Label lblDayFri;
+        protected global::System.Web.UI.WebControls.CheckBox chkDayFri;
+        protected global::System.Web.UI.WebControls.Label lblDaySat;
+        protected global::System.Web.UI.WebControls.CheckBox chkDaySat;
+        protected global::System.Web.UI.WebControls.Label lblDayHoliday;
+        protected global::System.Web.UI.WebControls.CheckBox chkDayHoliday;
+        protected global::System.Web.UI.WebControls.Label lblDayDaily;
+        protected global::System.Web.UI.WebControls.CheckBox chkDayDaily;
+        protected global::System.Web.UI.WebControls.Label lblTimeFrom;
+        protected global::System.Web.UI.WebControls.Panel FromPanel;
+        protected global::System.Web.UI.WebControls.DropDownList ddlTimeHourFrom;
+        protected global::System.Web.UI.WebControls.DropDownList ddlTimeMinFrom;
+        protected global::System.Web.UI.WebControls.Label lblTimeTo;
+        protected global::System.Web.UI.WebControls.DropDownList ddlTimeHourTo;
+        protected global::System.Web.UI.WebControls.DropDownList ddlTimeMinTo;
+        protected global::System.Web.UI.WebControls.Label lblTimeSet;
+        protected global::System.Web.UI.WebControls.DropDownList ddlTimeSet;
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator TimeSetRequired;
+        protected global::System.Web.UI.WebControls.Button btnModify;
+        protected global::System.Web.UI.WebControls.Button btnUpdate;
+    }
+}

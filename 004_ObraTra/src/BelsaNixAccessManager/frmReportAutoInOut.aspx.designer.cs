@@ -1,0 +1,52 @@
+namespace ObraTra.BelsaNixAccessManager
+{
+    public partial class frmReportAutoInOut
+    {
+        protected global::System.Web.UI.WebControls.Localize Localize1;
+        protected global::ObraTra.Account.MessageController ucMessageBox;
+        protected global::System.Web.UI.WebControls.Localize Localize2;
+        protected global::System.Web.UI.WebControls.Label lblUserID;
+        protected global::System.Web.UI.WebControls.TextBox txtUserID;
+        protected global::AjaxControlToolkit.TextBoxWatermarkExtender TextBoxWatermarkExtender4;
+        protected global::System.Web.UI.WebControls.Label lblDepartment;
+        protected global::System.Web.UI.WebControls.DropDownList ddlDepartment;
+        protected global::System.Web.UI.WebControls.Label lblStartDate;
+        protected global::System.Web.UI.WebControls.TextBox txtStartDate;
+        protected global::AjaxControlToolkit.CalendarExtender CalendarExtenderStartDate;
+        protected global::System.Web.UI.WebControls.Label lblStartTime;
+        protected global::System.Web.UI.WebControls.DropDownList ddlStartTimeHour;
+        protected global::System.Web.UI.WebControls.DropDownList ddlStartTimeMin;
+        protected global::System.Web.UI.WebControls.Label lblEndDate;
+        protected global::System.Web.UI.WebControls.TextBox txtEndDate;
+        protected global::AjaxControlToolkit.CalendarExtender CalendarExtenderEndDate;
+        protected global::System.Web.UI.WebControls.Label Label1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlEndTimeHour;
+        protected global::System.Web.UI.WebControls.DropDownList ddlEndTimeMin;
+        protected global::System.Web.UI.WebControls.CheckBox chkReset;
+        protected global::System.Web.UI.WebControls.DropDownList ddlResetTimeHour;
+        protected global::System.Web.UI.WebControls.DropDownList ddlResetTimeMin;
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+        protected global::System.Web.UI.WebControls.Button btnReportShowPopup;
+        protected global::AjaxControlToolkit.ModalPopupExtender mdlReportPopup;
+        protected global::System.Web.UI.WebControls.Panel pnlReportPopup;
+        protected global::System.Web.UI.WebControls.Label lblReportPopupHeader;
+        protected global::Microsoft.Reporting.WebForms.ReportViewer ReportViewerAutoInOutDetail;
+        protected global::System.Web.UI.WebControls.ObjectDataSource objDataSourceReportAutoInOutDetail;
+        protected global::System.Web.UI.WebControls.Button btnReportPopupClose;
+        protected global::System.Web.UI.WebControls.Localize Localize122;
+        protected global::System.Web.UI.WebControls.Label lblDeptSetting;
+        protected global::System.Web.UI.WebControls.DropDownList ddlDeptSetting;
+        protected global::System.Web.UI.WebControls.Label lblPeriodSetting;
+        protected global::System.Web.UI.WebControls.DropDownList ddlPeriodSetting;
+        protected global::System.Web.UI.WebControls.Label lblStartTimeSetting;
+        protected global::System.Web.UI.WebControls.DropDownList ddlStartTimeHourSetting;
+        protected global::System.Web.UI.WebControls.DropDownList ddlStartTimeMinSetting;
+        protected global::System.Web.UI.WebControls.Label lblEndTimeSetting;
+        protected global::System.Web.UI.WebControls.DropDownList ddlEndTimeHourSetting;
+        protected global::System.Web.UI.WebControls.DropDownList ddlEndTimeMinSetting;
+        protected global::System.Web.UI.WebControls.CheckBox chkResetSetting;
+        protected global::System.Web.UI.WebControls.DropDownList ddlResetTimeHourSetting;
+        protected global::System.Web.UI.WebControls.DropDownList ddlResetTimeMinSetting;
+        protected global::System.Web.UI.WebControls.Button btnSet;
+    }
+}

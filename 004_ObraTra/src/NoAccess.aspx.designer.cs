@@ -1,0 +1,7 @@
+namespace ObraTra
+{
+    public partial class NoAccess
+    {
+        protected global::ObraTra.Account.MessageController ucMessageBox;
+    }
+}
