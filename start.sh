@@ -1,0 +1,60 @@
+#!/bin/bash
+# Starts the web parts on 127.0.0.1: Debian's fastcgi-mono-server4 behind nginx, and the stand-ins.
+# Settings (environment): PORT (nginx, default 8080), FASTCGI_PORT (default 9000).
+# Ctrl-C stops everything it started.
+set -eu
+cd "$(dirname "$0")"
+ROOT=$(pwd)
+PORT=${PORT:-8080}
+FASTCGI_PORT=${FASTCGI_PORT:-9000}
+RUN=$ROOT/run
+mkdir -p "$RUN/logs" "$RUN/tmp"
+export MONO_IOMAP=all
+
+APPS="/:$ROOT/004_ObraTra/src"
+APPS="$APPS,/WebAPI:$ROOT/003_AccessManagerWebAPI/src"
+APPS="$APPS,/AMWebService:$ROOT/005_AMWebService/src"
+APPS="$APPS,/SLApps:$ROOT/002_AccessManagerSLAppsWeb/src"
+
+cat > "$RUN/nginx.conf" <<CONF
+worker_processes 1;
+pid $RUN/nginx.pid;
+error_log $RUN/logs/nginx-error.log;
+events { worker_connections 256; }
+http {
+  access_log $RUN/logs/nginx-access.log;
+  client_body_temp_path $RUN/tmp/body;
+  fastcgi_temp_path $RUN/tmp/fastcgi;
+  proxy_temp_path $RUN/tmp/proxy;
+  uwsgi_temp_path $RUN/tmp/uwsgi;
+  scgi_temp_path $RUN/tmp/scgi;
+  client_max_body_size 20m;
+  server {
+    listen 127.0.0.1:$PORT;
+    location / {
+      fastcgi_pass 127.0.0.1:$FASTCGI_PORT;
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param PATH_INFO "";
+      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+      fastcgi_read_timeout 300;
+    }
+  }
+}
+CONF
+
+pids=()
+stop() {
+  trap - INT TERM EXIT
+  nginx -c "$RUN/nginx.conf" -s stop 2>/dev/null || true
+  for p in "${pids[@]}"; do kill "$p" 2>/dev/null || true; done
+  wait 2>/dev/null || true
+}
+trap stop INT TERM EXIT
+
+fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:$FASTCGI_PORT \
+  --logfile="$RUN/logs/fastcgi.log" --loglevels=Standard &
+pids+=($!)
+nginx -c "$RUN/nginx.conf" -g 'daemon off;' &
+pids+=($!)
+echo "Serving on http://127.0.0.1:$PORT/ (Ctrl-C stops)"
+wait -n "${pids[@]}"
