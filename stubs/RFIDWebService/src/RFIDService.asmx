@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="RFIDService.asmx.cs" Class="RFIDWebService.RFIDService" %>
