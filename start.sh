@@ -15,6 +15,13 @@ APPS="/:$ROOT/004_ObraTra/src"
 APPS="$APPS,/WebAPI:$ROOT/003_AccessManagerWebAPI/src"
 APPS="$APPS,/AMWebService:$ROOT/005_AMWebService/src"
 APPS="$APPS,/SLApps:$ROOT/002_AccessManagerSLAppsWeb/src"
+APPS="$APPS,/RFIDWebService:$ROOT/stubs/RFIDWebService/src"
+
+# The common folder (CommonApplicationData is /usr/share under Mono): the RFID pages read the
+# RFID service's URL from rfidWsUrl.txt there; it points at the stand-in served above.
+COMMON=/usr/share/Belsanix/AccessManager
+mkdir -p "$COMMON"
+echo "http://127.0.0.1:$PORT/RFIDWebService/RFIDService.asmx" > "$COMMON/rfidWsUrl.txt"
 
 cat > "$RUN/nginx.conf" <<CONF
 worker_processes 1;
