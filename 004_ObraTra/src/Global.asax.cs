@@ -12,7 +12,7 @@ namespace ObraTra
     /// <summary>
     /// Application level events
     /// </summary>
-    public class Global : HttpApplication
+    public partial class Global : HttpApplication
     {
         private void Application_Start(object sender, EventArgs e)
         {

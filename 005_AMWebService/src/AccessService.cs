@@ -1301,7 +1301,7 @@ namespace AMWebService
             
             AccessManagerCore.nHibernateSession myInstance = null;
             AccessManagerCore.AppSettings maintainanceInstance = null;
-            AccessManagerCore.TerminalController tc = null;
+            TerminalController tc = null;
 
             try
             {
@@ -1310,7 +1310,7 @@ namespace AMWebService
 
                 if (!maintainanceInstance.IsMaintenance)
                 {
-                    tc = new AccessManagerCore.TerminalController(myInstance);
+                    tc = new TerminalController(myInstance);
                         _ret = tc.getSync2(terminalID);
 
                     tc.Dispose();
@@ -1381,13 +1381,13 @@ namespace AMWebService
             DateTime start = System.DateTime.Now.ToUniversalTime();
 
             AccessManagerCore.nHibernateSession myInstance = null;
-            AccessManagerCore.UserController uc = null; ;
+            UserController uc = null; ;
             User[] users = null;
             try
             {
 
             myInstance = AccessManagerCore.nHibernateSession.Instance;
-            uc = new AccessManagerCore.UserController(myInstance);
+            uc = new UserController(myInstance);
 
                 if (syncInfo.SyncItemIDs.Length  > 0)
                 {
@@ -1424,12 +1424,12 @@ namespace AMWebService
         public Department[] getDepartments2(string terminalID, SyncInfo syncInfo)
         {
             AccessManagerCore.nHibernateSession myInstance = null;
-            AccessManagerCore.DepartmentController dc = null;
+            DepartmentController dc = null;
             Department[] ds = null;
             try
             {
                 myInstance = AccessManagerCore.nHibernateSession.Instance;
-                dc = new AccessManagerCore.DepartmentController(myInstance);
+                dc = new DepartmentController(myInstance);
 
                 ds = dc.GetDepartment2(terminalID, syncInfo);
             }
@@ -1448,13 +1448,13 @@ namespace AMWebService
         public Group[] getGroups2(string terminalID, SyncInfo syncInfo)
         {
             AccessManagerCore.nHibernateSession myInstance = null;
-            AccessManagerCore.GroupsController gc = null;
+            GroupsController gc = null;
             Group[] gs = null;
 
             try
             {
                 myInstance = AccessManagerCore.nHibernateSession.Instance;
-                gc = new AccessManagerCore.GroupsController(myInstance);
+                gc = new GroupsController(myInstance);
 
                 gs = gc.GetGroups2(terminalID, syncInfo);
             }
@@ -1474,7 +1474,7 @@ namespace AMWebService
         public Trigger[] getTriggers2(string terminalID, SyncInfo syncInfo)
         {
             AccessManagerCore.nHibernateSession myInstance = AccessManagerCore.nHibernateSession.Instance;
-            AccessManagerCore.TriggerController tc = new AccessManagerCore.TriggerController(myInstance);
+            TriggerController tc = new TriggerController(myInstance);
 
             Trigger[] triggers = null;
             try
@@ -1496,7 +1496,7 @@ namespace AMWebService
         public Holiday[] getHolidaySchedule2(string terminalID, SyncInfo syncInfo)
         {
             AccessManagerCore.nHibernateSession myInstance = AccessManagerCore.nHibernateSession.Instance;
-            AccessManagerCore.HolidayController hc = new AccessManagerCore.HolidayController(myInstance);
+            HolidayController hc = new HolidayController(myInstance);
 
             Holiday[] hs = null;
 
@@ -1522,7 +1522,7 @@ namespace AMWebService
             Log.Info("getBellSchedule");
 
             AccessManagerCore.nHibernateSession myInstance = AccessManagerCore.nHibernateSession.Instance;
-            AccessManagerCore.BellScheduleController bc = new AccessManagerCore.BellScheduleController(myInstance);
+            BellScheduleController bc = new BellScheduleController(myInstance);
 
             BellSchedule[] bs = null;
 
@@ -1547,7 +1547,7 @@ namespace AMWebService
             Log.Info("getDoorOpenSchedule");
 
             AccessManagerCore.nHibernateSession myInstance = AccessManagerCore.nHibernateSession.Instance;
-            AccessManagerCore.DoorScheduleController dc = new AccessManagerCore.DoorScheduleController(myInstance);
+            DoorScheduleController dc = new DoorScheduleController(myInstance);
 
             DoorSchedule[] ds = null;
 

@@ -6,7 +6,7 @@ using log4net;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.IO;
-using AccessManagerCore.Common;
+using static AccessManagerCore.Common;
 
 namespace AMWebService
 {

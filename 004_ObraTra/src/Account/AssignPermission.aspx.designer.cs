@@ -3,7 +3,7 @@ namespace ObraTra.Account
     public partial class AssignPermission
     {
         protected global::System.Web.UI.WebControls.Localize Localize1;
-        protected global::MessageController ucMessageBox;
+        protected global::ObraTra.Account.MessageController ucMessageBox;
         protected global::System.Web.UI.WebControls.GridView gvAccount;
         protected global::System.Web.UI.WebControls.ObjectDataSource objDataSourceAccount;
         protected global::System.Web.UI.HtmlControls.HtmlGenericControl permissionPanel;

@@ -13,6 +13,8 @@ namespace ObraTra.Account
 		}
 
 		#region Constructor
+		public PermissionGroupHeader(string pName) : this(pName, null, null, null) { }
+
 		public PermissionGroupHeader(string pName, object pObj, object pExtenderObj, object pContentFooter)
 		{
 			_name=pName;

@@ -21,7 +21,7 @@ namespace ObraTra.BelsaNixAccessManager
         public static void AddUser(UserMap umap, UserSMS_EmailMap uSMSmap, AccessError pError)
         {
             List<TerminalDept> userDeptMapList;
-            Iesi.Collections.Generic.ISet<UserDeptMap> userDeptMaps;
+            System.Collections.Generic.ISet<UserDeptMap> userDeptMaps;
             bool isEnableAutoSync;
             nHibernateSession session = AccessManagerCore.nHibernateSession.Instance;
             UserDAO userDAO = new UserDAO(session.SessionFactory);
@@ -300,7 +300,7 @@ namespace ObraTra.BelsaNixAccessManager
                 }
                 
                 // Get current department
-                Iesi.Collections.Generic.ISet<UserDeptMap> existingDeptMapSet = user.UserDeptMap;
+                System.Collections.Generic.ISet<UserDeptMap> existingDeptMapSet = user.UserDeptMap;
 
                 ArrayList existingDeptList = new ArrayList();
                 foreach (UserDeptMap udepmap in existingDeptMapSet)
@@ -354,7 +354,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 user.RemoveAllDept();
 
-                Iesi.Collections.Generic.ISet<UserGroupMap> existingGrpMapSet = user.UserGroupMap;
+                System.Collections.Generic.ISet<UserGroupMap> existingGrpMapSet = user.UserGroupMap;
 
                 foreach (UserGroupMap tempmap in existingGrpMapSet)
                 {
@@ -700,7 +700,7 @@ namespace ObraTra.BelsaNixAccessManager
                 {
                     if(isOverrideDept == true)
                     {
-                        Iesi.Collections.Generic.ISet<UserDeptMap> existingDeptMapSet = user.UserDeptMap;
+                        System.Collections.Generic.ISet<UserDeptMap> existingDeptMapSet = user.UserDeptMap;
 
                         foreach (UserDeptMap udepmap in existingDeptMapSet)
                         {
@@ -715,7 +715,7 @@ namespace ObraTra.BelsaNixAccessManager
                 {
                     if (isOverrideGroup == true)
                     {
-                        Iesi.Collections.Generic.ISet<UserGroupMap> existingGrpMapSet = user.UserGroupMap;
+                        System.Collections.Generic.ISet<UserGroupMap> existingGrpMapSet = user.UserGroupMap;
 
                         foreach (UserGroupMap tempmap in existingGrpMapSet)
                         {

@@ -1,10 +1,11 @@
-<%@ Page Language="C#" MasterPageFile="~/Site.Master" AutoEventWireup="true" CodeBehind="frmAccessGroup.aspx.cs"
+<%@ Page Language="C#" MasterPageFile="~/BelsaNixAccessManager/SiteAccessManager.Master" AutoEventWireup="true" CodeBehind="frmAccessGroup.aspx.cs"
     Inherits="ObraTra.BelsaNixAccessManager.frmAccessGroup" %>
 
 <%@ Register Assembly="AjaxControlToolkit" Namespace="AjaxControlToolkit" TagPrefix="cc1" %>
-<asp:Content ID="Content1" ContentPlaceHolderID="HeadContent" runat="server">
+<%@ Register Src="~/Account/MessageController.ascx" TagName="MessageController" TagPrefix="uc" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="SubHeadContent" runat="server">
 </asp:Content>
-<asp:Content ID="Content2" ContentPlaceHolderID="MainContent" runat="server">
+<asp:Content ID="Content2" ContentPlaceHolderID="SubMainContent" runat="server">
     <asp:Localize ID="Localize1" runat="server" Visible="false" Text="<%$ Resources:msg %>"></asp:Localize>
     <uc:MessageController ID="ucMessageBox" runat="server" Visible="false" />
     <div class="boxArea">
@@ -58,7 +59,7 @@
         </div>
     </div>
     <div>
-        <asp:GridView ID="gvGroups" runat="server" Width="100%" AllowPaging="True" AutoGenerateColumns="False"
+        <asp:GridView ID="gvGroups" runat="server" DataSourceID="objDataSourceGroup" Width="100%" AllowPaging="True" AutoGenerateColumns="False"
             CssClass="gridView" AllowSorting="True" ShowFooter="False" PagerSettings-Mode="NumericFirstLast"
             OnSorting="gvGroups_Sorting" OnRowCreated="gvGroups_RowCreated" 
             onrowupdating="gvGroups_RowUpdating" onrowdeleting="gvGroups_RowDeleting" 
@@ -77,23 +78,23 @@
                     <ItemStyle Width="0px" HorizontalAlign="Center" />
                 </asp:TemplateField>
 
-<asp:TemplateField HeaderText="<%$ Resources:gvDepartmentID %>" SortExpression="GroupID" ShowHeader="True"> <ItemTemplate> <asp:Label ID="lblDepartmentID" runat="server" Text='<%# Eval("DepartmentID") %>'></asp:Label> </ItemTemplate> <ItemStyle Width="0px" HorizontalAlign="Center" /> </asp:TemplateField>
+<asp:TemplateField HeaderText="<%$ Resources:gvDepartmentID %>" SortExpression="GroupID" ShowHeader="True"> <ItemTemplate> <asp:Label ID="lblDepartmentID" runat="server" Text='<%# Eval("DepartmentMap.DepartmentID") %>'></asp:Label> </ItemTemplate> <ItemStyle Width="0px" HorizontalAlign="Center" /> </asp:TemplateField>
 
                 <asp:TemplateField HeaderText="<%$ Resources:gvGroupName %>" SortExpression="GroupName">
                     <ItemTemplate>
                         <asp:Label ID="lblGroupName" runat="server" Text='<%# Eval("GroupName") %>'></asp:Label>
                     </ItemTemplate>
                     <EditItemTemplate>
-                        <asp:TextBox ID="gvEditGroupName" runat="server" Text='<%# Bind("GroupName") %>' CssClass="gridTextBox"></asp:TextBox>
+                        <asp:TextBox ID="gvEditGroupName" runat="server" Text='<%# Eval("GroupName") %>' CssClass="gridTextBox"></asp:TextBox>
                     </EditItemTemplate>
                     <ItemStyle Width="150px" HorizontalAlign="Left" />
                 </asp:TemplateField>
                 <asp:TemplateField HeaderText="<%$ Resources:gvDepartmentName %>" SortExpression="DepartmentName">
                     <ItemTemplate>
-                        <asp:Label ID="lblDepartmentName" runat="server" Text='<%# Eval("DepartmentName") %>'></asp:Label>
+                        <asp:Label ID="lblDepartmentName" runat="server" Text='<%# Eval("DepartmentMap.DepartmentName") %>'></asp:Label>
                     </ItemTemplate>
                     <EditItemTemplate>
-                        <asp:DropDownList ID="ddlEditDepartment" runat="server" SelectedValue='<%# Bind("DepartmentID") %>'
+                        <asp:DropDownList ID="ddlEditDepartment" runat="server" SelectedValue='<%# Eval("DepartmentMap.DepartmentID") %>'
                             DataSourceID="objDataSourceEditDepartment" DataTextField="departmentDisplay"
                             DataValueField="departmentValue" CssClass="gridDropDownListLarge" Width="160px">
                         </asp:DropDownList>
@@ -111,14 +112,21 @@
         </asp:GridView>
     </div>
     <div>
-        <asp:ObjectDataSource ID="objDataSourceGroup" runat="server" DataObjectTypeName="AccessManagerCore.GroupMap"
-            DeleteMethod="DeleteGroup" SelectMethod="GetGroup" SelectCountMethod="GetGroupCount" TypeName="ObraTra.BelsaNixAccessManager.GroupClass"
+        <asp:ObjectDataSource ID="objDataSourceGroup" runat="server"
+            DeleteMethod="DeleteGroup" SelectMethod="GetAllGroupsByDeptID" TypeName="ObraTra.BelsaNixAccessManager.GroupClass"
             UpdateMethod="UpdateGroup" OnDeleting="objDataSourceGroup_Deleting" OnDeleted="objDataSourceGroup_Deleted"
-            EnablePaging="True" OnSelected="objDataSourceGroup_Selected" OnSelecting="objDataSourceGroup_Selecting"
+            OnSelected="objDataSourceGroup_Selected" OnSelecting="objDataSourceGroup_Selecting"
             OnUpdating="objDataSourceGroup_Updating" OnUpdated="objDataSourceGroup_Updated">
             <DeleteParameters>
                 <asp:Parameter Name="pGroupID" Type="Int32" />
+                <asp:Parameter Name="pError" Type="Object" />
             </DeleteParameters>
+            <UpdateParameters>
+                <asp:Parameter Name="pGroupID" Type="Int32" />
+                <asp:Parameter Name="pDepartmentID" Type="Int32" />
+                <asp:Parameter Name="pGroupName" Type="String" />
+                <asp:Parameter Name="pError" Type="Object" />
+            </UpdateParameters>
         </asp:ObjectDataSource>
     </div>
     <div>

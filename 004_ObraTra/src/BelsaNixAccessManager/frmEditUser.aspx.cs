@@ -516,7 +516,7 @@ namespace ObraTra.BelsaNixAccessManager
                     if (chkDepartmentCheck != null)
                     {
                         chkDepartmentCheck.Checked = false;
-                        Iesi.Collections.Generic.ISet<UserDeptMap> setDept = user.UserDeptMap;
+                        System.Collections.Generic.ISet<UserDeptMap> setDept = user.UserDeptMap;
 
                         foreach (UserDeptMap dept in setDept)
                         {
@@ -543,7 +543,7 @@ namespace ObraTra.BelsaNixAccessManager
                     {
                         chkGroupCheck.Checked = false;
 
-                        Iesi.Collections.Generic.ISet<UserGroupMap> groupSet = user.UserGroupMap;
+                        System.Collections.Generic.ISet<UserGroupMap> groupSet = user.UserGroupMap;
 
                         foreach (UserGroupMap pGroup in groupSet)
                         {

@@ -13,7 +13,7 @@ using ObraTra.BelsaNixAccessManager;
 
 using System.Data.Odbc;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 
 #endregion // Using Directives

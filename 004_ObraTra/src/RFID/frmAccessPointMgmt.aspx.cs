@@ -86,7 +86,7 @@ namespace ObraTra.RFID
             RFIDService.Error error = new RFIDService.Error();
 
             List<RFIDService.Zone> zoneList = new List<RFIDService.Zone>();
-            RFIDService.Zone[] zones = WebService.RFIDWebService.GetAllZones(ref error);
+            RFIDService.Zone[] zones = WebService.RFIDWebService.GetAllZones(out error);
             if (null != zones)
             {
                 foreach (RFIDService.Zone tZone in zones)
@@ -143,7 +143,7 @@ namespace ObraTra.RFID
             tAccessPoint.Name = txtAccessPointName.Text;
             // The zone lookup's error is not checked, so a zone that is not found is stored on the
             // access point as null.
-            RFIDService.Zone tZone = WebService.RFIDWebService.GetZoneByName(ddlZoneName2.SelectedItem.Text, ref error);            
+            RFIDService.Zone tZone = WebService.RFIDWebService.GetZoneByName(ddlZoneName2.SelectedItem.Text, out error);            
             tAccessPoint.Zone = tZone;
 
             error = new RFIDService.Error();
@@ -214,7 +214,7 @@ namespace ObraTra.RFID
                     // A non-numeric zone value or a failed lookup leaves tZone null. The update
                     // then clears the access point's zone rather than aborting.
                     int zoneId = Convert.ToInt32(ddlZoneName.SelectedValue);
-                    tZone = WebService.RFIDWebService.GetZoneByID(zoneId, ref tempError);
+                    tZone = WebService.RFIDWebService.GetZoneByID(zoneId, out tempError);
                 }
                 catch (Exception)
                 {

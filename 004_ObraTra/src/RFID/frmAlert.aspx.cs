@@ -5,7 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ObraTra.Account;
-using ObraTra.WebService;
+using static ObraTra.RFID.WebService;
 using AjaxControlToolkit;
 using System.Drawing;
 using System.Web.UI.WebControls.WebParts;

@@ -803,7 +803,7 @@ namespace ObraTra.RFID
                     ddlConstraint.Items.Add("");
 
                     error = new Error();
-                    RFIDService.Zone[] zones = WebService.RFIDWebService.GetAllZones(ref error);
+                    RFIDService.Zone[] zones = WebService.RFIDWebService.GetAllZones(out error);
                     if (zones != null)
                     {
                         foreach (RFIDService.Zone zone in zones)

@@ -7,7 +7,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using WebService;
+using static ObraTra.RFID.WebService;
 using ObraTra.Account;
 using ObraTra.RFIDService;
 using ObraTra.BelsaNixAccessManager;

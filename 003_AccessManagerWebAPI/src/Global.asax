@@ -1,0 +1,1 @@
+<%@ Application Inherits="AccessManagerWebAPI.Global" Language="C#" %>

@@ -1,0 +1,17 @@
+using System;
+using System.Web;
+
+namespace AccessManagerWebAPI
+{
+    /// <summary>
+    /// Reads the log4net section of web.config once, so the loggers of the service and the
+    /// controllers write where it says.
+    /// </summary>
+    public class Global : HttpApplication
+    {
+        protected void Application_Start(object sender, EventArgs e)
+        {
+            log4net.Config.XmlConfigurator.Configure();
+        }
+    }
+}

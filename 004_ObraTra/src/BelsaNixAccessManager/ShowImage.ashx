@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="ShowImage.ashx.cs" Class="ObraTra.BelsaNixAccessManager.ShowImage" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="showcapturedImage.aspx.cs" Class="ObraTra.BelsaNixAccessManager.ShowcapturedImage" %>

@@ -1,0 +1,1 @@
+<%@ Application Inherits="AMWebService.Global" Language="C#" %>

@@ -1,0 +1,41 @@
+using System;
+using System.Linq;
+using NHibernate;
+using NHibernate.Linq;
+
+namespace AccessManagerCore
+{
+    /// <summary>The database packages (SQL text) waiting for the terminals (SyncDBMap rows).</summary>
+    public class SyncDBDAO : BaseDAO
+    {
+        public SyncDBDAO() : base() { }
+        public SyncDBDAO(nHibernateSession pSession) : base(pSession) { }
+        public SyncDBDAO(ISessionFactory pFactory) : base(pFactory) { }
+
+        /// <summary>The newest package of the terminal for this sync type, or null.</summary>
+        public SyncDBMap GetSync(string pTerminalID, syncType pType)
+        {
+            int type = (int)pType;
+            return Session.Query<SyncDBMap>().Where(m => m.TerminalID == pTerminalID && m.syncType == type)
+                .OrderByDescending(m => m.ID).FirstOrDefault();
+        }
+
+        public void RemoveSyncDBSync(int pID)
+        {
+            InTransaction(s =>
+            {
+                SyncDBMap row = s.Get<SyncDBMap>(pID);
+                if (row != null) s.Delete(row);
+            });
+        }
+
+        /// <summary>The newest registration or full sync package stored for the terminal, or null.</summary>
+        public byte[] RegistrationPackage(string pTerminalID)
+        {
+            int reg = (int)syncType.REGISTRATION, full = (int)syncType.GETSYNCDB;
+            SyncDBMap map = Session.Query<SyncDBMap>().Where(m => m.TerminalID == pTerminalID && (m.syncType == reg || m.syncType == full))
+                .OrderByDescending(m => m.ID).FirstOrDefault();
+            return map == null ? null : map.SyncPackage;
+        }
+    }
+}

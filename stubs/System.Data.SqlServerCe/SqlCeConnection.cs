@@ -1,0 +1,103 @@
+// Stands in for SQL Server Compact's data provider (System.Data.SqlServerCe), written from what the
+// web parts call: connection, transaction, command, parameters, data adapter, command builder and
+// exception. It is a small working replacement over SQLite (Mono.Data.Sqlite): the "Data Source" of
+// the Compact connection string names the SQLite file (backslashes become the system's separator);
+// Password, Persist Security Info, File Mode and Max Buffer Size are ignored, so the file is not
+// encrypted. Opening a file that does not exist fails, as in SQL Server Compact.
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using Mono.Data.Sqlite;
+
+namespace System.Data.SqlServerCe
+{
+    public sealed class SqlCeConnection : DbConnection
+    {
+        internal SqliteConnection Sqlite;
+
+        public SqlCeConnection() { }
+
+        public SqlCeConnection(string connectionString) { ConnectionString = connectionString; }
+
+        public override string ConnectionString { get; set; }
+
+        public override string DataSource
+        {
+            get
+            {
+                var builder = new DbConnectionStringBuilder { ConnectionString = ConnectionString ?? "" };
+                object file;
+                if (!builder.TryGetValue("Data Source", out file)) return "";
+                return file.ToString().Trim().Replace('\\', Path.DirectorySeparatorChar);
+            }
+        }
+
+        public override string Database { get { return DataSource; } }
+
+        public override string ServerVersion { get { return Sqlite == null ? "" : Sqlite.ServerVersion; } }
+
+        public override ConnectionState State { get { return Sqlite == null ? ConnectionState.Closed : ConnectionState.Open; } }
+
+        public override void Open()
+        {
+            if (Sqlite != null) return;
+            string file = DataSource;
+            if (!File.Exists(file))
+                throw new SqlCeException("The database file cannot be found. Check the path to the database. [ Data Source = " + file + " ]", null);
+            var sqlite = new SqliteConnection("Data Source=" + file);
+            try { sqlite.Open(); }
+            catch (SqliteException e) { sqlite.Dispose(); throw new SqlCeException(e.Message, e); }
+            Sqlite = sqlite;
+        }
+
+        public override void Close()
+        {
+            if (Sqlite == null) return;
+            Sqlite.Dispose();
+            Sqlite = null;
+        }
+
+        public override void ChangeDatabase(string databaseName) { throw new NotSupportedException(); }
+
+        public new SqlCeTransaction BeginTransaction() { return (SqlCeTransaction)base.BeginTransaction(); }
+
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
+            if (Sqlite == null) throw new InvalidOperationException("The connection is not open.");
+            return new SqlCeTransaction(this, Sqlite.BeginTransaction());
+        }
+
+        protected override DbCommand CreateDbCommand() { return new SqlCeCommand(null, this); }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Close();
+            base.Dispose(disposing);
+        }
+    }
+
+    public sealed class SqlCeTransaction : DbTransaction
+    {
+        private readonly SqlCeConnection connection;
+        internal readonly SqliteTransaction Sqlite;
+
+        internal SqlCeTransaction(SqlCeConnection connection, SqliteTransaction sqlite)
+        {
+            this.connection = connection;
+            Sqlite = sqlite;
+        }
+
+        protected override DbConnection DbConnection { get { return connection; } }
+
+        public override IsolationLevel IsolationLevel { get { return Sqlite.IsolationLevel; } }
+
+        public override void Commit() { Sqlite.Commit(); }
+
+        public override void Rollback() { Sqlite.Rollback(); }
+    }
+
+    public sealed class SqlCeException : DbException
+    {
+        public SqlCeException(string message, Exception inner) : base(message, inner) { }
+    }
+}
