@@ -1,12 +1,14 @@
 #!/bin/bash
 # Starts the web parts on 127.0.0.1: Debian's fastcgi-mono-server4 behind nginx, and the stand-ins.
-# Settings (environment): PORT (nginx, default 8080), FASTCGI_PORT (default 9000).
+# Settings (environment): PORT (nginx, default 8080), FASTCGI_PORT (default 9000),
+# SQLSERVER_PORT (the SQL Server stand-in, default 14330; the setup rows in 004's data name it).
 # Ctrl-C stops everything it started.
 set -eu
 cd "$(dirname "$0")"
 ROOT=$(pwd)
 PORT=${PORT:-8080}
 FASTCGI_PORT=${FASTCGI_PORT:-9000}
+SQLSERVER_PORT=${SQLSERVER_PORT:-14330}
 RUN=$ROOT/run
 mkdir -p "$RUN/logs" "$RUN/tmp"
 export MONO_IOMAP=all
@@ -49,6 +51,11 @@ http {
 }
 CONF
 
+# The one SQLite file of the data layer (every part's web.config names run/AccessManager.db),
+# made from the schema on the first start, and the SQL Server stand-in over it.
+DB=$RUN/AccessManager.db
+[ -s "$DB" ] || sqlite3 "$DB" < AccessManagerCore/Schema/AccessManager.sql
+
 pids=()
 stop() {
   trap - INT TERM EXIT
@@ -58,6 +65,8 @@ stop() {
 }
 trap stop INT TERM EXIT
 
+mono stubs/SqlServerStandIn/bin/Debug/net48/SqlServerStandIn.exe "$DB" "$SQLSERVER_PORT" &
+pids+=($!)
 fastcgi-mono-server4 --applications="$APPS" --socket=tcp:127.0.0.1:$FASTCGI_PORT \
   --logfile="$RUN/logs/fastcgi.log" --loglevels=Standard &
 pids+=($!)

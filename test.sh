@@ -6,6 +6,7 @@ export MONO_IOMAP=all
 dotnet build AccessControl.slnx -v q -clp:NoSummary
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 cd tests/Tests/bin
+rm -f test-AccessManager.db
 set +e
 mono "$runner" Tests.dll -noshadow -xml ../../../test-results.xml | tee /tmp/xunit-out.txt
 rc=${PIPESTATUS[0]}

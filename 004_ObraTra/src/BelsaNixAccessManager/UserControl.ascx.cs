@@ -725,10 +725,10 @@ namespace ObraTra.BelsaNixAccessManager
                 {
                     switch (fp.FP_Type)
                     {
-                        case TERMINAL_FPTYPE.AFinger_FAM01:
+                        case "FAM": // FP_Type holds the reader family as 003 stores it
                             optFAM.Checked = true;
                             break;
-                        case TERMINAL_FPTYPE.SecuGen_FLI:
+                        case "FLI":
                             optFLI.Checked = true;
                             break;
                     }
