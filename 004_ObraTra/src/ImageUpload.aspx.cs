@@ -6,7 +6,7 @@ using System.Web.UI.WebControls.WebParts;
 
 namespace ObraTra
 {
-    public partial class ImageUpload
+    public partial class ImageUpload : System.Web.UI.Page
     {
 
     }

@@ -34,6 +34,7 @@ namespace ObraTra.API
         /// Any exception from authentication comes back as an ERROR status with the full exception
         /// text in Message, not as a fault.
         /// </summary>
+        [WebMethod]
         public SvcRepsonse Login(string pUserID, string pPassword, string pClientIP)
         {
             SvcRepsonse response = new SvcRepsonse();

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="AMSWebAPI.asmx.cs" Class="ObraTra.API.AMSWebAPI" %>
