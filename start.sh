@@ -42,6 +42,7 @@ http {
     listen 127.0.0.1:$PORT;
     location / {
       fastcgi_pass 127.0.0.1:$FASTCGI_PORT;
+      fastcgi_index Default.aspx;
       include /etc/nginx/fastcgi_params;
       fastcgi_param PATH_INFO "";
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
