@@ -100,7 +100,10 @@ namespace ObraTra.API
         /// </summary>
         public AMS.API.SvcRepsonse AuthenticateDE(string pUserID, string pPassword)
         {
-            string clientIP = HttpContext.Current.Request.UserHostAddress.ToString();
+            // Mono's WCF host runs the operation without the request's HttpContext: the caller's
+            // address then comes from the message's remote endpoint.
+            string clientIP = HttpContext.Current != null ? HttpContext.Current.Request.UserHostAddress.ToString()
+                : ((System.ServiceModel.Channels.RemoteEndpointMessageProperty)OperationContext.Current.IncomingMessageProperties[System.ServiceModel.Channels.RemoteEndpointMessageProperty.Name]).Address;
             DE_DAO dao = new DE_DAO();
             return dao.AuthenticateDE(pUserID, pPassword, clientIP);
         }
