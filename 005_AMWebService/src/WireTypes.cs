@@ -134,20 +134,29 @@ namespace AMWebService
 
     #endregion Anti-passback
 
+    #region User sync
+
+    /// <summary>The message a terminal shows a user.</summary>
+    [Serializable]
+    public class UserMsgInfo
+    {
+        public string userID { get; set; }
+        public string message { get; set; }
+    }
+
+    /// <summary>One user ID a terminal reports holding.</summary>
+    [Serializable]
+    public class UserIDInfo
+    {
+        public string userID { get; set; }
+    }
+
+    #endregion User sync
+
     #region Types the services pass through without reading their fields
 
     [Serializable]
     public class LogEvent
-    {
-    }
-
-    [Serializable]
-    public class UserMsgInfo
-    {
-    }
-
-    [Serializable]
-    public class UserIDInfo
     {
     }
 

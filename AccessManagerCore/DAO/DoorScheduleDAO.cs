@@ -46,6 +46,16 @@ namespace AccessManagerCore
             });
         }
 
+        /// <summary>Writes the slots in one transaction; with pSync the terminal is flagged for its sync database.</summary>
+        public void Update(IList<DoorScheduleMap> pSlots, string pTerminalID, bool pSync)
+        {
+            InTransaction(s =>
+            {
+                foreach (DoorScheduleMap slot in pSlots) Attach(s, slot);
+                if (pSync) SyncQueue.Flag(s, pTerminalID, syncType.GETSYNCDB);
+            });
+        }
+
         /// <summary>Flags the terminal for its sync database after a schedule edit; pDoor is the door (0 for the first).</summary>
         public void AddManualDoorSync(string pTerminalID, int pDoor)
         {

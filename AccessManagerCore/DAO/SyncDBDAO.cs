@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using NHibernate;
 using NHibernate.Linq;
@@ -26,6 +27,36 @@ namespace AccessManagerCore
             {
                 SyncDBMap row = s.Get<SyncDBMap>(pID);
                 if (row != null) s.Delete(row);
+            });
+        }
+
+        /// <summary>
+        /// Stores a package of pType for the terminal and flags the terminal to fetch it. With
+        /// pReplace it replaces the terminal's earlier packages of that type; without, it is
+        /// appended to the package of that type still waiting, if there is one.
+        /// </summary>
+        public void SavePackage(string pTerminalID, syncType pType, byte[] pPackage, bool pReplace)
+        {
+            int type = (int)pType;
+            InTransaction(s =>
+            {
+                List<SyncDBMap> waiting = s.Query<SyncDBMap>().Where(m => m.TerminalID == pTerminalID && m.syncType == type)
+                    .OrderBy(m => m.ID).ToList();
+                SyncDBMap last = waiting.LastOrDefault();
+                if (pReplace || last == null || last.SyncPackage == null)
+                {
+                    foreach (SyncDBMap row in waiting) s.Delete(row);
+                    SyncDBMap map = new SyncDBMap();
+                    map.TerminalID = pTerminalID;
+                    map.syncType = type;
+                    map.SyncPackage = pPackage;
+                    s.Save(map);
+                }
+                else
+                {
+                    last.SyncPackage = last.SyncPackage.Concat(pPackage).ToArray();
+                }
+                SyncQueue.Flag(s, pTerminalID, pType);
             });
         }
 

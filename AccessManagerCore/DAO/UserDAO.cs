@@ -231,6 +231,36 @@ namespace AccessManagerCore
 
         #endregion
 
+        #region Terminal sync queue
+
+        /// <summary>Queued user rows for a terminal with status NEW, UPDATE or DELETE, oldest first.</summary>
+        public IList<UserSyncMap> getUserSync(string pStatus, string pTerminalID)
+        {
+            return SyncQueue.Pending<UserSyncMap>(Session, pStatus, pTerminalID);
+        }
+
+        public void RemoveUserSync(int pSyncID)
+        {
+            InTransaction(s => SyncQueue.Remove<UserSyncMap>(s, pSyncID));
+        }
+
+        /// <summary>Clears the terminal's flag for this user sync type (USERADD, USERUPDATE, USERDELETE) once no row of it is queued.</summary>
+        public void CleanUserSync(syncType pType, string pTerminalID)
+        {
+            InTransaction(s => SyncQueue.CleanIfEmpty<UserSyncMap>(s, pType, pTerminalID, DateTime.MaxValue));
+        }
+
+        /// <summary>Queues the users as changes of pStatus (NEW, UPDATE or DELETE) for one terminal.</summary>
+        public void QueueUserSync(IEnumerable<string> pUserIDs, string pStatus, string pTerminalID)
+        {
+            InTransaction(s =>
+            {
+                foreach (string uid in pUserIDs) SyncQueue.User(s, uid, pStatus, new[] { pTerminalID });
+            });
+        }
+
+        #endregion
+
         #region Writes
 
         /// <summary>Saves a new user; with auto sync it is queued as an add for every terminal.</summary>
@@ -240,6 +270,21 @@ namespace AccessManagerCore
             {
                 s.Save(pUser);
                 if (pAutoSync) SyncQueue.User(s, pUser.UserID, SyncQueue.NEW, SyncQueue.Terminals(s, null));
+            });
+        }
+
+        /// <summary>
+        /// Saves a user that terminal pTerminalID added: the terminal is recorded as holding it
+        /// under the user's ID, and the add is queued for the other target terminals.
+        /// </summary>
+        public void Save(UserMap pUser, string pTerminalID, bool pAutoSync)
+        {
+            InTransaction(s =>
+            {
+                s.Save(pUser);
+                if (!string.IsNullOrEmpty(pTerminalID)) s.Save(new TerminalUserMap(pTerminalID, pUser.UserID, pUser.ID));
+                SyncQueue.User(s, pUser.UserID, SyncQueue.NEW,
+                    TargetTerminals(s, pUser.UserID, pAutoSync).Where(t => t != pTerminalID).ToList());
             });
         }
 

@@ -144,7 +144,7 @@ namespace AccessApp_ShiftManager.Web.Services
             // Merging time resolutions with user values
             foreach(EmployeeShiftTimeRounding tr in lNShift.TimeRoundings)
             {
-                Iesi.Collections.Generic.ISet<EmployeeShiftTimeRounding> lSet = shift.TimeRoundings;       
+                ISet<EmployeeShiftTimeRounding> lSet = shift.TimeRoundings;       
                 
                 var CurrentTR = lSet.Where(t => t.TimeRounding_ID == tr.TimeRounding_ID);
                 if (CurrentTR.Count() >=1)
