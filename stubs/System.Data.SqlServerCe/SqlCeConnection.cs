@@ -41,13 +41,30 @@ namespace System.Data.SqlServerCe
         public override void Open()
         {
             if (Sqlite != null) return;
-            string file = DataSource;
+            string file = ActualPath(DataSource);
             if (!File.Exists(file))
                 throw new SqlCeException("The database file cannot be found. Check the path to the database. [ Data Source = " + file + " ]", null);
             var sqlite = new SqliteConnection("Data Source=" + file);
             try { sqlite.Open(); }
             catch (SqliteException e) { sqlite.Dispose(); throw new SqlCeException(e.Message, e); }
             Sqlite = sqlite;
+        }
+
+        // The callers spell one folder in several cases (Belsanix, BelsaNix); the path is spelled here
+        // as it stands on disk, each part matched without regard to case.
+        static string ActualPath(string file)
+        {
+            string path = Path.GetFullPath(file);
+            string actual = Path.GetPathRoot(path);
+            foreach (string part in path.Substring(actual.Length).Split(Path.DirectorySeparatorChar))
+            {
+                string next = Path.Combine(actual, part);
+                if (Directory.Exists(actual) && Array.IndexOf(Directory.GetFileSystemEntries(actual), next) < 0)
+                    foreach (string entry in Directory.GetFileSystemEntries(actual))
+                        if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase)) { next = entry; break; }
+                actual = next;
+            }
+            return actual;
         }
 
         public override void Close()
