@@ -275,7 +275,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+                e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
             }
 
             if (txtStartDate.Text == "")
@@ -284,7 +284,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pFromDate"] = txtStartDate.Text.Trim();
+                e.InputParameters["pFromDate"] = DateTime.Parse(txtStartDate.Text.Trim());
             }
 
             if (txtEndDate.Text == "")
@@ -293,7 +293,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pToDate"] = txtEndDate.Text.Trim();
+                e.InputParameters["pToDate"] = DateTime.Parse(txtEndDate.Text.Trim());
             }
             
             if (chkDayHoliday.Checked == false)

@@ -344,7 +344,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+                e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
             }
 
             if (txtStartDate.Text == "")
@@ -353,7 +353,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pFromDate"] = txtStartDate.Text.Trim();
+                e.InputParameters["pFromDate"] = Convert.ToDateTime(txtStartDate.Text.Trim());
             }
 
             if (txtEndDate.Text == "")
@@ -362,7 +362,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pToDate"] = txtEndDate.Text.Trim();
+                e.InputParameters["pToDate"] = Convert.ToDateTime(txtEndDate.Text.Trim());
             }
 
             //Time

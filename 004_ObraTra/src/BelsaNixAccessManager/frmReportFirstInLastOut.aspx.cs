@@ -271,7 +271,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+                e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
             }
 
             if (txtStartDate.Text == "")
@@ -280,9 +280,9 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                // Dates are passed as trimmed text, not as the DateTime values checked in
+                // Dates are parsed again from the trimmed text, not taken from the values checked in
                 // btnSearch_Click.
-                e.InputParameters["pFromDate"] = txtStartDate.Text.Trim();
+                e.InputParameters["pFromDate"] = DateTime.Parse(txtStartDate.Text.Trim());
             }
 
             if (txtEndDate.Text == "")
@@ -291,7 +291,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pToDate"] = txtEndDate.Text.Trim();
+                e.InputParameters["pToDate"] = DateTime.Parse(txtEndDate.Text.Trim());
             }
 
             if (chkOvernightInclude.Checked)

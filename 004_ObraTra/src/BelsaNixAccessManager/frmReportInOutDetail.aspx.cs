@@ -314,17 +314,17 @@ public class frmReportInOutDetail : System.Web.UI.Page
         if (ddlDepartment.SelectedValue == "")
             e.InputParameters["pDepartmentID"] = null;
         else
-            e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+            e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
 
         if (txtStartDate.Text == "")
             e.InputParameters["pFromDate"] = null;
         else
-            e.InputParameters["pFromDate"] = txtStartDate.Text.Trim();
+            e.InputParameters["pFromDate"] = DateTime.Parse(txtStartDate.Text.Trim());
 
         if (txtEndDate.Text == "")
             e.InputParameters["pToDate"] = null;
         else
-            e.InputParameters["pToDate"] = txtEndDate.Text.Trim();
+            e.InputParameters["pToDate"] = DateTime.Parse(txtEndDate.Text.Trim());
     }
 
     protected void objDataSourceReportInOutDetail_Selected(object sender, ObjectDataSourceStatusEventArgs e)

@@ -313,7 +313,7 @@ namespace ObraTra.BelsaNixAccessManager
             if (ddlDepartment.SelectedValue == "")
             { e.InputParameters["pDepartmentID"] = null; }
             else
-            { e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue; }
+            { e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue); }
             if (ddlTrigger.SelectedValue == "")
             { e.InputParameters["pEventID"] = null; }
             else

@@ -103,15 +103,15 @@ namespace ObraTra.DorleVan
             e.InputParameters["pError"] = _error;
 
             // Empty filters are passed as null rather than "", so the data method can tell that a
-            // filter is absent. Dates are sent as the trimmed text, not as the parsed DateTime.
+            // filter is absent. Dates are parsed again from the trimmed text.
             if (txtFromDate.Text.Trim().Equals(""))
                 e.InputParameters["pFromDate"] = null;
             else
-                e.InputParameters["pFromDate"] = txtFromDate.Text.Trim();
+                e.InputParameters["pFromDate"] = DateTime.Parse(txtFromDate.Text.Trim());
             if (txtToDate.Text.Trim().Equals(""))
                 e.InputParameters["pToDate"] = null;
             else
-                e.InputParameters["pToDate"] = txtToDate.Text.Trim();
+                e.InputParameters["pToDate"] = DateTime.Parse(txtToDate.Text.Trim());
             if (txtDescription.Text.Trim().Equals(""))
                 e.InputParameters["pDescription"] = null;
             else

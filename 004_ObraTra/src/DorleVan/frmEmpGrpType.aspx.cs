@@ -170,7 +170,7 @@ namespace ObraTra.DorleVan
             }
             else
             {
-                e.InputParameters["pGroupType"] = ddlGroupType.SelectedValue;
+                e.InputParameters["pGroupType"] = int.Parse(ddlGroupType.SelectedValue);
             }
             if (txtFirstName.Text == "")
             {

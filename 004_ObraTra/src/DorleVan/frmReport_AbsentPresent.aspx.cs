@@ -306,22 +306,22 @@ namespace ObraTra.DorleVan
             if (ddlDepartment.SelectedValue == "")
                 e.InputParameters["pDepartmentID"] = null;
             else
-                e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+                e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
 
             if (ddlEmpoyeeType.SelectedValue == "")
                 e.InputParameters["pEmpTypeID"] = null;
             else
-                e.InputParameters["pEmpTypeID"] = ddlEmpoyeeType.SelectedValue;
+                e.InputParameters["pEmpTypeID"] = Convert.ToInt32(ddlEmpoyeeType.SelectedValue);
 
             if (ddlGroupType.SelectedValue == "")
                 e.InputParameters["pGroupTypeID"] = null;
             else
-                e.InputParameters["pGroupTypeID"] = ddlGroupType.SelectedValue;
+                e.InputParameters["pGroupTypeID"] = Convert.ToInt32(ddlGroupType.SelectedValue);
 
             if (txtFromDate.Text == "")
                 e.InputParameters["pFromDate"] = null;
             else
-                e.InputParameters["pFromDate"] = txtFromDate.Text.Trim();
+                e.InputParameters["pFromDate"] = DateTime.Parse(txtFromDate.Text.Trim());
 
             if (txtToDate.Text == "")
             {
@@ -335,9 +335,7 @@ namespace ObraTra.DorleVan
                 // is sent as D+1 at 00:00:00.
                 vToDate = DateTime.Parse(DateTime.Parse(txtToDate.Text.Trim()).ToString("yyyy-MM-dd"));
                 vToDate = vToDate.AddDays(1);
-                // The string comes from the culture set in Page_Load, so its date part uses
-                // yyyy-MM-dd followed by the time.
-                e.InputParameters["pToDate"] = vToDate.ToString();
+                e.InputParameters["pToDate"] = vToDate;
             }
 
             // An unchecked box is sent as null and a checked box as 1. The day checkboxes work the

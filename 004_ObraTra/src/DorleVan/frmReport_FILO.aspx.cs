@@ -362,19 +362,19 @@ namespace ObraTra.DorleVan
             else e.InputParameters["pFirstName"] = txtFirstName.Text.Trim();
 
             if (ddlDepartment.SelectedValue == "") e.InputParameters["pDepartmentID"] = null;
-            else e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+            else e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
 
             if (ddlEmpoyeeType.SelectedValue == "") e.InputParameters["pEmpTypeID"] = null;
-            else e.InputParameters["pEmpTypeID"] = ddlEmpoyeeType.SelectedValue;
+            else e.InputParameters["pEmpTypeID"] = Convert.ToInt32(ddlEmpoyeeType.SelectedValue);
 
             if (ddlGroupType.SelectedValue == "") e.InputParameters["pGroupTypeID"] = null;
-            else e.InputParameters["pGroupTypeID"] = ddlGroupType.SelectedValue;
+            else e.InputParameters["pGroupTypeID"] = Convert.ToInt32(ddlGroupType.SelectedValue);
 
             if (ddlShift.SelectedValue == "") e.InputParameters["pShiftID"] = null;
-            else e.InputParameters["pShiftID"] = ddlShift.SelectedValue;
+            else e.InputParameters["pShiftID"] = Convert.ToInt32(ddlShift.SelectedValue);
 
             if (txtFromDate.Text == "") e.InputParameters["pFromDate"] = null;
-            else e.InputParameters["pFromDate"] = txtFromDate.Text.Trim();
+            else e.InputParameters["pFromDate"] = DateTime.Parse(txtFromDate.Text.Trim());
 
             if (txtToDate.Text == "") e.InputParameters["pToDate"] = null; 
             else {
@@ -384,9 +384,7 @@ namespace ObraTra.DorleVan
                 // 00:00:00, covering everything before midnight of the chosen day.
                 _todate = DateTime.Parse(DateTime.Parse(txtToDate.Text.Trim()).ToString("yyyy-MM-dd"));
                 _todate = _todate.AddDays(1);
-                // ToString() here uses the current thread culture set in Page_Load, so the short
-                // date pattern "yyyy-MM-dd" applies to the date part of this string.
-                e.InputParameters["pToDate"] = _todate.ToString();
+                e.InputParameters["pToDate"] = _todate;
             }
         }
 

@@ -288,17 +288,17 @@ namespace ObraTra.DorleVan
             if (ddlDepartment.SelectedValue == "")
                 e.InputParameters["pDepartmentID"] = null;
             else
-                e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+                e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
 
             if (ddlEmpoyeeType.SelectedValue == "")
                 e.InputParameters["pEmpTypeID"] = null;
             else
-                e.InputParameters["pEmpTypeID"] = ddlEmpoyeeType.SelectedValue;
+                e.InputParameters["pEmpTypeID"] = Convert.ToInt32(ddlEmpoyeeType.SelectedValue);
 
             if (ddlGroupType.SelectedValue == "")
                 e.InputParameters["pGroupTypeID"] = null;
             else
-                e.InputParameters["pGroupTypeID"] = ddlGroupType.SelectedValue;
+                e.InputParameters["pGroupTypeID"] = Convert.ToInt32(ddlGroupType.SelectedValue);
 
 
             if (txtFromDate.Text == "")
@@ -307,7 +307,7 @@ namespace ObraTra.DorleVan
             }
             else
             {
-                e.InputParameters["pFromDate"] = txtFromDate.Text.Trim();
+                e.InputParameters["pFromDate"] = DateTime.Parse(txtFromDate.Text.Trim());
             }
 
             if (txtToDate.Text == "")
@@ -319,7 +319,7 @@ namespace ObraTra.DorleVan
                 DateTime time = DateTime.MinValue;
                 time = DateTime.Parse(DateTime.Parse(txtToDate.Text.Trim()).ToString("yyyy-MM-dd"));
                 time = time.AddDays(1);
-                e.InputParameters["pToDate"] = time.ToString();
+                e.InputParameters["pToDate"] = time;
             }
 
         }

@@ -280,26 +280,25 @@ namespace ObraTra.DorleVan
             if (ddlDepartment.SelectedValue == "")
                 e.InputParameters["pDepartmentID"] = null;
             else
-                e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+                e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
 
             if (ddlEmpoyeeType.SelectedValue == "")
                 e.InputParameters["pEmpTypeID"] = null;
             else
-                e.InputParameters["pEmpTypeID"] = ddlEmpoyeeType.SelectedValue;
+                e.InputParameters["pEmpTypeID"] = Convert.ToInt32(ddlEmpoyeeType.SelectedValue);
 
             if (ddlGroupType.SelectedValue == "")
                 e.InputParameters["pGroupTypeID"] = null;
             else
-                e.InputParameters["pGroupTypeID"] = ddlGroupType.SelectedValue;
+                e.InputParameters["pGroupTypeID"] = Convert.ToInt32(ddlGroupType.SelectedValue);
 
             if (txtFromDate.Text == "")
                 e.InputParameters["pFromDate"] = null;
             else
-                e.InputParameters["pFromDate"] = txtFromDate.Text.Trim();
+                e.InputParameters["pFromDate"] = DateTime.Parse(txtFromDate.Text.Trim());
 
             // The end date is moved to the next midnight, so records on the chosen last day are
-            // included; 2024-03-31 becomes the start of 2024-04-01. It is passed with ToString()
-            // in the current culture, which Page_Load sets.
+            // included; 2024-03-31 becomes the start of 2024-04-01.
             if (txtToDate.Text == "")
                 e.InputParameters["pToDate"] = null;
             else
@@ -308,7 +307,7 @@ namespace ObraTra.DorleVan
                 ToDate = DateTime.Parse(DateTime.Parse(txtToDate.Text.Trim()).ToString("yyyy-MM-dd"));
                 ToDate=ToDate.AddDays(1);
 
-                e.InputParameters["pToDate"] = ToDate.ToString();
+                e.InputParameters["pToDate"] = ToDate;
             }
         }
 

@@ -349,11 +349,11 @@ namespace ObraTra.DorleVan
             e.InputParameters["pUserID"] = ddlUserID.SelectedValue == "" ? null : ddlUserID.SelectedValue;
             e.InputParameters["pEmployeeNo"] = txtEmployeeNo.Text == "" ? null : txtEmployeeNo.Text.Trim();
             e.InputParameters["pFirstName"] = txtFirstName.Text == "" ? null : txtFirstName.Text.Trim();
-            e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue == "" ? null : ddlDepartment.SelectedValue;
-            e.InputParameters["pEmpTypeID"] = ddlEmpoyeeType.SelectedValue == "" ? null : ddlEmpoyeeType.SelectedValue;
-            e.InputParameters["pGroupTypeID"] = ddlGroupType.SelectedValue == "" ? null : ddlGroupType.SelectedValue;
-            e.InputParameters["pShiftID"] = ddlShift.SelectedValue == "" ? null : ddlShift.SelectedValue;
-            e.InputParameters["pFromDate"] = txtFromDate.Text == "" ? null : txtFromDate.Text.Trim();
+            e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue == "" ? null : (int?)Convert.ToInt32(ddlDepartment.SelectedValue);
+            e.InputParameters["pEmpTypeID"] = ddlEmpoyeeType.SelectedValue == "" ? null : (int?)Convert.ToInt32(ddlEmpoyeeType.SelectedValue);
+            e.InputParameters["pGroupTypeID"] = ddlGroupType.SelectedValue == "" ? null : (int?)Convert.ToInt32(ddlGroupType.SelectedValue);
+            e.InputParameters["pShiftID"] = ddlShift.SelectedValue == "" ? null : (int?)Convert.ToInt32(ddlShift.SelectedValue);
+            e.InputParameters["pFromDate"] = txtFromDate.Text == "" ? null : (DateTime?)DateTime.Parse(txtFromDate.Text.Trim());
 
             if (txtToDate.Text == "")
             {
@@ -366,9 +366,7 @@ namespace ObraTra.DorleVan
             // The query receives the day after the chosen To date, so for a To date of 2024-03-10
             // it gets 2024-03-11 00:00 and rows from late on the 10th are still included.
             toDate = toDate.AddDays(1);
-            // ToString() with no format follows the thread culture set in Page_Load, so the date
-            // text that is passed on depends on that setup.
-            e.InputParameters["pToDate"] = toDate.ToString();
+            e.InputParameters["pToDate"] = toDate;
         }
 
         protected void objDataSourceReportLate_Selected(object sender, ObjectDataSourceStatusEventArgs e)
