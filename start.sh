@@ -20,8 +20,8 @@ APPS="$APPS,/SLApps:$ROOT/002_AccessManagerSLAppsWeb/src"
 APPS="$APPS,/RFIDWebService:$ROOT/stubs/RFIDWebService/src"
 
 # The common folder (CommonApplicationData is /usr/share under Mono): the RFID pages read the
-# RFID service's URL from rfidWsUrl.txt there; it points at the stand-in served above.
-COMMON=/usr/share/Belsanix/AccessManager
+# RFID service's URL from rfidWsUrl.txt there (spelt BelsaNix, as RFID/WebService.cs does); it points at the stand-in served above.
+COMMON=/usr/share/BelsaNix/AccessManager
 mkdir -p "$COMMON"
 echo "http://127.0.0.1:$PORT/RFIDWebService/RFIDService.asmx" > "$COMMON/rfidWsUrl.txt"
 

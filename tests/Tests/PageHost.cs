@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Principal;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -39,6 +41,57 @@ namespace Tests
         }
 
         public override object InitializeLifetimeService() { return null; }
+
+        // Serves a copy of another web root (a stand-in service), its web.config's texts replaced (pairs).
+        // The test assembly and what it loads go into its bin (the assembly's module initializer opens the
+        // data layer, so the config needs the AccessManagerDatabase setting too).
+        public static PageHost Serve(string source, string appFolder, params string[] replacements)
+        {
+            Copy(source, appFolder);
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+                if (!File.Exists(Path.Combine(appFolder, "bin", Path.GetFileName(file)))) File.Copy(file, Path.Combine(appFolder, "bin", Path.GetFileName(file)));
+            string config = Path.Combine(appFolder, "web.config"), text = File.ReadAllText(config);
+            for (int i = 0; i < replacements.Length; i += 2) text = text.Replace(replacements[i], replacements[i + 1]);
+            File.WriteAllText(config, text);
+            return (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", appFolder);
+        }
+
+        // Makes a host reachable over real HTTP on 127.0.0.1 (a free port): each request goes to its Send.
+        // Answers the base URL.
+        public static string Listen(PageHost host)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            new System.Threading.Thread(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    string[] answer = host.Send(context.Request.HttpMethod, context.Request.RawUrl, body, context.Request.ContentType, context.Request.Headers["SOAPAction"]);
+                    context.Response.StatusCode = int.Parse(answer[0]);
+                    context.Response.ContentType = answer[3];
+                    byte[] bytes = Encoding.UTF8.GetBytes(answer[2]);
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            return url;
+        }
+
+        // Points the RFID pages' shared service proxy at a URL. The proxy's first use sets the URL from
+        // rfidWsUrl.txt in the common folder, which throws when there is no such file (the tests write
+        // none); the proxy is cached before that, so it takes the URL given here.
+        public void UseRFIDService(string url)
+        {
+            try { ObraTra.RFID.WebService.RFIDWebService.Url = url; }
+            catch (UriFormatException) { ObraTra.RFID.WebService.RFIDWebService.Url = url; }
+        }
 
         // The SqlClient code's database setup rows, in a copy of the configuration file, name the SQL
         // Server stand-in on this port.
