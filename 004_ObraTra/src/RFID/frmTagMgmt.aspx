@@ -46,7 +46,7 @@
         <asp:Parameter Name="Asset" Type="String" />
     </UpdateParameters>
     <DeleteParameters>
-        <asp:Parameter Name="tagID" Type="Int32" />
+        <asp:Parameter Name="tagNumber" Type="Int32" />
     </DeleteParameters>
 </asp:ObjectDataSource>
 <asp:Button ID="btnHidden" runat="server" Text="" Style="display: none" />

@@ -288,7 +288,7 @@ namespace ObraTra.RFID
         {
             // The delete parameter takes its value from cell 0, the tag number, and not from the
             // grid's data keys.
-            dsTagView.DeleteParameters["tagID"].DefaultValue = TagGridView.Rows[e.RowIndex].Cells[0].Text;
+            dsTagView.DeleteParameters["tagNumber"].DefaultValue = TagGridView.Rows[e.RowIndex].Cells[0].Text;
         }
 
         protected void TagGridView_RowDeleted(object sender, GridViewDeletedEventArgs e)

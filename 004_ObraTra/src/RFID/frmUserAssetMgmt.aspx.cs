@@ -506,6 +506,7 @@ namespace ObraTra.RFID
         protected void btnShowUserForAsset_Click(object sender, EventArgs e)
         {
             Session["FindUser"] = false;
+            Session["ShowUser"] = "Selected Asset";
             if (!string.IsNullOrEmpty(txtSelectedAssetInUserView.Text))
             {
                 Session["txtSelectedAssetInUserViewText"] = txtSelectedAssetInUserView.Text;
