@@ -204,7 +204,7 @@ namespace ObraTra.BelsaNixAccessManager
 
         /// <summary>
         /// Sends the current filters and the stored sort order to GetAllUserList. The department
-        /// and group values are passed as strings. A restricted account's own department overrides
+        /// and group values are passed as numbers. A restricted account's own department overrides
         /// the dropdown.
         /// </summary>
         protected void objDataSourceUser_Selecting(object sender, ObjectDataSourceSelectingEventArgs e)
@@ -240,7 +240,7 @@ namespace ObraTra.BelsaNixAccessManager
                 }
                 else
                 {
-                    e.InputParameters["pDepartmentID"] = this.ddlDeptSearch.SelectedValue;
+                    e.InputParameters["pDepartmentID"] = Convert.ToInt32(this.ddlDeptSearch.SelectedValue);
                 }
             }
             else
@@ -254,7 +254,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pGroupID"] = this.ddlGroupSearch.SelectedValue;
+                e.InputParameters["pGroupID"] = Convert.ToInt32(this.ddlGroupSearch.SelectedValue);
             }
 
             _error = new AccessError();

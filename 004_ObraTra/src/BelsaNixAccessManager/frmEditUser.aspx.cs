@@ -912,7 +912,7 @@ namespace ObraTra.BelsaNixAccessManager
                 }
                 else
                 {
-                    e.InputParameters["pDepartmentID"] = ddlDepartment.SelectedValue;
+                    e.InputParameters["pDepartmentID"] = Convert.ToInt32(ddlDepartment.SelectedValue);
 
                 }
             }
@@ -929,7 +929,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                e.InputParameters["pGroupID"] = ddlGroup.SelectedValue;
+                e.InputParameters["pGroupID"] = Convert.ToInt32(ddlGroup.SelectedValue);
 
             }
 
@@ -1024,6 +1024,7 @@ namespace ObraTra.BelsaNixAccessManager
             
             Label lblUserID = (Label)gvUser.Rows[e.RowIndex].FindControl("lblUserID");
             objDataSourceUser.DeleteParameters["pUserID"].DefaultValue = lblUserID.Text;
+            e.Keys.Clear(); // Mono's ObjectDataSource would look for a delete method taking the row's keys too
             AppLogClass.WriteLog("AccessManager", LogLevel.INFO, "Deleting user - ID:[" + lblUserID.Text + "]");
 
             if (lblUserID.Text.Trim() == "A999")
