@@ -29,8 +29,6 @@ namespace Tests
             return (long)app.Query("SELECT DepartmentID FROM access_department WHERE DepartmentName = @p0", name).Rows[0][0];
         }
 
-        static void Save(Browser page, string name) { System.IO.File.WriteAllText("/tmp/i9-" + name + ".html", page.Html); }
-
         [Fact]
         public void DepartmentIsCreatedAndListed()
         {
@@ -70,11 +68,12 @@ namespace Tests
             page.PostBack(Row(page, "gvUser", "lblUserID", "A9011") + "lbtnSelect", "");
             Assert.Contains("value=\"Before\"", page.Html);
             page.Click("btnConfirm", "txtPopupLastName", "After", Row(page, "gvDepartment", "lblDepartmentID", dept.ToString()) + "chkDepartmentCheck", "on");
-            Save(page, "edit1");
-            Assert.Contains("User [A9011] has been updated.", page.Text);
+            // The "User" before it is frmAddUser's static text, empty until that page has run.
+            Assert.Contains("[A9011] has been updated.", page.Text);
             Assert.Contains("After", page.Text);
             Assert.Equal("After", app.Query("SELECT User_LastName FROM access_user WHERE User_ID = 'A9011'").Rows[0][0]);
             Assert.Equal(dept, app.Query("SELECT Dept_ID FROM access_user_dept WHERE User_ID = 'A9011'").Rows[0][0]);
+            Assert.Contains("A9011 A9011 After", page.Click("btnSearch", "txtUserID", "", "ddlDepartment", dept.ToString()).Text);
         }
 
         [Fact]
@@ -82,11 +81,12 @@ namespace Tests
         {
             User("A9031", "Gone"); User("A9032", "Gone too");
             Browser page = app.Browser().Get(Root + "frmEditUser.aspx").Click("btnSearch", "txtLastName", "Gone");
-            Save(page, "del0");
+            Assert.Contains("Select the users to remove first.", page.Click("btnRemove").Text);
             page.PostBack(Row(page, "gvUser", "lblUserID", "A9031") + "lbtnDelete", "");
-            Save(page, "del1");
+            Assert.Contains("The user has been deleted.", page.Text);
+            Assert.DoesNotContain("A9031", page.Text);
             page.Click("btnRemove", Row(page, "gvUser", "lblUserID", "A9032") + "chkGridview", "on");
-            Save(page, "del2");
+            Assert.Contains("The user has been deleted.", page.Text);
             Assert.DoesNotContain("A9032", page.Text);
             Assert.Empty(app.Query("SELECT * FROM access_user WHERE User_ID IN ('A9031', 'A9032')").Rows);
         }
@@ -105,12 +105,10 @@ namespace Tests
             long from = Department("D9 Bulk From"), to = Department("D9 Bulk To");
             User("A9021", "Bulk", from); User("A9022", "Bulk", from);
             Browser page = app.Browser().Get(Root + "frmBulkEditUser.aspx").Click("btnRefresh", "ddlDeptSearch", from.ToString());
-            Save(page, "bulk1");
             page.Click("btnDepartment", "ddlDepartment", to.ToString(), "chkReplaceDept", "on",
                 Row(page, "gvUser", "lblUserID", "A9021") + "chkGridview", "on", Row(page, "gvUser", "lblUserID", "A9022") + "chkGridview", "on");
-            Save(page, "bulk2");
             page.Click("btnCommit");
-            Save(page, "bulk3");
+            Assert.Contains("The changes have been committed.", page.Text);
             Assert.Equal(2L, app.Query("SELECT COUNT(*) FROM access_user_dept WHERE User_ID IN ('A9021', 'A9022') AND Dept_ID = @p0", to).Rows[0][0]);
             Assert.Empty(app.Query("SELECT * FROM access_user_dept WHERE Dept_ID = @p0", from).Rows);
         }
@@ -124,13 +122,14 @@ namespace Tests
             string row = Row(page, "gvDepartment", "lblDepartmentID", gone.ToString());
             page.PostBack(row + "lbtnEdit", "");
             page.PostBack(row + "lbtnUpdate", "", row + "gvEditDepartmentName", "D9 Gone", row + "gvEditDescription", "Renamed");
-            Save(page, "dept1");
+            Assert.Contains("The department has been updated.", page.Text);
             Assert.Equal("Renamed", app.Query("SELECT DepartmentDesc FROM access_department WHERE DepartmentName = 'D9 Gone'").Rows[0][0]);
             page.PostBack(Row(page, "gvDepartment", "lblDepartmentID", kept.ToString()) + "lbtnDelete", "");
-            Save(page, "dept2");
+            Assert.Contains("Department [D9 Kept] still has users and cannot be deleted.", page.Text);
             page.PostBack(Row(page, "gvDepartment", "lblDepartmentID", gone.ToString()) + "lbtnDelete", "");
-            Save(page, "dept3");
-            Assert.Equal(1, app.Query("SELECT * FROM access_department WHERE DepartmentID IN (@p0, @p1)", kept, gone).Rows.Count);
+            Assert.Contains("The department has been deleted.", page.Text);
+            Assert.DoesNotContain("D9 Gone", page.Text);
+            Assert.Equal(kept, app.Query("SELECT DepartmentID FROM access_department WHERE DepartmentID IN (@p0, @p1)", kept, gone).Rows[0][0]);
         }
 
         [Fact]
@@ -140,9 +139,27 @@ namespace Tests
             app.Query("INSERT INTO access_terminal (TerminalID, TerminalSN, TerminalName) VALUES ('T9A01', 'SN9A01', 'Door 9')");
             Browser page = app.Browser().Get(Root + "frmTerminalDept.aspx")
                 .Click("btnAssociateTerminalWithDept", "ddlTerminal", "T9A01", "ddlDepartment", dept.ToString());
-            Save(page, "td1");
             Assert.Contains("Terminal and department association is added successfully!", page.Text);
+            Assert.Contains("T9A01 D9 Terminals", page.Text);
             Assert.Equal(dept, app.Query("SELECT DepartmentID FROM access_terminal_dept WHERE TerminalID = 'T9A01'").Rows[0][0]);
+        }
+
+        [Fact]
+        public void BulkChangesNeedASelectedUserAndAChange()
+        {
+            User("A9051", "Idle");
+            Browser page = app.Browser().Get(Root + "frmBulkEditUser.aspx").Click("btnRefresh", "txtUserID", "A9051");
+            Assert.Contains("Select at least one user first.", page.Click("btnUserActive").Text);
+            Assert.Contains("There are no changes to commit.", page.Click("btnCommit").Text);
+        }
+
+        [Fact]
+        public void DuplicateDepartmentIsRefused()
+        {
+            Department("D9 Twice");
+            Browser page = app.Browser().Get(Root + "frmDepartment.aspx").Click("btnAdd", "txtDepartmentName", "D9 Twice", "txtDescription", "again");
+            Assert.Contains("Department name [D9 Twice] already exist in the database", page.Text);
+            Assert.Single(app.Query("SELECT * FROM access_department WHERE DepartmentName = 'D9 Twice'").Rows);
         }
 
         [Fact]
