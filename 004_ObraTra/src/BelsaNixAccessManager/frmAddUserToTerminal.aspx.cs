@@ -324,12 +324,12 @@ namespace ObraTra.BelsaNixAccessManager
             if (this.ddlDepartment.SelectedValue == "")
                 e.InputParameters["pDepartmentID"] = null;
             else
-                e.InputParameters["pDepartmentID"] = this.ddlDepartment.SelectedValue;
+                e.InputParameters["pDepartmentID"] = int.Parse(this.ddlDepartment.SelectedValue);
 
             if (this.ddlGroup.SelectedValue == "")
                 e.InputParameters["pGroupID"] = null;
             else
-                e.InputParameters["pGroupID"] = this.ddlGroup.SelectedValue;
+                e.InputParameters["pGroupID"] = int.Parse(this.ddlGroup.SelectedValue);
 
             // A fresh error object is created for each select and handed to the data source.
             // objDataSourceUser_Selected reads that same instance afterwards.

@@ -35,7 +35,9 @@
         <asp:BoundField DataField="MaxUser" HeaderText="Max Users" SortExpression="MaxUser" />
         <asp:BoundField DataField="CurrentStatus" HeaderText="Status" SortExpression="CurrentStatus" />
         <asp:TemplateField HeaderText="Pending Sync" />
-        <asp:ButtonField CommandName="Select2" Text="Details" CausesValidation="false" />
+        <asp:TemplateField>
+            <ItemTemplate><asp:LinkButton ID="lbtnDetails" runat="server" CommandName="Select2" CommandArgument='<%# Container.DisplayIndex %>' Text="Details" CausesValidation="false" /></ItemTemplate>
+        </asp:TemplateField>
     </Columns>
 </asp:GridView>
 <asp:ObjectDataSource ID="objDataSourceTerminalList" runat="server" TypeName="ObraTra.BelsaNixAccessManager.TerminalClass"
