@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -38,6 +39,16 @@ namespace Tests
         static string Row(Browser page, string grid, string label, string text)
         {
             return System.Text.RegularExpressions.Regex.Match(page.Html, grid + "_(ctl\\d+)_" + label + "(_\\d+)?\">" + text + "<").Groups[1].Value;
+        }
+
+        // A group's access right on a terminal as GroupClass.AddAccessRight saves it: one row a weekday under one AccessID.
+        void Right(string name, string group, long dept, string terminal, string pattern)
+        {
+            app.Query("INSERT INTO access_group (GroupName, DepartmentID) SELECT @p0, @p1 WHERE NOT EXISTS (SELECT 1 FROM access_group WHERE GroupName = @p0)", group, dept);
+            long access = (long)app.Query("SELECT COALESCE(MAX(AccessID), 0) + 1 FROM access_group_rights").Rows[0][0];
+            foreach (string day in new[] { "SUNDAY", "MONDAY", "TUESDAY", "WEDNESDAY", "THURSDAY", "FRIDAY", "SATURDAY", "HOLIDAY" })
+                app.Query("INSERT INTO access_group_rights (AccessID, AccessRightName, GroupID, TerminalSN, WeekDay, TimePattern, QuickAccess) " +
+                    "SELECT @p0, @p1, GroupID, @p2, @p3, @p4, 0 FROM access_group WHERE GroupName = @p5", access, name, terminal, day, pattern, group);
         }
 
         string Pattern(string right, string day)
@@ -113,6 +124,87 @@ namespace Tests
             Assert.Contains("The users have been copied.", page.Text);
             Assert.Contains("B9001 T9B04", page.Text);
             Assert.Equal(2, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0 AND User_ID IN ('B9001', 'B9002')", "T9B04").Rows.Count);
+        }
+    
+        [Fact]
+        public void AccessRightsAreCopiedToAnotherTerminal()
+        {
+            long dept = Department("9b Doors");
+            Terminal("T9B05", "9b North");
+            Terminal("T9B06", "9b South");
+            string nights = new string('0', 40) + new string('1', 8);
+            Right("9b Night", "9b Cleaners", dept, "T9B05", nights);
+            Right("9b Old", "9b Cleaners", dept, "T9B06", new string('1', 48));
+            Browser page = app.Browser().Get(Folder + "frmTerminalCopyAccessRight.aspx")
+                .PostBack("ddlSourceTerminal", "", "ddlSourceTerminal", "T9B05")
+                .PostBack("ddlDestinationTerminal", "", "ddlDestinationTerminal", "T9B06");
+            Assert.Contains("9b Night 9b Doors 9b Cleaners", page.Text);
+            Assert.Contains("9b Old 9b Doors 9b Cleaners", page.Text);
+            page.Click("btnSubmit");
+            Assert.Contains("The access rights have been copied.", page.Text);
+            Assert.Contains("T9B06 9b Doors 9b Cleaners", page.Text);
+            Assert.DoesNotContain("9b Old", page.Text);
+            DataTable copied = app.Query("SELECT TimePattern FROM access_group_rights WHERE TerminalSN = @p0", "T9B06");
+            Assert.Equal(8, copied.Rows.Count);
+            Assert.All(copied.Rows.Cast<DataRow>(), r => Assert.Equal(nights, r["TimePattern"]));
+        }
+    
+        [Fact]
+        public void TriggersAreCopiedToAnotherTerminal()
+        {
+            Terminal("T9B07", "9b East");
+            Terminal("T9B08", "9b West");
+            string mornings = new string('0', 14) + "11" + new string('0', 32);
+            // A trigger with its Monday schedule, as the trigger schedule setup saves it.
+            app.Query("INSERT INTO access_trigger_term (TerminalID, TriggerID, TriggerName, TriggerStatus, Event) VALUES (@p0, 2, @p1, 1, 3)", "T9B07", "9b Bell");
+            app.Query("INSERT INTO access_trigger_term_schedule (TriggerTermID, WeekDay, TimePattern) SELECT ID, @p1, @p2 FROM access_trigger_term WHERE TerminalID = @p0", "T9B07", "MONDAY", mornings);
+            Browser page = app.Browser().Get(Folder + "frmTerminalCopyTrigger.aspx")
+                .PostBack("ddlSourceTerminal", "", "ddlSourceTerminal", "T9B07")
+                .PostBack("ddlDestinationTerminal", "", "ddlDestinationTerminal", "T9B08");
+            Assert.Contains("T9B07 2 9b Bell 1", page.Text);
+            page.Click("btnSubmit");
+            Assert.Contains("The triggers have been copied.", page.Text);
+            Assert.Contains("T9B08 2 9b Bell 1", page.Text);
+            DataTable copied = app.Query("SELECT t.TriggerID, t.Event, s.WeekDay, s.TimePattern FROM access_trigger_term t JOIN access_trigger_term_schedule s ON s.TriggerTermID = t.ID WHERE t.TerminalID = @p0", "T9B08");
+            Assert.Equal(1, copied.Rows.Count);
+            Assert.Equal(new object[] { 2L, 3L, "MONDAY", mornings }, copied.Rows[0].ItemArray);
+        }
+    
+        [Fact]
+        public void CopiesRefuseTheSameTerminal()
+        {
+            Terminal("T9B09", "9b Annex");
+            foreach (string copy in new[] { "frmTerminalCopyUser.aspx", "frmTerminalCopyAccessRight.aspx", "frmTerminalCopyTrigger.aspx" })
+            {
+                Browser page = app.Browser().Get(Folder + copy)
+                    .Click("btnSubmit", "ddlSourceTerminal", "T9B09", "ddlDestinationTerminal", "T9B09");
+                Assert.Contains("The source and destination terminals must be different.", page.Text);
+            }
+            Assert.Equal(0L, app.Query("SELECT (SELECT COUNT(*) FROM access_terminal_user WHERE TerminalID = @p0) + (SELECT COUNT(*) FROM access_sync_db WHERE TerminalID = @p0)", "T9B09").Rows[0][0]);
+        }
+
+        [Fact]
+        public void RefusedInputsShowTheCodesMessages()
+        {
+            long dept = Department("9b Doors");
+            User("B9003", "9b Cole", dept);
+            User("B9004", "9b Dunn", dept);
+            Terminal("T9B10", "9b Small");
+            app.Query("UPDATE access_terminal SET MaxUser = 1 WHERE TerminalID = @p0", "T9B10");
+
+            Browser page = app.Browser().Get(Folder + "frmAddAccessRight.aspx")
+                .Click("btnModify", "chkDayMon", "on", "ddlTimeHourFrom", "10", "ddlTimeHourTo", "09", "ddlTimeSet", "1");
+            Assert.Contains("The start time must not be later than the end time.", page.Text);
+
+            page = app.Browser().Get(Folder + "frmAddUserToTerminal.aspx")
+                .PostBack("ddlTerminalList", "", "ddlTerminalList", "T9B10")
+                .Click("btnSearch", "ddlDepartment", dept.ToString())
+                .Click("btnAddUser");
+            Assert.Contains("Select the users to add first.", page.Text);
+            page.Click("btnAddUser", "gvUser$" + Row(page, "gvUser", "lblUserID", "B9003") + "$chkGridview", "on",
+                "gvUser$" + Row(page, "gvUser", "lblUserID", "B9004") + "$chkGridview", "on").Click("btnCommit");
+            Assert.Contains("The number of users for the terminal exceed.", page.Text);
+            Assert.Equal(0, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0", "T9B10").Rows.Count);
         }
     }
 }
