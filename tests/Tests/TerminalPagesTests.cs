@@ -86,7 +86,7 @@ namespace Tests
             Assert.Equal(0, app.Query("SELECT * FROM access_group_rights WHERE AccessRightName = @p0", "9b Day").Rows.Count);
             Assert.Equal(0L, app.Query("SELECT MAX(QuickAccess) FROM access_group_rights WHERE AccessRightName = @p0", "9b Day2").Rows[0][0]);
         }
-    
+
         [Fact]
         public void TerminalsAreListedWithTheirDetails()
         {
@@ -125,7 +125,7 @@ namespace Tests
             Assert.Contains("B9001 T9B04", page.Text);
             Assert.Equal(2, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0 AND User_ID IN ('B9001', 'B9002')", "T9B04").Rows.Count);
         }
-    
+
         [Fact]
         public void AccessRightsAreCopiedToAnotherTerminal()
         {
@@ -148,7 +148,7 @@ namespace Tests
             Assert.Equal(8, copied.Rows.Count);
             Assert.All(copied.Rows.Cast<DataRow>(), r => Assert.Equal(nights, r["TimePattern"]));
         }
-    
+
         [Fact]
         public void TriggersAreCopiedToAnotherTerminal()
         {
@@ -169,7 +169,7 @@ namespace Tests
             Assert.Equal(1, copied.Rows.Count);
             Assert.Equal(new object[] { 2L, 3L, "MONDAY", mornings }, copied.Rows[0].ItemArray);
         }
-    
+
         [Fact]
         public void CopiesRefuseTheSameTerminal()
         {
