@@ -68,6 +68,7 @@ namespace SqlServerStandIn
         static string Aliases(string s)
         {
             var selects = Regex.Matches(s, @"\bSELECT\s+(?:(?:DISTINCT|ALL)\s+)?", I);
+            bool ordered = Regex.IsMatch(s, @"\bORDER\s+BY\b", I);
             for (int k = selects.Count - 1; k >= 0; k--)
             {
                 int start = selects[k].Index + selects[k].Length, depth = 0, i;
@@ -85,6 +86,9 @@ namespace SqlServerStandIn
                 {
                     string item = s.Substring(items[j][0], items[j][1] - items[j][0]);
                     var m = Regex.Match(item, @"^(\s*)(\w+|""[^""]+""|\[[^\]]+\])\s*=(?![=<>])\s*(.+?)(\s*)$", RegexOptions.Singleline);
+                    // "t.Col" gets "AS Col", so that "ORDER BY Col" names that output column, as in SQL Server.
+                    var q = Regex.Match(item, @"^(\s*\w+\.(\w+))(\s*)$");
+                    if (ordered && q.Success) { s = s.Substring(0, items[j][0]) + q.Groups[1].Value + " AS " + q.Groups[2].Value + q.Groups[3].Value + s.Substring(items[j][1]); continue; }
                     if (!m.Success) continue;
                     string rewritten = m.Groups[1].Value + m.Groups[3].Value + " AS " + m.Groups[2].Value + m.Groups[4].Value;
                     s = s.Substring(0, items[j][0]) + rewritten + s.Substring(items[j][1]);

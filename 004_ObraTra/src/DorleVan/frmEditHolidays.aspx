@@ -35,7 +35,7 @@
 </table>
 <%-- Column order is read by the code: 0 selection, 1 hidden holiday ID (lblHolID), 2 lblFromDate, 3 lblToDate. --%>
 <asp:GridView ID="gvHoliday" runat="server" AutoGenerateColumns="false" DataSourceID="objDataSourceHoliday"
-    OnRowCreated="gvHoliday_RowCreated" OnRowDataBound="gvHoliday_RowDataBound" EmptyDataText="No holiday">
+    OnRowCreated="gvHoliday_RowCreated" OnRowDataBound="gvHoliday_RowDataBound">
     <Columns>
         <asp:TemplateField>
             <HeaderTemplate><asp:CheckBox ID="chkSelectAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkSelectAll_CheckedChanged" /></HeaderTemplate>

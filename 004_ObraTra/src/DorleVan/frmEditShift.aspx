@@ -8,7 +8,7 @@
 <uc:MessageController ID="ucMessageBox" runat="server" Visible="false" />
 <%-- Column order is read by the code: 0 selection, 1 hidden shift ID; Select opens the edit popup for DataKeys[SelectedIndex]. --%>
 <asp:GridView ID="gvShift" runat="server" AutoGenerateColumns="false" DataSourceID="objDataSourceShift" DataKeyNames="Shift_ID"
-    OnRowCreated="gvShift_RowCreated" OnSelectedIndexChanged="gvShift_SelectedIndexChanged" EmptyDataText="No shift">
+    OnRowCreated="gvShift_RowCreated" OnSelectedIndexChanged="gvShift_SelectedIndexChanged">
     <Columns>
         <asp:TemplateField>
             <HeaderTemplate><asp:CheckBox ID="chkSelectAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkSelectAll_CheckedChanged" /></HeaderTemplate>

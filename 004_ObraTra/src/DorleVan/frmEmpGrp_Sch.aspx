@@ -15,7 +15,7 @@
 <%-- Column order is read by the code: 0 selection, 1 hidden shift ID. All shifts are listed (no paging), since assigning replaces the group's schedule with the ticked rows. --%>
 <div id="GridViewDIVUser" runat="server">
     <asp:GridView ID="gvShift" runat="server" AutoGenerateColumns="false" DataSourceID="objDataSourceShift"
-        OnRowCreated="gvShift_RowCreated" EmptyDataText="No shift">
+        OnRowCreated="gvShift_RowCreated">
         <Columns>
             <asp:TemplateField>
                 <HeaderTemplate><asp:CheckBox ID="chkSelectAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkSelectAll_CheckedChanged" /></HeaderTemplate>

@@ -59,7 +59,7 @@
             </table>
             <%-- Column order is read by the code: 0 selection, 1 hidden rate SID. --%>
             <asp:GridView ID="gvBasicRate" runat="server" AutoGenerateColumns="false" DataSourceID="objDataSourceBasicRate"
-                OnRowCreated="gvBasicRate_RowCreated" EmptyDataText="No basic rate">
+                OnRowCreated="gvBasicRate_RowCreated">
                 <Columns>
                     <asp:TemplateField>
                         <HeaderTemplate><asp:CheckBox ID="chkSelectAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkSelectAll_CheckedChanged" /></HeaderTemplate>

@@ -1,0 +1,90 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Pages")]
+    public class TimeAttendancePagesTests
+    {
+        readonly PagesFixture app;
+
+        public TimeAttendancePagesTests(PagesFixture app) { this.app = app; }
+
+        [Fact]
+        public void ShiftWithBreakAndRoundingIsAddedAndListed()
+        {
+            Browser page = app.Browser().Get("/DorleVan/frmShift.aspx").Click("btnAdd", "txtShiftName", "12Day", "chkDayMon", "on", "chkDayTue", "on",
+                "ddlStartTimeHour", "08", "ddlEndHour", "17", "txtStartGrace", "05", "txtEndGrace", "10",
+                "ddlBreakStartHour", "12", "ddlBreakEndHour", "13", "txtBreakLength", "01:00",
+                "rblTimeRoundType1", "1", "txtFrom1", "07:30", "txtTo1", "08:00", "ddlAmount1", "15", "txtBreak1", "07");
+            Assert.Contains("Shift [12Day] has been added successfully", page.Text);
+            Assert.Contains("12Day 08:00 17:00 5 10", page.Text);
+            DataRow shift = app.Query("SELECT s.Shift_Mon, s.Shift_Wed, strftime('%H:%M', s.Shift_Start), b.Break_Length, strftime('%H:%M', r.Round_FromDT), r.Round_Type, r.Round_Amount, r.Mid_Point "
+                + "FROM timeatt_shifts s JOIN timeatt_shifts_break b ON b.Shift_ID = s.Shift_ID JOIN timeatt_shifts_round r ON r.Shift_ID = s.Shift_ID AND r.Round_ID = 1 WHERE s.Shift_Name = @p0", "12Day").Rows[0];
+            Assert.Equal("True False 08:00 60 07:30 1 15 7", string.Join(" ", shift.ItemArray));
+        }
+
+        [Fact]
+        public void ShiftIsEditedFromTheList()
+        {
+            AddShift("12Edit");
+            Browser page = app.Browser().Get("/DorleVan/frmEditShift.aspx");
+            page.PostBack("gvShift", Command(page, "12Edit", "Select"));
+            page.Click("btnUpdate", "txtShiftName", "12Night", "ddlStartTimeHour", "20", "txtEndGrace", "15", "txtBreakLength", "00:45");
+            Assert.Contains("Shift [12Night] has been updated successfully", page.Text);
+            Assert.Contains("12Night 20:00 17:00 0 15", page.Text);
+            DataRow shift = app.Query("SELECT strftime('%H:%M', s.Shift_Start), s.End_Grace, b.Break_Length FROM timeatt_shifts s JOIN timeatt_shifts_break b ON b.Shift_ID = s.Shift_ID WHERE s.Shift_Name = @p0", "12Night").Rows[0];
+            Assert.Equal("20:00 15 45", string.Join(" ", shift.ItemArray));
+        }
+
+        [Fact]
+        public void ShiftRatesAreSavedAndListed()
+        {
+            if (app.Query("SELECT * FROM timeatt_misctype WHERE Misc_ID = 'rtp' AND Misc_TypeID = 1201").Rows.Count == 0)
+                app.Query("INSERT INTO timeatt_misctype (Misc_ID, Misc_TypeID, Misc_Type) VALUES ('rtp', 1201, @p0)", "12Normal");
+            string shiftID = AddShift("12Rate");
+            Browser page = app.Browser().Get("/DorleVan/frmShiftRate.aspx").PostBack("ddlShiftID", "", "ddlShiftID", shiftID)
+                .Click("btnUpdateBasicRate", "ddlBasicRateType", "1201", "txtBasicRate", "12.5", "chkDayMon", "on");
+            Assert.Contains("Basic rate is updated successfully", page.Text);
+            Assert.Contains("12Rate Monday 12Normal 12.5", page.Text);
+            page.Click("btnAddOvertimeRate", "ddlOvertimeRateType", "1201", "txtOvertimeRate", "1.5", "txtOvertimeHour", "2");
+            Assert.Contains("Late Overtime Rate is added successfully", page.Text);
+            Assert.Contains("12Rate 12Normal 1.5 2", page.Text);
+            DataTable rates = app.Query("SELECT Order_Sh_Day_ID, RateCategory, Shift_Rate, Duration FROM timeatt_shifts_rate WHERE Shift_ID = @p0 ORDER BY SID", shiftID);
+            Assert.Equal(new[] { "1 1 12.5 0", "1 2 1.5 2" }, rates.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)));
+        }
+
+        string AddShift(string name)
+        {
+            app.Browser().Get("/DorleVan/frmShift.aspx").Click("btnAdd", "txtShiftName", name, "chkDayMon", "on",
+                "ddlStartTimeHour", "08", "ddlEndHour", "17", "ddlBreakStartHour", "12", "ddlBreakEndHour", "13", "txtBreakLength", "01:00");
+            return app.Query("SELECT Shift_ID FROM timeatt_shifts WHERE Shift_Name = @p0", name).Rows[0][0].ToString();
+        }
+
+        // The argument of a grid command (Select$2, Delete$0, ...) in the row that shows text.
+        static string Command(Browser page, string text, string command)
+        {
+            foreach (Match row in Regex.Matches(page.Html, "<tr.*?</tr>", RegexOptions.Singleline))
+                if (row.Value.Contains(text)) return Regex.Match(row.Value, command + "\\$\\d+").Value;
+            throw new ArgumentException(text + " not listed on " + page.Path);
+        }
+
+        [Fact]
+        public void Scratch()
+        {
+            string report = "";
+            foreach (string p in "frmDefault frmShift frmEditShift frmShiftRate frmEmp_Grp frmEmpGrp_Sch frmEmp_GrpType frmEmp_Type frmEmpUser frmLeaveTy frmEmp_Leave frmHolidays frmEditHolidays rptAbsPre rptFILO rptIOAtt rptIODt rptLate SessionKeepAlive".Split(' '))
+            {
+                var b = app.Browser();
+                try { b.Get("/DorleVan/" + p + ".aspx"); report += p + " OK " + b.Path + "\n"; }
+                catch (Exception e) { report += p + " FAIL " + e.Message.Substring(0, Math.Min(300, e.Message.Length)) + "\n"; }
+                File.WriteAllText("/tmp/i12/" + p + ".html", b.Html ?? "");
+            }
+            File.WriteAllText("/tmp/i12/report.txt", report);
+        }
+    }
+}
