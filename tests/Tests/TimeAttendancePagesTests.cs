@@ -33,7 +33,7 @@ namespace Tests
         {
             AddShift("12Edit");
             Browser page = app.Browser().Get("/DorleVan/frmEditShift.aspx");
-            page.PostBack("gvShift", Command(page, "12Edit", "Select"));
+            page.PostBack("gvShift", InRow(page, "12Edit", @"Select\$\d+"));
             page.Click("btnUpdate", "txtShiftName", "12Night", "ddlStartTimeHour", "20", "txtEndGrace", "15", "txtBreakLength", "00:45");
             Assert.Contains("Shift [12Night] has been updated successfully", page.Text);
             Assert.Contains("12Night 20:00 17:00 0 15", page.Text);
@@ -65,12 +65,81 @@ namespace Tests
             return app.Query("SELECT Shift_ID FROM timeatt_shifts WHERE Shift_Name = @p0", name).Rows[0][0].ToString();
         }
 
-        // The argument of a grid command (Select$2, Delete$0, ...) in the row that shows text.
-        static string Command(Browser page, string text, string command)
+        // What pattern finds in the grid row that shows text: a command's argument (Select$2), a check box's name.
+        static string InRow(Browser page, string text, string pattern)
         {
             foreach (Match row in Regex.Matches(page.Html, "<tr.*?</tr>", RegexOptions.Singleline))
-                if (row.Value.Contains(text)) return Regex.Match(row.Value, command + "\\$\\d+").Value;
+                if (row.Value.Contains(text)) return Regex.Match(row.Value, pattern).Value;
             throw new ArgumentException(text + " not listed on " + page.Path);
+        }
+
+        [Fact]
+        public void GroupIsAddedWithItsSchedule()
+        {
+            Browser page = app.Browser().Get("/DorleVan/frmEmp_Grp.aspx").Click("btnAdd", "txtGroupName", "12Office", "txtDescription", "12 office staff");
+            Assert.Contains("Employee group type [12Office] has been added successfully", page.Text);
+            Assert.Contains("12Office 12 office staff", page.Text);
+            string groupID = app.Query("SELECT EmpGroup_ID FROM timeatt_empgroup WHERE Emp_Group = @p0", "12Office").Rows[0][0].ToString();
+            string shiftID = AddShift("12Sched");
+            page = app.Browser().Get("/DorleVan/frmEmpGrp_Sch.aspx").PostBack("ddlGroupType", "", "ddlGroupType", groupID);
+            page.Click("btnAssign", InRow(page, "12Sched", @"[\w$]+\$chkGridview"), "on");
+            File.WriteAllText("/tmp/i12/sch.html", page.Html);
+            Assert.Contains("Group [12Office]'s schedule is updated successfully", page.Text);
+            Assert.Equal(shiftID, app.Query("SELECT Shift_ID FROM timeatt_empgroup_sch WHERE EmpGroup_ID = @p0", groupID).Rows[0][0].ToString());
+        }
+
+        [Fact]
+        public void EmployeeTypeIsAddedAndListed()
+        {
+            Browser page = app.Browser().Get("/DorleVan/frmEmp_Type.aspx").Click("btnAdd", "txtEmployeeType", "12Contract", "txtDescription", "12 contract staff");
+            Assert.Contains("Employee type [12Contract] has been added successfully", page.Text);
+            Assert.Contains("12Contract 12 contract staff", page.Text);
+            Assert.Equal("12 contract staff", app.Query("SELECT EmpTypeDesc FROM timeatt_emptype WHERE EmpTypeName = @p0", "12Contract").Rows[0][0]);
+        }
+
+        [Fact]
+        public void EmployeeDetailIsEntered()
+        {
+            AddUser("D1201", "Ann");
+            string groupID = AddGroup("12Shop"), typeID = AddType("12Part");
+            Browser page = app.Browser().Get("/DorleVan/frmEmpUser.aspx")
+                .Click("btnSubmit", "ddlUserID", "D1201", "txtEmployeeNo", "E1201", "ddlGroupType", groupID, "ddlEmpoyeeType", typeID);
+            File.WriteAllText("/tmp/i12/emp.html", page.Html);
+            Assert.Contains("Employee details of User ID [D1201] has been added successfully", page.Text);
+            Assert.Contains("D1201 Ann E1201 12Shop 12Part", page.Text);
+            Assert.Equal("E1201 " + groupID + " " + typeID, string.Join(" ", app.Query("SELECT EmpNo, EmpGroup_ID, Emp_Type FROM timeatt_useremp WHERE User_ID = @p0", "D1201").Rows[0].ItemArray));
+        }
+
+        [Fact]
+        public void EmployeesAreAssignedGroupAndType()
+        {
+            AddUser("D1202", "Bob");
+            app.Browser().Get("/DorleVan/frmEmpUser.aspx").Click("btnSubmit", "ddlUserID", "D1202", "txtEmployeeNo", "E1202");
+            string groupID = AddGroup("12Store"), typeID = AddType("12Temp");
+            Browser page = app.Browser().Get("/DorleVan/frmEmp_GrpType.aspx").Click("btnSearch", "txtEmployeeNo", "E1202");
+            page.Click("btnAssign", InRow(page, "D1202", @"[\w$]+\$chkGridview"), "on", "ddlAssignGroupType", groupID, "ddlAssignEmpoyeeType", typeID);
+            File.WriteAllText("/tmp/i12/assign.html", page.Html);
+            Assert.Contains("Group type or employee type are assigned successfully", page.Text);
+            Assert.Contains("D1202 Bob E1202 12Store 12Temp", page.Text);
+            Assert.Equal(groupID + " " + typeID, string.Join(" ", app.Query("SELECT EmpGroup_ID, Emp_Type FROM timeatt_useremp WHERE User_ID = @p0", "D1202").Rows[0].ItemArray));
+        }
+
+        void AddUser(string id, string firstName)
+        {
+            if (app.Query("SELECT User_ID FROM access_user WHERE User_ID = @p0", id).Rows.Count == 0)
+                app.Query("INSERT INTO access_user (User_ID, User_FirstName, User_LastName, User_OtherName, User_active) VALUES (@p0, @p1, '', '', 1)", id, firstName);
+        }
+
+        string AddGroup(string name)
+        {
+            app.Browser().Get("/DorleVan/frmEmp_Grp.aspx").Click("btnAdd", "txtGroupName", name, "txtDescription", name + " staff");
+            return app.Query("SELECT EmpGroup_ID FROM timeatt_empgroup WHERE Emp_Group = @p0", name).Rows[0][0].ToString();
+        }
+
+        string AddType(string name)
+        {
+            app.Browser().Get("/DorleVan/frmEmp_Type.aspx").Click("btnAdd", "txtEmployeeType", name, "txtDescription", name + " staff");
+            return app.Query("SELECT EmpTypeID FROM timeatt_emptype WHERE EmpTypeName = @p0", name).Rows[0][0].ToString();
         }
 
         [Fact]
