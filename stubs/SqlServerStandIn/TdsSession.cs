@@ -305,6 +305,10 @@ namespace SqlServerStandIn
                     byte[] bytes = max == 0xFFFF ? ReadPlp(rd) : (length = rd.ReadUInt16()) == 0xFFFF ? null : rd.ReadBytes(length);
                     p.Kind = text ? Kind.NVarChar : Kind.VarBinary;
                     p.Value = bytes == null || !text ? bytes : (object)Decode(type, bytes);
+                    // A date sent as text in the caller's culture ("2024-03-04 12:00:00 AM") is kept as
+                    // SQL Server reads it into a datetime column.
+                    DateTime shown;
+                    if (p.Value is string && DateTime.TryParseExact((string)p.Value, "yyyy-MM-dd h:mm:ss tt", Inv, DateTimeStyles.None, out shown)) p.Value = DateText(shown);
                     break;
                 case 0x63: case 0x23: case 0x22: // ntext, text, image
                     rd.ReadInt32();

@@ -124,6 +124,33 @@ namespace Tests
             Assert.Equal(groupID + " " + typeID, string.Join(" ", app.Query("SELECT EmpGroup_ID, Emp_Type FROM timeatt_useremp WHERE User_ID = @p0", "D1202").Rows[0].ItemArray));
         }
 
+        [Fact]
+        public void LeaveTypeIsAddedAndANameAlreadyUsedIsRefused()
+        {
+            Browser page = app.Browser().Get("/DorleVan/frmLeaveTy.aspx").Click("btnAdd", "txtLeaveType", "12Annual", "txtDescription", "12 annual leave");
+            Assert.Contains("Leave type [12Annual] has been added successfully", page.Text);
+            Assert.Contains("12Annual 12 annual leave", page.Text);
+            page.Click("btnAdd", "txtLeaveType", "12Annual", "txtDescription", "again");
+            Assert.Contains("Leave type [12Annual] is already exist in database", page.Text);
+            Assert.Equal("12 annual leave", app.Query("SELECT group_concat(Description) FROM timeatt_leaveType WHERE Leave_Type = @p0", "12Annual").Rows[0][0]);
+        }
+
+        [Fact]
+        public void LeaveIsAddedForAUser()
+        {
+            AddUser("D1203", "Cay");
+            app.Browser().Get("/DorleVan/frmEmpUser.aspx").Click("btnSubmit", "ddlUserID", "D1203", "txtEmployeeNo", "E1203");
+            app.Browser().Get("/DorleVan/frmLeaveTy.aspx").Click("btnAdd", "txtLeaveType", "12Sick", "txtDescription", "12 sick leave");
+            string typeID = app.Query("SELECT Leave_TypeID FROM timeatt_leaveType WHERE Leave_Type = @p0", "12Sick").Rows[0][0].ToString();
+            Browser page = app.Browser().Get("/DorleVan/frmEmp_Leave.aspx")
+                .Click("btnAdd", "ddlUserID", "D1203", "txtFromDate", "2024-03-04", "txtToDate", "2024-03-05", "ddlLeaveType", typeID);
+            File.WriteAllText("/tmp/i12/leave.html", page.Html);
+            Assert.Contains("Employee leave is added successfully", page.Text);
+            Assert.Contains("D1203 E1203 Cay 2024-03-04", page.Text);
+            DataTable leave = app.Query("SELECT date(Leave_Date), Leave_Type FROM timeatt_empLeave WHERE User_ID = @p0 ORDER BY Leave_Date", "D1203");
+            Assert.Equal(new[] { "2024-03-04 " + typeID, "2024-03-05 " + typeID }, leave.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)));
+        }
+
         void AddUser(string id, string firstName)
         {
             if (app.Query("SELECT User_ID FROM access_user WHERE User_ID = @p0", id).Rows.Count == 0)
