@@ -151,6 +151,24 @@ namespace Tests
             Assert.Equal(new[] { "2024-03-04 " + typeID, "2024-03-05 " + typeID }, leave.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)));
         }
 
+        [Fact]
+        public void HolidaysAreAddedThenFoundAndRemoved()
+        {
+            Browser page = app.Browser().Get("/DorleVan/frmHolidays.aspx").PostBack("rblHolidayType", "", "rblHolidayType", "2")
+                .Click("btnAdd", "txtFromDate", "2031-12-24", "txtToDate", "2031-12-26", "txtDescription", "12 Christmas", "chkAnnualHoliday", "on");
+            File.WriteAllText("/tmp/i12/hol.html", page.Html);
+            Assert.Contains("Holiday is added successfully", page.Text);
+            Assert.Contains("2031-12-24 2031-12-26 12 Christmas", page.Text);
+            Assert.Equal(3L, app.Query("SELECT count(*) FROM timeatt_holidays WHERE Description = @p0 AND Annual_Holiday = 1", "12 Christmas").Rows[0][0]);
+
+            page = app.Browser().Get("/DorleVan/frmEditHolidays.aspx").Click("btnSearch", "txtFromDate", "2031-12-01", "txtToDate", "2031-12-31", "txtDescription", "12 Christmas");
+            File.WriteAllText("/tmp/i12/hol2.html", page.Html);
+            Assert.Contains("2031-12-24 2031-12-26 12 Christmas", page.Text);
+            page.Click("btnRemove", InRow(page, "2031-12-24", @"[\w$]+\$chkGridview"), "on");
+            Assert.Contains("Holidays are deleted successfully", page.Text);
+            Assert.Equal(0L, app.Query("SELECT count(*) FROM timeatt_holidays WHERE Description = @p0", "12 Christmas").Rows[0][0]);
+        }
+
         void AddUser(string id, string firstName)
         {
             if (app.Query("SELECT User_ID FROM access_user WHERE User_ID = @p0", id).Rows.Count == 0)
