@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -83,7 +82,6 @@ namespace Tests
             string shiftID = AddShift("12Sched");
             page = app.Browser().Get("/DorleVan/frmEmpGrp_Sch.aspx").PostBack("ddlGroupType", "", "ddlGroupType", groupID);
             page.Click("btnAssign", InRow(page, "12Sched", @"[\w$]+\$chkGridview"), "on");
-            File.WriteAllText("/tmp/i12/sch.html", page.Html);
             Assert.Contains("Group [12Office]'s schedule is updated successfully", page.Text);
             Assert.Equal(shiftID, app.Query("SELECT Shift_ID FROM timeatt_empgroup_sch WHERE EmpGroup_ID = @p0", groupID).Rows[0][0].ToString());
         }
@@ -104,7 +102,6 @@ namespace Tests
             string groupID = AddGroup("12Shop"), typeID = AddType("12Part");
             Browser page = app.Browser().Get("/DorleVan/frmEmpUser.aspx")
                 .Click("btnSubmit", "ddlUserID", "D1201", "txtEmployeeNo", "E1201", "ddlGroupType", groupID, "ddlEmpoyeeType", typeID);
-            File.WriteAllText("/tmp/i12/emp.html", page.Html);
             Assert.Contains("Employee details of User ID [D1201] has been added successfully", page.Text);
             Assert.Contains("D1201 Ann E1201 12Shop 12Part", page.Text);
             Assert.Equal("E1201 " + groupID + " " + typeID, string.Join(" ", app.Query("SELECT EmpNo, EmpGroup_ID, Emp_Type FROM timeatt_useremp WHERE User_ID = @p0", "D1201").Rows[0].ItemArray));
@@ -118,7 +115,6 @@ namespace Tests
             string groupID = AddGroup("12Store"), typeID = AddType("12Temp");
             Browser page = app.Browser().Get("/DorleVan/frmEmp_GrpType.aspx").Click("btnSearch", "txtEmployeeNo", "E1202");
             page.Click("btnAssign", InRow(page, "D1202", @"[\w$]+\$chkGridview"), "on", "ddlAssignGroupType", groupID, "ddlAssignEmpoyeeType", typeID);
-            File.WriteAllText("/tmp/i12/assign.html", page.Html);
             Assert.Contains("Group type or employee type are assigned successfully", page.Text);
             Assert.Contains("D1202 Bob E1202 12Store 12Temp", page.Text);
             Assert.Equal(groupID + " " + typeID, string.Join(" ", app.Query("SELECT EmpGroup_ID, Emp_Type FROM timeatt_useremp WHERE User_ID = @p0", "D1202").Rows[0].ItemArray));
@@ -144,7 +140,6 @@ namespace Tests
             string typeID = app.Query("SELECT Leave_TypeID FROM timeatt_leaveType WHERE Leave_Type = @p0", "12Sick").Rows[0][0].ToString();
             Browser page = app.Browser().Get("/DorleVan/frmEmp_Leave.aspx")
                 .Click("btnAdd", "ddlUserID", "D1203", "txtFromDate", "2024-03-04", "txtToDate", "2024-03-05", "ddlLeaveType", typeID);
-            File.WriteAllText("/tmp/i12/leave.html", page.Html);
             Assert.Contains("Employee leave is added successfully", page.Text);
             Assert.Contains("D1203 E1203 Cay 2024-03-04", page.Text);
             DataTable leave = app.Query("SELECT date(Leave_Date), Leave_Type FROM timeatt_empLeave WHERE User_ID = @p0 ORDER BY Leave_Date", "D1203");
@@ -156,17 +151,82 @@ namespace Tests
         {
             Browser page = app.Browser().Get("/DorleVan/frmHolidays.aspx").PostBack("rblHolidayType", "", "rblHolidayType", "2")
                 .Click("btnAdd", "txtFromDate", "2031-12-24", "txtToDate", "2031-12-26", "txtDescription", "12 Christmas", "chkAnnualHoliday", "on");
-            File.WriteAllText("/tmp/i12/hol.html", page.Html);
             Assert.Contains("Holiday is added successfully", page.Text);
             Assert.Contains("2031-12-24 2031-12-26 12 Christmas", page.Text);
             Assert.Equal(3L, app.Query("SELECT count(*) FROM timeatt_holidays WHERE Description = @p0 AND Annual_Holiday = 1", "12 Christmas").Rows[0][0]);
 
             page = app.Browser().Get("/DorleVan/frmEditHolidays.aspx").Click("btnSearch", "txtFromDate", "2031-12-01", "txtToDate", "2031-12-31", "txtDescription", "12 Christmas");
-            File.WriteAllText("/tmp/i12/hol2.html", page.Html);
             Assert.Contains("2031-12-24 2031-12-26 12 Christmas", page.Text);
             page.Click("btnRemove", InRow(page, "2031-12-24", @"[\w$]+\$chkGridview"), "on");
             Assert.Contains("Holidays are deleted successfully", page.Text);
             Assert.Equal(0L, app.Query("SELECT count(*) FROM timeatt_holidays WHERE Description = @p0", "12 Christmas").Rows[0][0]);
+        }
+
+        // The report pages read tables that SQL Server report procedures (not in this code) fill from
+        // the event logs; the rows put there stand for that output.
+        [Fact]
+        public void FirstInLastOutReportShowsItsRows()
+        {
+            app.Query("INSERT INTO timeatt_report_FILO (UserID, EmpNo, UserFirstName, ShiftID, ShiftStartDateTime) VALUES (@p0, @p1, @p2, 0, @p3)", "D1204", "E1204", "12Dan", "2030-05-06 08:00:00");
+            Browser page = app.Browser().Get("/DorleVan/rptFILO.aspx").Click("btnSearch", "txtFromDate", "2030-05-06", "txtToDate", "2030-05-06");
+            Assert.Contains("D1204 E1204 12Dan 0 2030-05-06 8:00:00 AM", page.Text);
+        }
+
+        [Fact]
+        public void InOutDetailReportShowsItsRows()
+        {
+            app.Query("INSERT INTO timeatt_report_InOutDetail (UserID, EmpNo, UserFirstName, TimeIn, TimeOut) VALUES (@p0, @p1, @p2, @p3, @p4)", "D1205", "E1205", "12Eve", "2030-05-08 08:05:00", "2030-05-08 17:10:00");
+            Browser page = app.Browser().Get("/DorleVan/rptIODt.aspx").Click("btnSearch", "txtFromDate", "2030-05-08", "txtToDate", "2030-05-08");
+            // RowDate and SortDateTime are computed by the query from TimeIn.
+            Assert.Contains("D1205 E1205 12Eve 2030-05-08 8:05:00 AM 2030-05-08 5:10:00 PM 2030-05-08 12:00:00 AM 2030-05-08 8:05:00 AM", page.Text);
+        }
+
+        [Fact]
+        public void InOutAttendanceReportShowsItsRows()
+        {
+            app.Query("INSERT INTO timeatt_report_InOutDetail (UserID, EmpNo, UserFirstName, TimeIn, TimeOut) VALUES (@p0, @p1, @p2, @p3, @p4)", "D1206", "E1206", "12Fay", "2030-05-09 08:05:00", "2030-05-09 17:10:00");
+            Browser page = app.Browser().Get("/DorleVan/rptIOAtt.aspx").Click("btnSearch", "txtFromDate", "2030-05-09", "txtToDate", "2030-05-09");
+            Assert.Contains("D1206 E1206 12Fay 2030-05-09 8:05:00 AM 2030-05-09 5:10:00 PM 2030-05-09 12:00:00 AM", page.Text);
+        }
+
+        [Fact]
+        public void AbsentPresentReportShowsItsRows()
+        {
+            app.Query("INSERT INTO timeatt_report_AbsentPresent (UserID, EmpNo, UserFirstName, ReportDate, ReportDay, Status) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", "D1207", "E1207", "12Gus", "2030-05-10 00:00:00", "Friday", "Absent");
+            Browser page = app.Browser().Get("/DorleVan/rptAbsPre.aspx").Click("btnSearch", "txtFromDate", "2030-05-10", "txtToDate", "2030-05-10");
+            Assert.Contains("D1207 E1207 12Gus 2030-05-10 12:00:00 AM Friday Absent", page.Text);
+        }
+
+        [Fact]
+        public void LateReportShowsItsRows()
+        {
+            app.Query("INSERT INTO timeatt_report_FILO (UserID, EmpNo, UserFirstName, ShiftID, ShiftStartDateTime) VALUES (@p0, @p1, @p2, 0, @p3)", "D1208", "E1208", "12Hal", "2030-05-13 08:00:00");
+            Browser page = app.Browser().Get("/DorleVan/rptLate.aspx").Click("btnSearch", "txtFromDate", "2030-05-13", "txtToDate", "2030-05-13");
+            Assert.Contains("D1208 E1208 12Hal 0 2030-05-13 8:00:00 AM", page.Text);
+        }
+
+        [Fact]
+        public void ShiftRulesRefuseInput()
+        {
+            Browser page = app.Browser().Get("/DorleVan/frmShift.aspx").Click("btnAdd", "txtShiftName", "12NoDay");
+            Assert.Contains("Please select at least a day for the new shift", page.Text);
+            page.Click("btnAdd", "txtShiftName", "12ShiftNameTooLong", "chkDayFri", "on");
+            Assert.Contains("Shift name [12ShiftNameTooLong] cannot be more than 15 characters", page.Text);
+            AddShift("12Twice");
+            page.Click("btnAdd", "txtShiftName", "12Twice", "chkDayFri", "on");
+            Assert.Contains("Shift name [12Twice] is already exist in database", page.Text);
+            Assert.Equal(1L, app.Query("SELECT count(*) FROM timeatt_shifts WHERE Shift_Name IN ('12NoDay', '12ShiftNameTooLong', '12Twice')").Rows[0][0]);
+        }
+
+        [Fact]
+        public void ReportDatesAreChecked()
+        {
+            Browser page = app.Browser().Get("/DorleVan/rptLate.aspx").Click("btnSearch", "txtFromDate", "2030-05-13", "txtToDate", "2030-05-01");
+            Assert.Contains("From date cannot be greater than To date", page.Text);
+            page.Click("btnSearch", "txtFromDate", "2030-01-01", "txtToDate", "2030-05-01");
+            Assert.Contains("Date duration should not be more than 3 months", page.Text);
+            page.Click("btnSearch", "txtFromDate", "", "txtToDate", "2030-05-01");
+            Assert.Contains("Both 'From date' and 'To date' must be filled in", page.Text);
         }
 
         void AddUser(string id, string firstName)
@@ -185,20 +245,6 @@ namespace Tests
         {
             app.Browser().Get("/DorleVan/frmEmp_Type.aspx").Click("btnAdd", "txtEmployeeType", name, "txtDescription", name + " staff");
             return app.Query("SELECT EmpTypeID FROM timeatt_emptype WHERE EmpTypeName = @p0", name).Rows[0][0].ToString();
-        }
-
-        [Fact]
-        public void Scratch()
-        {
-            string report = "";
-            foreach (string p in "frmDefault frmShift frmEditShift frmShiftRate frmEmp_Grp frmEmpGrp_Sch frmEmp_GrpType frmEmp_Type frmEmpUser frmLeaveTy frmEmp_Leave frmHolidays frmEditHolidays rptAbsPre rptFILO rptIOAtt rptIODt rptLate SessionKeepAlive".Split(' '))
-            {
-                var b = app.Browser();
-                try { b.Get("/DorleVan/" + p + ".aspx"); report += p + " OK " + b.Path + "\n"; }
-                catch (Exception e) { report += p + " FAIL " + e.Message.Substring(0, Math.Min(300, e.Message.Length)) + "\n"; }
-                File.WriteAllText("/tmp/i12/" + p + ".html", b.Html ?? "");
-            }
-            File.WriteAllText("/tmp/i12/report.txt", report);
         }
     }
 }
