@@ -32,6 +32,10 @@ namespace Tests
                 schema.CopyTo(sqlite.StandardInput.BaseStream);
             sqlite.StandardInput.Close();
             sqlite.WaitForExit();
+            // A first user, as one added through the Web API or a terminal: the pages take a system
+            // with no users for one not set up yet (frmAddUser's licence check refuses new ones).
+            Query("INSERT INTO access_user (User_UID, User_ID, User_FirstName, User_LastName, User_FP_Lvl, User_FpGroupID, User_active, " +
+                "User_autoMatch, User_useFP, User_usePass, User_useCard) VALUES (1, @p0, @p1, @p2, 1, 0, 1, 0, 0, 0, 0)", "1000", "First", "User");
             server = new StandInServer(0, Database);
             server.Start();
 
@@ -95,6 +99,7 @@ namespace Tests
             var form = Fields(fields);
             Match input = Regex.Match(Html, "<input[^>]*name=\"([^\"]*\\$" + Regex.Escape(button) + ")\"[^>]*>");
             if (!input.Success) throw new ArgumentException("no button " + button + " on " + Path);
+            if (input.Value.Contains("disabled")) throw new InvalidOperationException("button " + button + " is disabled on " + Path);
             if (Attribute(input.Value, "type") == "image") { form[input.Groups[1].Value + ".x"] = "1"; form[input.Groups[1].Value + ".y"] = "1"; }
             else form[input.Groups[1].Value] = Attribute(input.Value, "value");
             return Post(form);

@@ -35,6 +35,15 @@ namespace Tests
             app.Query("INSERT INTO access_user_dept (User_ID, Dept_ID) SELECT @p0, @p1 WHERE NOT EXISTS (SELECT 1 FROM access_user_dept WHERE User_ID = @p0)", id, dept);
         }
 
+        // Users are added to a terminal by hand only with auto sync off (the control panel's System
+        // Update page); the new database has it on, and it is put back on after.
+        void WithoutAutoSync(Action job)
+        {
+            app.Browser().Get("/Account/SystemUpdate.aspx").Click("btnUpdateConfig", "ddlSelectAutoSync", "0");
+            try { job(); }
+            finally { app.Browser().Get("/Account/SystemUpdate.aspx").Click("btnUpdateConfig", "ddlSelectAutoSync", "1"); }
+        }
+
         // The grid row (ctlNN) whose label lblName shows text.
         static string Row(Browser page, string grid, string label, string text)
         {
@@ -101,29 +110,32 @@ namespace Tests
         [Fact]
         public void UsersAreAddedToATerminalAndCopiedToAnother()
         {
-            long dept = Department("9b Doors");
-            User("B9001", "9b Ames", dept);
-            User("B9002", "9b Bell", dept);
-            Terminal("T9B03", "9b Store");
-            Terminal("T9B04", "9b Yard");
-            Browser page = app.Browser().Get(Folder + "frmAddUserToTerminal.aspx")
-                .PostBack("ddlTerminalList", "", "ddlTerminalList", "T9B03")
-                .Click("btnSearch", "ddlDepartment", dept.ToString());
-            Assert.Contains("B9001 9b Ames 9b B9002 B9002 9b Bell 9b", page.Text);
-            page.Click("btnAddUser", "gvUser$" + Row(page, "gvUser", "lblUserID", "B9001") + "$chkGridview", "on",
-                "gvUser$" + Row(page, "gvUser", "lblUserID", "B9002") + "$chkGridview", "on");
-            page.Click("btnCommit");
-            Assert.Contains("Terminal [T9B03] has been updated.", page.Text);
-            Assert.Equal(2, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0 AND User_ID IN ('B9001', 'B9002')", "T9B03").Rows.Count);
-            Assert.Equal(1L, app.Query("SELECT COUNT(*) FROM access_sync_db WHERE TerminalID = @p0 AND CAST(SyncPackage AS TEXT) LIKE '%B9002%'", "T9B03").Rows[0][0]);
+            WithoutAutoSync(() =>
+            {
+                long dept = Department("9b Doors");
+                User("B9001", "9b Ames", dept);
+                User("B9002", "9b Bell", dept);
+                Terminal("T9B03", "9b Store");
+                Terminal("T9B04", "9b Yard");
+                Browser page = app.Browser().Get(Folder + "frmAddUserToTerminal.aspx")
+                    .PostBack("ddlTerminalList", "", "ddlTerminalList", "T9B03")
+                    .Click("btnSearch", "ddlDepartment", dept.ToString());
+                Assert.Contains("B9001 9b Ames 9b B9002 B9002 9b Bell 9b", page.Text);
+                page.Click("btnAddUser", "gvUser$" + Row(page, "gvUser", "lblUserID", "B9001") + "$chkGridview", "on",
+                    "gvUser$" + Row(page, "gvUser", "lblUserID", "B9002") + "$chkGridview", "on");
+                page.Click("btnCommit");
+                Assert.Contains("Terminal [T9B03] has been updated.", page.Text);
+                Assert.Equal(2, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0 AND User_ID IN ('B9001', 'B9002')", "T9B03").Rows.Count);
+                Assert.Equal(1L, app.Query("SELECT COUNT(*) FROM access_sync_db WHERE TerminalID = @p0 AND CAST(SyncPackage AS TEXT) LIKE '%B9002%'", "T9B03").Rows[0][0]);
 
-            page = app.Browser().Get(Folder + "frmTerminalCopyUser.aspx")
-                .PostBack("ddlSourceTerminal", "", "ddlSourceTerminal", "T9B03")
-                .PostBack("ddlDestinationTerminal", "", "ddlDestinationTerminal", "T9B04")
-                .Click("btnSubmit");
-            Assert.Contains("The users have been copied.", page.Text);
-            Assert.Contains("B9001 T9B04", page.Text);
-            Assert.Equal(2, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0 AND User_ID IN ('B9001', 'B9002')", "T9B04").Rows.Count);
+                page = app.Browser().Get(Folder + "frmTerminalCopyUser.aspx")
+                    .PostBack("ddlSourceTerminal", "", "ddlSourceTerminal", "T9B03")
+                    .PostBack("ddlDestinationTerminal", "", "ddlDestinationTerminal", "T9B04")
+                    .Click("btnSubmit");
+                Assert.Contains("The users have been copied.", page.Text);
+                Assert.Contains("B9001 T9B04", page.Text);
+                Assert.Equal(2, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0 AND User_ID IN ('B9001', 'B9002')", "T9B04").Rows.Count);
+            });
         }
 
         [Fact]
@@ -142,11 +154,12 @@ namespace Tests
             Assert.Contains("9b Old 9b Doors 9b Cleaners", page.Text);
             page.Click("btnSubmit");
             Assert.Contains("The access rights have been copied.", page.Text);
-            Assert.Contains("T9B06 9b Doors 9b Cleaners", page.Text);
+            Assert.Contains("T9B06 9b Night 9b Doors 9b Cleaners", page.Text);
             Assert.DoesNotContain("9b Old", page.Text);
-            DataTable copied = app.Query("SELECT TimePattern FROM access_group_rights WHERE TerminalSN = @p0", "T9B06");
+            DataTable copied = app.Query("SELECT TimePattern, AccessRightName FROM access_group_rights WHERE TerminalSN = @p0", "T9B06");
             Assert.Equal(8, copied.Rows.Count);
             Assert.All(copied.Rows.Cast<DataRow>(), r => Assert.Equal(nights, r["TimePattern"]));
+            Assert.All(copied.Rows.Cast<DataRow>(), r => Assert.Equal("9b Night", r["AccessRightName"]));
         }
 
         [Fact]
@@ -186,25 +199,28 @@ namespace Tests
         [Fact]
         public void RefusedInputsShowTheCodesMessages()
         {
-            long dept = Department("9b Doors");
-            User("B9003", "9b Cole", dept);
-            User("B9004", "9b Dunn", dept);
-            Terminal("T9B10", "9b Small");
-            app.Query("UPDATE access_terminal SET MaxUser = 1 WHERE TerminalID = @p0", "T9B10");
+            WithoutAutoSync(() =>
+            {
+                long dept = Department("9b Doors");
+                User("B9003", "9b Cole", dept);
+                User("B9004", "9b Dunn", dept);
+                Terminal("T9B10", "9b Small");
+                app.Query("UPDATE access_terminal SET MaxUser = 1 WHERE TerminalID = @p0", "T9B10");
 
-            Browser page = app.Browser().Get(Folder + "frmAddAccessRight.aspx")
-                .Click("btnModify", "chkDayMon", "on", "ddlTimeHourFrom", "10", "ddlTimeHourTo", "09", "ddlTimeSet", "1");
-            Assert.Contains("The start time must not be later than the end time.", page.Text);
+                Browser page = app.Browser().Get(Folder + "frmAddAccessRight.aspx")
+                    .Click("btnModify", "chkDayMon", "on", "ddlTimeHourFrom", "10", "ddlTimeHourTo", "09", "ddlTimeSet", "1");
+                Assert.Contains("The start time must not be later than the end time.", page.Text);
 
-            page = app.Browser().Get(Folder + "frmAddUserToTerminal.aspx")
-                .PostBack("ddlTerminalList", "", "ddlTerminalList", "T9B10")
-                .Click("btnSearch", "ddlDepartment", dept.ToString())
-                .Click("btnAddUser");
-            Assert.Contains("Select the users to add first.", page.Text);
-            page.Click("btnAddUser", "gvUser$" + Row(page, "gvUser", "lblUserID", "B9003") + "$chkGridview", "on",
-                "gvUser$" + Row(page, "gvUser", "lblUserID", "B9004") + "$chkGridview", "on").Click("btnCommit");
-            Assert.Contains("The number of users for the terminal exceed.", page.Text);
-            Assert.Equal(0, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0", "T9B10").Rows.Count);
+                page = app.Browser().Get(Folder + "frmAddUserToTerminal.aspx")
+                    .PostBack("ddlTerminalList", "", "ddlTerminalList", "T9B10")
+                    .Click("btnSearch", "ddlDepartment", dept.ToString())
+                    .Click("btnAddUser");
+                Assert.Contains("Select the users to add first.", page.Text);
+                page.Click("btnAddUser", "gvUser$" + Row(page, "gvUser", "lblUserID", "B9003") + "$chkGridview", "on",
+                    "gvUser$" + Row(page, "gvUser", "lblUserID", "B9004") + "$chkGridview", "on").Click("btnCommit");
+                Assert.Contains("The number of users for the terminal exceed.", page.Text);
+                Assert.Equal(0, app.Query("SELECT * FROM access_terminal_user WHERE TerminalID = @p0", "T9B10").Rows.Count);
+            });
         }
     }
 }

@@ -24,7 +24,9 @@
             <asp:BoundField DataField="agent_server_ip" HeaderText="Agent IP" SortExpression="agent_server_ip" />
             <asp:BoundField DataField="agent_port" HeaderText="Port" SortExpression="agent_port" />
             <asp:BoundField DataField="agent_end_point" HeaderText="End Point" SortExpression="agent_end_point" />
-            <asp:ButtonField CommandName="Select1" Text="Edit" />
+            <asp:TemplateField>
+                <ItemTemplate><asp:LinkButton ID="lbtnEdit" runat="server" CommandName="Select1" CommandArgument='<%# Container.DisplayIndex %>' Text="Edit" CausesValidation="false" /></ItemTemplate>
+            </asp:TemplateField>
             <asp:TemplateField>
                 <ItemTemplate>
                     <asp:LinkButton ID="lbtnDelete" runat="server" CommandName="Delete" Text="Delete" CausesValidation="false"

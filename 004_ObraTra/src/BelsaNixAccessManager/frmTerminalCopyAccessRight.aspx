@@ -51,7 +51,9 @@
         <asp:TemplateField HeaderText="Group" SortExpression="GroupName">
             <ItemTemplate><asp:Label ID="lblGroupName" runat="server" Text='<%# CheckNullObject(Eval("GroupMap"), "GroupName") %>' /></ItemTemplate>
         </asp:TemplateField>
-        <asp:ButtonField CommandName="Select" Text="Schedule" CausesValidation="false" />
+        <asp:TemplateField>
+            <ItemTemplate><asp:LinkButton ID="lbtnSchedule" runat="server" CommandName="Select" CommandArgument='<%# Container.DisplayIndex %>' Text="Schedule" CausesValidation="false" /></ItemTemplate>
+        </asp:TemplateField>
     </Columns>
 </asp:GridView>
 <asp:ObjectDataSource ID="objDataSourceAccessRight" runat="server" TypeName="ObraTra.BelsaNixAccessManager.GroupClass" SelectMethod="GetAccessRightBySearchOption"
@@ -78,7 +80,9 @@
         <asp:TemplateField HeaderText="Group" SortExpression="GroupName">
             <ItemTemplate><asp:Label ID="lblGroupName" runat="server" Text='<%# CheckNullObject(Eval("GroupMap"), "GroupName") %>' /></ItemTemplate>
         </asp:TemplateField>
-        <asp:ButtonField CommandName="Select" Text="Schedule" CausesValidation="false" />
+        <asp:TemplateField>
+            <ItemTemplate><asp:LinkButton ID="lbtnSchedule" runat="server" CommandName="Select" CommandArgument='<%# Container.DisplayIndex %>' Text="Schedule" CausesValidation="false" /></ItemTemplate>
+        </asp:TemplateField>
     </Columns>
 </asp:GridView>
 <asp:ObjectDataSource ID="objDataDestinationAccessRight" runat="server" TypeName="ObraTra.BelsaNixAccessManager.GroupClass" SelectMethod="GetAccessRightBySearchOption"

@@ -460,6 +460,7 @@ namespace ObraTra.BelsaNixAccessManager
                 bean.ID = groupRightsSel.ID;
                 bean.AccessID = groupRightsSel.AccessID;
                 bean.GroupID = groupRightsSel.GroupID;
+                bean.AccessRightName = groupRightsSel.AccessRightName;
 
                 // A T5 destination always gets QuickAccess set to true, whatever the source row
                 // had. Any other hardware version copies the source value.
