@@ -82,5 +82,61 @@ namespace Tests
             var rows = app.Query("SELECT s.WeekDay, s.TimePattern FROM access_trigger_term_schedule s JOIN access_trigger_term t ON t.ID = s.TriggerTermID WHERE t.TerminalID = @p0 AND t.TriggerID = 1", "T10D");
             Assert.Equal("TUESDAY", rows.Rows[0][0]);
         }
+    
+        // A user of the department "I10 Staff" (the logs and reports need one).
+        void User(int uid, string id, string first, string last)
+        {
+            app.Query("INSERT OR IGNORE INTO access_department (DepartmentID, DepartmentName, DepartmentDesc) VALUES (1010, 'I10 Staff', 'Issue 10')");
+            if (app.Query("SELECT 1 FROM access_user WHERE User_ID = @p0", id).Rows.Count > 0) return;
+            app.Query("INSERT INTO access_user (User_UID, User_ID, User_FirstName, User_LastName, User_AdminLevel, User_active) VALUES (@p0, @p1, @p2, @p3, 'USER', 1)", uid, id, first, last);
+            app.Query("INSERT INTO access_user_dept (User_ID, Dept_ID) VALUES (@p0, 1010)", id);
+        }
+
+        // A log added on frmManualEventLog: trigger 1 (IN) of the terminal, at date and time.
+        Browser ManualLog(string terminal, string user, string date, string hour, string minute, string remark)
+        {
+            Triggers(terminal);
+            if (app.Query("SELECT 1 FROM access_terminal_user WHERE TerminalID = @p0 AND User_ID = @p1", terminal, user).Rows.Count == 0)
+                app.Query("INSERT INTO access_terminal_user (User_UID, TerminalID, User_ID) SELECT User_UID, @p0, User_ID FROM access_user WHERE User_ID = @p1", terminal, user);
+            return app.Browser().Get(Pages + "frmManualEventLog.aspx").PostBack("ddlTerminal", "", "ddlTerminal", terminal)
+                .Click("btnAddEventLog", "txtUserID", user, "ddlEvent", "1", "txtDate", date, "ddlHour", hour, "ddlMinute", minute, "txtRemarks", remark);
+        }
+
+        [Fact]
+        public void ManualLogIsAddedAndEventLogsFiltered()
+        {
+            User(10001, "C1001", "Ann", "Abel");
+            User(10002, "C1002", "Bob", "Baker");
+            Browser page = ManualLog("T10E", "C1001", "2026-03-02", "08", "05", "i10 forgot card");
+            File.WriteAllText("/tmp/i10/m1.html", page.Html);
+            Assert.Contains("Event log has been added successfully", page.Text);
+            ManualLog("T10E", "C1002", "2026-03-02", "08", "10", "i10 second");
+            var row = app.Query("SELECT EVENTID, TERMINALSN, ACCESSMETHOD, LOCALTIMESTAMP FROM access_event_logs WHERE USERID = @p0 AND REMARKS LIKE @p1", "C1001", "%[i10 forgot card]").Rows[0];
+            Assert.Equal("MNL", row["ACCESSMETHOD"]);
+
+            page = app.Browser().Get(Pages + "frmEventLog.aspx").Click("btnSearch", "txtStartDate", "2026-03-02", "txtEndDate", "2026-03-02", "ddlTerminal", "T10E");
+            File.WriteAllText("/tmp/i10/l1.html", page.Html);
+            Assert.Contains("i10 second", page.Text);
+            page.Click("btnSearch", "txtUserID", "C1001");
+            File.WriteAllText("/tmp/i10/l2.html", page.Html);
+            Assert.Contains("i10 forgot card", page.Text);
+            Assert.DoesNotContain("i10 second", page.Text);
+        }
+
+        [Fact]
+        public void ManualLogIsDeleted()
+        {
+            User(10003, "C1003", "Cid", "Cole");
+            ManualLog("T10F", "C1003", "2026-03-03", "09", "00", "i10 to delete");
+            ManualLog("T10F", "C1003", "2026-03-03", "17", "00", "i10 to keep");
+            Browser page = app.Browser().Get(Pages + "frmViewDeleteManualLogs.aspx").Click("btnSearch", "txtStartDate", "2026-03-03", "txtEndDate", "2026-03-03", "txtUserID", "C1003");
+            File.WriteAllText("/tmp/i10/v1.html", page.Html);
+            // Sorted by time ascending, the 09:00 log comes first.
+            page.PostBack("gvLog", "Sort$LocalTimeStamps").Click("btnRemove", "gvLog$ctl02$chkGridview", "on");
+            Assert.Contains("1 event logs are deleted successfully", page.Text);
+            Assert.Contains("i10 to keep", page.Text);
+            Assert.DoesNotContain("i10 to delete", page.Text);
+            Assert.Equal(1, app.Query("SELECT ID FROM access_event_logs WHERE USERID = @p0", "C1003").Rows.Count);
+        }
     }
 }

@@ -759,16 +759,16 @@ namespace ObraTra.BelsaNixAccessManager
         protected void objDataSourceLog_Selecting(object sender, ObjectDataSourceSelectingEventArgs e)
         {
 
-            if (Session["SortExpressionAndDirection1"] == null)
+            if (Session["SortExpressionAndDirectionManualLog"] == null)
             {
                 e.InputParameters["pSortExpression"] = "TimeStamps";
                 e.InputParameters["pSortDirection"] ="desc";
-                Session["SortExpressionAndDirection1"] = "TimeStamps desc";
+                Session["SortExpressionAndDirectionManualLog"] = "TimeStamps desc";
 
             }
             else
             {
-                string[] _temp = Session["SortExpressionAndDirection1"].ToString().Trim().Split(' ');
+                string[] _temp = Session["SortExpressionAndDirectionManualLog"].ToString().Trim().Split(' ');
                 e.InputParameters["pSortExpression"] = _temp[0];
                 e.InputParameters["pSortDirection"] = _temp[1];
 
