@@ -81,8 +81,24 @@ namespace Microsoft.Reporting.WebForms
                 _localReport.Refresh();
         }
 
+        private Exception _processingError;
+
+        /// <summary>The data is read before the page renders, so the data sources' Selected handlers can still show
+        /// their messages; a failure shows in the viewer's place, as the viewer's own processing error does.</summary>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            try { _localReport.GetTables(); }
+            catch (Exception ex) { _processingError = ex; }
+        }
+
         protected override void RenderContents(HtmlTextWriter writer)
         {
+            if (_processingError != null)
+            {
+                Cell(writer, HtmlTextWriterTag.P, "An error occurred during local report processing. " + _processingError.GetBaseException().Message);
+                return;
+            }
             if (ShowToolBar && ShowRefreshButton && Page != null)
             {
                 writer.AddAttribute(HtmlTextWriterAttribute.Href, Page.ClientScript.GetPostBackClientHyperlink(this, "Refresh"));

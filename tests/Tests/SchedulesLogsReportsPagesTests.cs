@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -137,6 +138,29 @@ namespace Tests
             Assert.Contains("i10 to keep", page.Text);
             Assert.DoesNotContain("i10 to delete", page.Text);
             Assert.Equal(1, app.Query("SELECT ID FROM access_event_logs WHERE USERID = @p0", "C1003").Rows.Count);
+        }
+    
+        // Each report page on the logs of C1004: its SQL Server path calls a stored procedure that only
+        // SQL Server has, so the stand-in refuses it and the page shows the code's error message.
+        [Theory]
+        [InlineData("frmReportInOutDetail", "SP_GenerateInOutDetailReport")]
+        [InlineData("frmReportAbsentPresent", "SP_GenerateAbsentPresentReport")]
+        [InlineData("frmReportAutoInOut", "SP_GenerateAutoInOutReport")]
+        [InlineData("frmReportFirstInLastOut", "SP_GenerateFILOReport")]
+        [InlineData("frmReportLate", "SP_GenerateLateReport")]
+        [InlineData("frmReportRollCall", "SP_GenerateRolLCallReport")]
+        public void ReportShowsTheStoredProcedureError(string report, string procedure)
+        {
+            User(10004, "C1004", "Dan", "Dale");
+            ManualLog("T10G", "C1004", "2026-03-04", "08", "00", "i10 report in");
+            // The report pages read the language cookie that the login sets; the operator sets it here.
+            app.Browser().Get("/Account/SystemUpdate.aspx").Click("btnSetLanguage", "ddlLanguages", "en-US");
+            Browser page = app.Browser().Get(Pages + report + ".aspx");
+            var fields = report == "frmReportRollCall" ? new[] { "txtUserID", "C1004" } : new[] { "txtUserID", "C1004", "txtStartDate", "2026-03-04", "txtEndDate", "2026-03-04" };
+            if (page.Html.Contains("ddlEndTimeHour")) fields = fields.Concat(new[] { "ddlEndTimeHour", "18" }).ToArray();
+            try { page.Click("btnSearch", fields); } finally {
+            File.WriteAllText("/tmp/i10/r-" + report + ".html", page.Html); }
+            Assert.Contains("Could not find stored procedure '" + procedure + "'", page.Text);
         }
     }
 }
