@@ -114,6 +114,20 @@ namespace Tests
             return Post(form);
         }
 
+        // Clicks a button with a file in a file field (by ID), posted as multipart/form-data; the file's
+        // content goes as text, so keep it to ASCII bytes.
+        public Browser Upload(string button, string fileField, string fileName, string content, params string[] fields)
+        {
+            var form = Fields(fields);
+            Match input = Regex.Match(Html, "<input[^>]*name=\"([^\"]*\\$" + Regex.Escape(button) + ")\"[^>]*>");
+            form[input.Groups[1].Value] = Attribute(input.Value, "value");
+            string boundary = "upload" + Guid.NewGuid().ToString("N"), part = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"";
+            string body = string.Concat(form.Select(f => part + f.Key + "\"\r\n\r\n" + f.Value + "\r\n"))
+                + part + Names().First(n => n.EndsWith("$" + fileField)) + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n"
+                + content + "\r\n--" + boundary + "--\r\n";
+            return Answer(Path, host.Send("POST", Path, body, "multipart/form-data; boundary=" + boundary));
+        }
+
         Browser Post(Dictionary<string, string> form)
         {
             string body = string.Join("&", form.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? "")));
@@ -144,20 +158,21 @@ namespace Tests
             return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
         }
 
-        // The form as it stands: text, hidden and checked inputs, each select's chosen option, text areas.
+        // The form as it stands: text, hidden and checked inputs, each select's chosen option, text areas (disabled ones left out).
         Dictionary<string, string> Fields(string[] changes)
         {
             var form = new Dictionary<string, string>();
             foreach (Match m in Regex.Matches(Html, "<input[^>]*>"))
             {
                 string type = (Attribute(m.Value, "type") ?? "text").ToLower(), name = Attribute(m.Value, "name");
-                if (name == null || type == "submit" || type == "image" || type == "button" || type == "file") continue;
+                if (name == null || type == "submit" || type == "image" || type == "button" || type == "file" || Attribute(m.Value, "disabled") != null) continue;
                 if ((type == "checkbox" || type == "radio") && !m.Value.Contains("checked")) continue;
                 form[name] = Attribute(m.Value, "value") ?? (type == "checkbox" ? "on" : "");
             }
             foreach (Match m in Regex.Matches(Html, "<select[^>]*>(.*?)</select>", RegexOptions.Singleline))
             {
-                var options = Regex.Matches(m.Groups[1].Value, "<option[^>]*>").Cast<Match>().Select(o => o.Value).ToList();
+                if (Attribute(Regex.Match(m.Value, "<select[^>]*>").Value, "disabled") != null) continue;
+                var options = Regex.Matches(m.Groups[1].Value, "<option(?:[^>\"]|\"[^\"]*\")*>").Cast<Match>().Select(o => o.Value).ToList();
                 string chosen = options.FirstOrDefault(o => o.Contains("selected")) ?? options.FirstOrDefault();
                 if (chosen != null) form[Attribute(m.Value, "name")] = Attribute(chosen, "value");
             }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -25,28 +26,27 @@ namespace Tests
         {
             Terminal("T10A");
             Browser page = app.Browser().Get(Pages + "frmBellSchedule.aspx").PostBack("ddlTerminal", "", "ddlTerminal", "T10A");
-            File.WriteAllText("/tmp/i10/b1.html", page.Html);
             page.Click("btnSetup", "ddlTimeSet", "2", "ddlTimeHour", "07", "ddlTimeMin", "30", "ddlDuration", "1", "chkDayMon", "on");
-            File.WriteAllText("/tmp/i10/b2.html", page.Html);
             Assert.Contains("07:30", page.Text);
             var row = app.Query("SELECT BellDay, BellTime, Duration, UseBell, UseBuzzer FROM access_bell_schedule WHERE TerminalID = @p0", "T10A").Rows[0];
             Assert.Equal(450L, row["BellTime"]);
+            Assert.Equal(10L, row["Duration"]);
+            Assert.Equal(true, row["UseBell"]);
+            Assert.Equal(true, row["UseBuzzer"]);
         }
-    
+
         [Fact]
         public void DoorScheduleIsSavedAndListed()
         {
             Terminal("T10B");
             Browser page = app.Browser().Get(Pages + "frmDoorSchedule.aspx").PostBack("ddlTerminal", "", "ddlTerminal", "T10B")
                 .Click("btnModify", "ddlTimeSet", "1", "ddlTimeHourFrom", "08", "ddlTimeMinFrom", "00", "ddlTimeHourTo", "09", "ddlTimeMinTo", "29", "chkDayMon", "on");
-            File.WriteAllText("/tmp/i10/d1.html", page.Html);
             page.Click("btnSetup");
-            File.WriteAllText("/tmp/i10/d2.html", page.Html);
             Assert.Contains("[T10B]", page.Text);
             var rows = app.Query("SELECT DoorSession, DoorStatus FROM access_door_schedule WHERE TerminalID = @p0 AND DoorStatus = '66' ORDER BY DoorSession", "T10B");
             Assert.Equal(3, rows.Rows.Count);
         }
-    
+
         // Trigger rows as the terminal service keeps them for a registered terminal (IN and OUT).
         void Triggers(string terminal)
         {
@@ -61,11 +61,8 @@ namespace Tests
         {
             Triggers("T10C");
             Browser page = app.Browser().Get(Pages + "frmEditTrigger.aspx").Click("btnSearch", "ddlTerminal", "T10C");
-            File.WriteAllText("/tmp/i10/e1.html", page.Html);
             page.PostBack("gvTrigger$ctl02$lbtnEdit", "");
-            File.WriteAllText("/tmp/i10/e2.html", page.Html);
             page.PostBack("lbtnUpdate", "", "gvEditTriggerName", "Front in");
-            File.WriteAllText("/tmp/i10/e3.html", page.Html);
             Assert.Contains("Front in", page.Text);
             Assert.Equal("Front in", app.Query("SELECT TriggerName FROM access_trigger_term WHERE TerminalID = @p0 AND TriggerID = 1", "T10C").Rows[0][0]);
         }
@@ -76,14 +73,13 @@ namespace Tests
             Triggers("T10D");
             Browser page = app.Browser().Get(Pages + "frmTriggerScheduleSetup.aspx").PostBack("ddlTerminal", "", "ddlTerminal", "T10D")
                 .Click("btnModify", "ddlTrigger", "1", "ddlTimeSet", "1", "ddlTimeHourFrom", "08", "ddlTimeMinFrom", "00", "ddlTimeHourTo", "08", "ddlTimeMinTo", "59", "chkDayTue", "on");
-            File.WriteAllText("/tmp/i10/t1.html", page.Html);
             page.Click("btnSetup");
-            File.WriteAllText("/tmp/i10/t2.html", page.Html);
             Assert.Contains("[T10D]", page.Text);
             var rows = app.Query("SELECT s.WeekDay, s.TimePattern FROM access_trigger_term_schedule s JOIN access_trigger_term t ON t.ID = s.TriggerTermID WHERE t.TerminalID = @p0 AND t.TriggerID = 1", "T10D");
             Assert.Equal("TUESDAY", rows.Rows[0][0]);
+            Assert.Equal(new string('0', 16) + "11" + new string('0', 30), rows.Rows[0][1]);
         }
-    
+
         // A user of the department "I10 Staff" (the logs and reports need one).
         void User(int uid, string id, string first, string last)
         {
@@ -109,17 +105,14 @@ namespace Tests
             User(10001, "C1001", "Ann", "Abel");
             User(10002, "C1002", "Bob", "Baker");
             Browser page = ManualLog("T10E", "C1001", "2026-03-02", "08", "05", "i10 forgot card");
-            File.WriteAllText("/tmp/i10/m1.html", page.Html);
             Assert.Contains("Event log has been added successfully", page.Text);
             ManualLog("T10E", "C1002", "2026-03-02", "08", "10", "i10 second");
             var row = app.Query("SELECT EVENTID, TERMINALSN, ACCESSMETHOD, LOCALTIMESTAMP FROM access_event_logs WHERE USERID = @p0 AND REMARKS LIKE @p1", "C1001", "%[i10 forgot card]").Rows[0];
             Assert.Equal("MNL", row["ACCESSMETHOD"]);
 
             page = app.Browser().Get(Pages + "frmEventLog.aspx").Click("btnSearch", "txtStartDate", "2026-03-02", "txtEndDate", "2026-03-02", "ddlTerminal", "T10E");
-            File.WriteAllText("/tmp/i10/l1.html", page.Html);
             Assert.Contains("i10 second", page.Text);
             page.Click("btnSearch", "txtUserID", "C1001");
-            File.WriteAllText("/tmp/i10/l2.html", page.Html);
             Assert.Contains("i10 forgot card", page.Text);
             Assert.DoesNotContain("i10 second", page.Text);
         }
@@ -131,7 +124,6 @@ namespace Tests
             ManualLog("T10F", "C1003", "2026-03-03", "09", "00", "i10 to delete");
             ManualLog("T10F", "C1003", "2026-03-03", "17", "00", "i10 to keep");
             Browser page = app.Browser().Get(Pages + "frmViewDeleteManualLogs.aspx").Click("btnSearch", "txtStartDate", "2026-03-03", "txtEndDate", "2026-03-03", "txtUserID", "C1003");
-            File.WriteAllText("/tmp/i10/v1.html", page.Html);
             // Sorted by time ascending, the 09:00 log comes first.
             page.PostBack("gvLog", "Sort$LocalTimeStamps").Click("btnRemove", "gvLog$ctl02$chkGridview", "on");
             Assert.Contains("1 event logs are deleted successfully", page.Text);
@@ -139,7 +131,14 @@ namespace Tests
             Assert.DoesNotContain("i10 to delete", page.Text);
             Assert.Equal(1, app.Query("SELECT ID FROM access_event_logs WHERE USERID = @p0", "C1003").Rows.Count);
         }
-    
+
+        // The report pages read the language cookie that the login sets; the operator sets it first.
+        Browser ReportPage(string report)
+        {
+            app.Browser().Get("/Account/SystemUpdate.aspx").Click("btnSetLanguage", "ddlLanguages", "en-US");
+            return app.Browser().Get(Pages + report + ".aspx");
+        }
+
         // Each report page on the logs of C1004: its SQL Server path calls a stored procedure that only
         // SQL Server has, so the stand-in refuses it and the page shows the code's error message.
         [Theory]
@@ -153,14 +152,85 @@ namespace Tests
         {
             User(10004, "C1004", "Dan", "Dale");
             ManualLog("T10G", "C1004", "2026-03-04", "08", "00", "i10 report in");
-            // The report pages read the language cookie that the login sets; the operator sets it here.
-            app.Browser().Get("/Account/SystemUpdate.aspx").Click("btnSetLanguage", "ddlLanguages", "en-US");
-            Browser page = app.Browser().Get(Pages + report + ".aspx");
+            Browser page = ReportPage(report);
             var fields = report == "frmReportRollCall" ? new[] { "txtUserID", "C1004" } : new[] { "txtUserID", "C1004", "txtStartDate", "2026-03-04", "txtEndDate", "2026-03-04" };
             if (page.Html.Contains("ddlEndTimeHour")) fields = fields.Concat(new[] { "ddlEndTimeHour", "18" }).ToArray();
-            try { page.Click("btnSearch", fields); } finally {
-            File.WriteAllText("/tmp/i10/r-" + report + ".html", page.Html); }
+            page.Click("btnSearch", fields);
             Assert.Contains("Could not find stored procedure '" + procedure + "'", page.Text);
+        }
+
+        [Fact]
+        public void SystemSettingsAreSavedAndReadBack()
+        {
+            Browser page = app.Browser().Get(Pages + "frmSystemSetup.aspx")
+                .Click("btnSetup", "txtTerminalGroup", "I10 Group", "txtServerIPAddress", "127.0.0.1", "txtServerPort", "8810", "txtEndPoint", "/i10", "chkSNTPServer", "on", "txtSNTPServer", "pool.i10");
+            Assert.Contains("Terminal settings are updated successfully", page.Text);
+            var row = app.Query("SELECT Agent_Server_IP, Agent_Port, SNTP_Enable, SNTP_Server FROM access_terminal_settings WHERE Terminal_Group = @p0", "I10 Group").Rows[0];
+            Assert.Equal(8810L, row["Agent_Port"]);
+            page = app.Browser().Get(Pages + "frmSystemSetup.aspx");
+            Assert.Contains("value=\"I10 Group\"", page.Html);
+            Assert.Contains("value=\"pool.i10\"", page.Html);
+        }
+
+        // A 1x1 GIF without a colour table: every byte is ASCII, as Browser.Upload sends text.
+        const string Gif = "GIF89a\u0001\0\u0001\0\0\0\0,\0\0\0\0\u0001\0\u0001\0\0\u0002\u0002D\u0001\0;";
+
+        [Fact]
+        public void PhotoIsUploadedAndShown()
+        {
+            Browser page = app.Browser().Get(Pages + "frmAddUser.aspx").Upload("btnPreviewImage", "ImageUpload", "i10photo.gif", Gif);
+            Assert.Contains("Getimage.aspx?ImageFile=i10photo.gif", page.Html);
+            Assert.Equal(Gif, app.Browser().Get(Pages + "Getimage.aspx?ImageFile=i10photo.gif").Html);
+            // A user's stored photo, through both image pages.
+            User(10005, "C1005", "Eve", "Egan");
+            app.Query("UPDATE access_user SET User_Photo = @p0 WHERE User_ID = @p1", System.Text.Encoding.ASCII.GetBytes(Gif), "C1005");
+            Assert.Equal(Gif, app.Browser().Get(Pages + "Getimage.aspx?UserID=C1005").Html);
+            Assert.Equal(Gif, app.Browser().Get(Pages + "ImageGrabber.aspx?UserID=C1005").Html);
+        }
+
+        [Fact]
+        public void UsersAreImportedFromAFile()
+        {
+            User(10006, "C1006", "Fay", "Ford");
+            Browser page = app.Browser().Get(Pages + "frmImport.aspx");
+            page.Upload("btnLoad", "FileUploadControl", "i10users.csv", "UserID,FirstName,LastName\r\nC1011,Gil,Gray\r\nC1012,Hal,Hunt\r\n");
+            Assert.Contains("Hunt", page.Text);
+            string department = Regex.Match(page.Html, "(gvDepartment\\$ctl\\d+\\$chkDepartmentCheck)(?:(?!chkDepartmentCheck).)*?>1010<", RegexOptions.Singleline).Groups[1].Value;
+            page.Click("btnImport", "ddlUserID", "0", "ddlFirstName", "1", "ddlLastName", "2", department, "on");
+            Assert.Contains("The import is complete.", page.Text);
+            Assert.Equal("Hunt", app.Query("SELECT User_LastName FROM access_user WHERE User_ID = @p0", "C1012").Rows[0][0]);
+            Assert.Equal(2, app.Query("SELECT User_ID FROM access_user_dept WHERE Dept_ID = 1010 AND User_ID IN ('C1011', 'C1012')").Rows.Count);
+        }
+
+        [Fact]
+        public void EventLogsAreExported()
+        {
+            User(10007, "C1007", "Ida", "Irwin");
+            ManualLog("T10H", "C1007", "2026-03-05", "07", "45", "i10 export");
+            Browser page = app.Browser().Get(Pages + "frmEventLog.aspx").Click("btnExport", "txtUserID", "C1007", "txtStartDate", "2026-03-05", "txtEndDate", "2026-03-05");
+            Assert.Contains("1,C1007,Ida,Irwin,I10 Staff,2026-03-05,Thu,07:45:00,IN,T10H,", page.Html);
+        }
+
+        [Fact]
+        public void RefusedInputsShowTheCodesOwnMessages()
+        {
+            Triggers("T10I");
+            Browser page = app.Browser().Get(Pages + "frmBellSchedule.aspx").PostBack("ddlTerminal", "", "ddlTerminal", "T10I").Click("btnSetup");
+            Assert.Contains("Please choose at least one day.", page.Text);
+            Assert.Equal(0, app.Query("SELECT 1 FROM access_bell_schedule WHERE TerminalID = @p0", "T10I").Rows.Count);
+
+            User(10008, "C1008", "Jo", "Jones");
+            page = app.Browser().Get(Pages + "frmManualEventLog.aspx").PostBack("ddlTerminal", "", "ddlTerminal", "T10I")
+                .Click("btnAddEventLog", "txtUserID", "C1008", "ddlEvent", "1", "txtDate", "2026-03-06");
+            Assert.Contains("The user C1008 does not belong to the terminal T10I", page.Text);
+            Assert.Equal(0, app.Query("SELECT 1 FROM access_event_logs WHERE USERID = @p0", "C1008").Rows.Count);
+
+            page = app.Browser().Get(Pages + "frmEventLog.aspx").Click("btnSearch", "txtStartDate", "2026-03-06", "txtEndDate", "2026-03-01");
+            Assert.Contains("The start date must not be later than the end date.", page.Text);
+            page = ReportPage("frmReportInOutDetail").Click("btnSearch", "txtStartDate", "2026-01-01", "txtEndDate", "2026-06-01");
+            Assert.Contains("The report period must not be longer than 90 days.", page.Text);
+            page = app.Browser().Get(Pages + "frmImport.aspx").Click("btnImport");
+            Assert.Contains("Please choose the column of the user ID.", page.Text);
         }
     }
 }

@@ -1,2 +1,1 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="ImageGrabber.aspx.cs" Inherits="ObraTra.BelsaNixAccessManager.ImageGrabber" %>
-<form id="form1" runat="server"></form>
