@@ -105,7 +105,7 @@ namespace Tests
             if (!error.NoErrorStatus) throw new InvalidOperationException(error.ErrorMessage);
         }
 
-        readonly Dictionary<string, string> cookies = new Dictionary<string, string>();
+        readonly Dictionary<string, string> cookies = new Dictionary<string, string> { { "Language", "en-US" } };
 
         // One request: answers the status, the Location header (on a redirect) and the body.
         public string[] Send(string method, string pathAndQuery, string form, string contentType = "application/x-www-form-urlencoded", string soapAction = null)
@@ -189,7 +189,8 @@ namespace Tests
         }
     }
 
-    // Puts the operator admin in the session as Login.aspx does after its licence check.
+    // Puts the operator admin in the session as Login.aspx does after its licence check (with its
+    // login name and the Language cookie, which PageHost's browser starts with).
     public class SignedInModule : IHttpModule
     {
         public void Init(HttpApplication application)
@@ -200,7 +201,10 @@ namespace Tests
             {
                 var session = application.Context.Session;
                 if (session != null && session["UserPermission"] == null)
+                {
                     session["UserPermission"] = ControlClass.GetPermissionByUserLogin("admin", "admin", new AccessError());
+                    ControlClass.currentLoginName = ControlClass.currentLoginPassword = "admin";
+                }
             };
         }
 

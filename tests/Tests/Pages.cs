@@ -48,9 +48,11 @@ namespace Tests
         public Browser Browser() { return new Browser(Host); }
 
         // Rows of the SQLite file, read as the pages left them.
-        public DataTable Query(string sql, params object[] values)
+        public DataTable Query(string sql, params object[] values) { return Sqlite(Database, sql, values); }
+
+        public static DataTable Sqlite(string database, string sql, params object[] values)
         {
-            using (var connection = new SqliteConnection("Data Source=" + Database))
+            using (var connection = new SqliteConnection("Data Source=" + database))
             using (var command = new SqliteCommand(sql, connection))
             {
                 connection.Open();

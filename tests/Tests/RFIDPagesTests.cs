@@ -28,18 +28,7 @@ namespace Tests
         }
 
         // Rows of the stand-in's SQLite file.
-        DataTable Rfid(string sql, params object[] values)
-        {
-            using (var connection = new SqliteConnection("Data Source=" + rfidDatabase))
-            using (var command = new SqliteCommand(sql, connection))
-            {
-                connection.Open();
-                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
-                var table = new DataTable();
-                using (var reader = command.ExecuteReader()) table.Load(reader);
-                return table;
-            }
-        }
+        DataTable Rfid(string sql, params object[] values) { return PagesFixture.Sqlite(rfidDatabase, sql, values); }
 
         // The service as a reader or the test's setup calls it: the pages' own proxy over HTTP.
         static RFIDService Service() { return new RFIDService { Url = rfidUrl }; }

@@ -132,12 +132,7 @@ namespace Tests
             Assert.Equal(1, app.Query("SELECT ID FROM access_event_logs WHERE USERID = @p0", "C1003").Rows.Count);
         }
 
-        // The report pages read the language cookie that the login sets; the operator sets it first.
-        Browser ReportPage(string report)
-        {
-            app.Browser().Get("/Account/SystemUpdate.aspx").Click("btnSetLanguage", "ddlLanguages", "en-US");
-            return app.Browser().Get(Pages + report + ".aspx");
-        }
+        Browser ReportPage(string report) { return app.Browser().Get(Pages + report + ".aspx"); }
 
         // Each report page on the logs of C1004: its SQL Server path calls a stored procedure that only
         // SQL Server has, so the stand-in refuses it and the page shows the code's error message.
