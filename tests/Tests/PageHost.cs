@@ -200,7 +200,8 @@ namespace Tests
             application.PostAcquireRequestState += (s, e) =>
             {
                 var session = application.Context.Session;
-                if (session != null && session["UserPermission"] == null)
+                // The start page comes before the login: it makes the control panel's files the login reads.
+                if (session != null && session["UserPermission"] == null && application.Context.Request.Path != "/Default.aspx")
                 {
                     session["UserPermission"] = ControlClass.GetPermissionByUserLogin("admin", "admin", new AccessError());
                     ControlClass.currentLoginName = ControlClass.currentLoginPassword = "admin";
