@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text;
 using AccessManagerCore;
@@ -26,10 +25,6 @@ namespace ObraTra.BelsaNixAccessManager
         private readonly string m_terminalID;
         private readonly bool m_isDBSync;
         private readonly List<UserMap> m_users = new List<UserMap>();
-
-        // The terminal's tables: users, their access groups, departments and fingerprint templates,
-        // each keyed by the user's ID on the terminal (UserUID).
-        private static readonly string[] s_tables = { "DB_EMPLOYEE_T", "DB_EMPLOYEEGROUP_T", "DB_EMPLOYEEDEPTMAP_T", "DB_EMPLOYEEFP_T" };
 
         public UserImportClass() : this(null, false) { }
 
@@ -99,54 +94,13 @@ namespace ObraTra.BelsaNixAccessManager
                 }
                 using (SyncDBDAO syncDAO = new SyncDBDAO(nHibernateSession.Instance))
                 {
-                    syncDAO.SavePackage(m_terminalID, pType, Encoding.UTF8.GetBytes(BuildSQL()), pReplace);
+                    syncDAO.SavePackage(m_terminalID, pType, Encoding.UTF8.GetBytes(SyncDBDAO.UserPackageSQL(m_users.Select(u => new KeyValuePair<int, UserMap>(u.ID, u)), m_isDBSync)), pReplace);
                 }
             }
             catch (Exception e)
             {
                 pError.SetErrorMessage("Create user package exception: " + e.Message);
             }
-        }
-
-        /// <summary>The package text: one transaction that empties or clears the users' rows, then inserts them.</summary>
-        private string BuildSQL()
-        {
-            StringBuilder sql = new StringBuilder("BEGIN TRANSACTION;\n");
-            foreach (string table in s_tables)
-            {
-                if (m_isDBSync) sql.AppendFormat("DELETE FROM {0};\n", table);
-                else foreach (UserMap user in m_users) sql.AppendFormat("DELETE FROM {0} WHERE UserUID = {1};\n", table, user.ID);
-            }
-            foreach (UserMap user in m_users)
-            {
-                sql.AppendFormat("INSERT INTO DB_EMPLOYEE_T (UserUID, UserID, FirstName, LastName, OtherName, Password, CardSN, AdminLevel, " +
-                    "FPLevel, FPGroupID, Message, ExpiryDate, Active, AutoMatch, UseFP, UsePass, UseCard) " +
-                    "VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12}, {13}, {14}, {15}, {16});\n",
-                    user.ID, Text(user.UserID), Text(user.FirstName), Text(user.LastName), Text(user.OtherName), Text(user.Password),
-                    Text(user.CardSN), Text(user.AdminLevel), user.FPLevel, user.FPGroupID, Text(user.Message),
-                    user.ExpiryDate.HasValue ? Text(user.ExpiryDate.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)) : "NULL",
-                    Flag(user.Active), Flag(user.AutoMatch), Flag(user.UseFP), Flag(user.UsePass), Flag(user.UseCard));
-                foreach (UserGroupMap grp in user.UserGroupMap)
-                    sql.AppendFormat("INSERT INTO DB_EMPLOYEEGROUP_T (UserUID, GroupID) VALUES ({0}, {1});\n", user.ID, grp.GroupID);
-                foreach (UserDeptMap dept in user.UserDeptMap)
-                    sql.AppendFormat("INSERT INTO DB_EMPLOYEEDEPTMAP_T (UserUID, DepartmentID) VALUES ({0}, {1});\n", user.ID, dept.DeptID);
-                foreach (UserFPMap fp in user.UserFPs.Where(f => f.FPTemplate != null && f.FPTemplate.Length > 0))
-                    sql.AppendFormat("INSERT INTO DB_EMPLOYEEFP_T (UserUID, FPType, Template) VALUES ({0}, {1}, X'{2}');\n",
-                        user.ID, Text(fp.FP_Type), BitConverter.ToString(fp.FPTemplate).Replace("-", ""));
-            }
-            sql.Append("COMMIT;\n");
-            return sql.ToString();
-        }
-
-        /// <summary>A text literal with its quotes doubled (O'Neil gives 'O''Neil'), or NULL.</summary>
-        private static string Text(string pValue)
-        {
-            return pValue == null ? "NULL" : "'" + pValue.Replace("'", "''") + "'";
-        }
-
-        private static string Flag(bool pValue)
-        {
-            return pValue ? "1" : "0";
         }
     }
 }
