@@ -21,16 +21,9 @@ namespace Tests
     {
         public static PageHost Start(string appFolder, string database)
         {
-            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../004_ObraTra/src");
-            Copy(source, appFolder);
-            foreach (string name in new[] { "Tests.dll", "xunit.core.dll", "xunit.abstractions.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), Path.Combine(appFolder, "bin", name), true);
-            string config = File.ReadAllText(Path.Combine(appFolder, "web.config"))
-                .Replace("../../run/AccessManager.db", database)
-                .Replace("<system.web>", "<system.web><httpModules><add name=\"SignedIn\" type=\"Tests.SignedInModule, Tests\" /></httpModules>");
-            File.WriteAllText(Path.Combine(appFolder, "web.config"), config);
-            var host = (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", appFolder);
-            return host;
+            return Serve(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../004_ObraTra/src"), appFolder,
+                "../../run/AccessManager.db", database,
+                "<system.web>", "<system.web><httpModules><add name=\"SignedIn\" type=\"Tests.SignedInModule, Tests\" /></httpModules>");
         }
 
         static void Copy(string from, string to)
