@@ -460,7 +460,8 @@ CREATE TABLE IF NOT EXISTS timeatt_empLeave (
     SID        INTEGER PRIMARY KEY AUTOINCREMENT,
     User_ID    NVARCHAR(50),
     Leave_Date DATETIME,
-    Leave_Type INTEGER
+    Leave_Type INTEGER,
+    UNIQUE (User_ID, Leave_Date)
 );
 
 CREATE TABLE IF NOT EXISTS timeatt_holidays (

@@ -140,6 +140,20 @@ namespace Tests
                 Rfid("SELECT AlertTypeID, TagID, ConstraintValue, Enabled FROM AlertRule WHERE Name = @p0", "R13 Box left").Rows[0].ItemArray);
         }
 
+        // A temperature rule's details show its Fahrenheit value, and Update keeps the unit.
+        [Fact]
+        public void TemperatureRuleIsUpdatedInItsUnit()
+        {
+            Tag tag = AddTag(13005, "R13 Oven tag");
+            Browser page = app.Browser().Get("/RFID/frmAlertRuleMgmt.aspx").PostBack("rdoListAlertType", "", "rdoListAlertType", "TG");
+            page.Click("btnAddAlertRule", "txtAlertRuleName", "R13 Too hot", "txtTemperature", "50", "rdoListTemperatureUnit", "Fahrenheit", "ddlTagName", tag.TagID.ToString());
+            page.PostBack("ddlShowRuleForTag", "", "ddlShowRuleForTag", tag.TagID.ToString()).PostBack("AlertRuleGridView", "Select$0");
+            Assert.Matches("value=\"50\"[^>]*txtPopConstraint", page.Html);
+            page.Click("btnUpdate", "txtPopConstraint", "59");
+            Assert.Contains("R13 Too hot R13 Oven tag Temperature Greater 59°F", page.Text);
+            Assert.Equal(new object[] { "15", "Fahrenheit" }, Rfid("SELECT ConstraintValue, UnitOfMeasure FROM AlertRule WHERE Name = @p0", "R13 Too hot").Rows[0].ItemArray);
+        }
+
         [Fact]
         public void PendingAlertIsClosed()
         {
@@ -154,7 +168,7 @@ namespace Tests
             int row = Rfid("SELECT * FROM Alert WHERE Closed = 0 AND AlertID < @p0", alertID).Rows.Count;
 
             Browser page = app.Browser().Get("/RFID/frmAlert.aspx");
-            Assert.Contains("R13 Too warm Temperature R13 Fridge tag", page.Text);
+            Assert.Contains("R13 Too warm Temperature Greater R13 Fridge tag", page.Text);
             Assert.Contains("8°c 11°c", page.Text);
             page.PostBack("AlertGridView", "Delete$" + row);
             Assert.DoesNotContain("R13 Too warm", page.Text);

@@ -204,6 +204,25 @@ namespace Tests
             ManualLog("T10H", "C1007", "2026-03-05", "07", "45", "i10 export");
             Browser page = app.Browser().Get(Pages + "frmEventLog.aspx").Click("btnExport", "txtUserID", "C1007", "txtStartDate", "2026-03-05", "txtEndDate", "2026-03-05");
             Assert.Contains("1,C1007,Ida,Irwin,I10 Staff,2026-03-05,Thu,07:45:00,IN,T10H,", page.Html);
+            Assert.DoesNotContain("<", page.Html);
+        }
+
+        // The control panel's accounts: one registered, then edited and deleted in the grid.
+        [Fact]
+        public void AccountIsEditedAndDeletedInTheGrid()
+        {
+            string config = Path.Combine(app.Folder, "AccessManager_Config"), sql = "SELECT AccountName, Admin FROM access_account WHERE AccountLogin = 'op21'";
+            Browser page = app.Browser().Get("/Account/Register.aspx").Click("btnSubmit", "txtLoginID", "op21", "txtName", "Op Before", "txtPassword", "pw21");
+            Func<string> row = () => "gvAccount$" + Regex.Match(page.Html, "gvAccount_(ctl\\d+)_lblGVLogin_\\d+\">op21<").Groups[1].Value + "$";
+            page.PostBack(row() + "lbtnEdit", "").PostBack(row() + "lbtnUpdate", "", "gvEditAccountName", "Op After", "gvEditAdmin", "on");
+            Assert.Contains("Account is updated successfully.", page.Text);
+            Assert.Equal("Op After|1", string.Join("|", PagesFixture.Sqlite(config, sql).Rows[0].ItemArray));
+            page.PostBack(row() + "lbtnDelete", "");
+            Assert.Contains("Account is deleted successfully.", page.Text);
+            Assert.Empty(PagesFixture.Sqlite(config, sql).Rows);
+            // The signed-in admin can't deactivate its own login (the stored flag is the grid's old value).
+            page.PostBack("gvAccount$ctl02$lbtnEdit", "").PostBack("gvAccount$ctl02$lbtnUpdate", "", "gvEditActivate", null);
+            Assert.Contains("You cannot remove the administrator right or the activation of your own login.", page.Text);
         }
 
         [Fact]

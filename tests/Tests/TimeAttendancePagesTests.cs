@@ -145,6 +145,10 @@ namespace Tests
             Assert.Contains("D1203 E1203 Cay 2024-03-04", page.Text);
             DataTable leave = app.Query("SELECT date(Leave_Date), Leave_Type FROM timeatt_empLeave WHERE User_ID = @p0 ORDER BY Leave_Date", "D1203");
             Assert.Equal(new[] { "2024-03-04 " + typeID, "2024-03-05 " + typeID }, leave.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)));
+            // Overlapping leave, not overwritten ("No"): only the days not stored yet are added.
+            page.Click("btnAdd", "ddlUserID", "D1203", "txtFromDate", "2024-03-05", "txtToDate", "2024-03-06", "ddlLeaveType", typeID).Click("btnNo");
+            Assert.Equal(new[] { "2024-03-04", "2024-03-05", "2024-03-06" },
+                app.Query("SELECT date(Leave_Date) FROM timeatt_empLeave WHERE User_ID = @p0 ORDER BY Leave_Date", "D1203").Rows.Cast<DataRow>().Select(r => r[0]));
         }
 
         [Fact]

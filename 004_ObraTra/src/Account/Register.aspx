@@ -56,7 +56,8 @@
 
     <h3><asp:Localize ID="Localize2" runat="server" Text="Accounts" /></h3>
     <%-- Cells 0 to 2 (account ID, admin and active flags as stored) are hidden by gvAccount_RowCreated;
-         they carry the values the update and delete read. Delete asks first: Localize(...) is replaced
+         they carry the values the update and delete read (the stored flags read-only: the grid's old values
+         hold them, the new ones don't, so the update's parameters are UpdateAccount's). Delete asks first: Localize(...) is replaced
          with the "msg" resource when the page renders. --%>
     <asp:GridView ID="gvAccount" runat="server" DataSourceID="objDataSourceAccount" AutoGenerateColumns="false"
         AllowPaging="true" PageSize="20" OnRowCreated="gvAccount_RowCreated" OnRowUpdating="gvAccount_RowUpdating"
@@ -66,14 +67,8 @@
                 <ItemTemplate><asp:Label ID="lblGVAccountID" runat="server" Text='<%# Bind("AccountID") %>' /></ItemTemplate>
                 <EditItemTemplate><asp:Label ID="gvEditAccountID" runat="server" Text='<%# Bind("AccountID") %>' /></EditItemTemplate>
             </asp:TemplateField>
-            <asp:TemplateField HeaderText="Admin">
-                <ItemTemplate><asp:Label ID="lblGVAdminValue" runat="server" Text='<%# Bind("Admin") %>' /></ItemTemplate>
-                <EditItemTemplate><asp:Label ID="gvEditAdminValue" runat="server" Text='<%# Bind("Admin") %>' /></EditItemTemplate>
-            </asp:TemplateField>
-            <asp:TemplateField HeaderText="Active">
-                <ItemTemplate><asp:Label ID="lblGVActivateValue" runat="server" Text='<%# Bind("Activate") %>' /></ItemTemplate>
-                <EditItemTemplate><asp:Label ID="gvEditActivateValue" runat="server" Text='<%# Bind("Activate") %>' /></EditItemTemplate>
-            </asp:TemplateField>
+            <asp:BoundField DataField="Admin" HeaderText="Admin" ReadOnly="true" />
+            <asp:BoundField DataField="Activate" HeaderText="Active" ReadOnly="true" />
             <asp:TemplateField HeaderText="Password">
                 <ItemTemplate>******</ItemTemplate>
                 <EditItemTemplate><asp:TextBox ID="gvEditAccountPassword" runat="server" Text='<%# Bind("AccountPassword") %>' MaxLength="10" Width="90px" /></EditItemTemplate>
@@ -120,8 +115,12 @@
         OnSelecting="objDataSourceAccount_Selecting" OnSelected="objDataSourceAccount_Selected"
         OnUpdating="objDataSourceAccount_Updating" OnUpdated="objDataSourceAccount_Updated"
         OnDeleting="objDataSourceAccount_Deleting" OnDeleted="objDataSourceAccount_Deleted">
+        <UpdateParameters>
+            <asp:Parameter Name="pError" Type="Object" />
+        </UpdateParameters>
         <DeleteParameters>
             <asp:Parameter Name="pAccountID" Type="Int32" />
+            <asp:Parameter Name="pError" Type="Object" />
         </DeleteParameters>
     </asp:ObjectDataSource>
 </asp:Content>

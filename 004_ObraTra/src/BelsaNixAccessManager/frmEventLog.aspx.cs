@@ -1241,9 +1241,9 @@ namespace ObraTra.BelsaNixAccessManager
                         Response.Write(readItem);
                     }
                     Response.Flush();
-                    // Response.End stops the request with a ThreadAbortException, so the success
-                    // message and log below never run; the catch block also gets that exception.
-                    Response.End();
+                    // The download is the CSV alone: nothing the page renders after it is sent.
+                    Response.SuppressContent = true;
+                    Context.ApplicationInstance.CompleteRequest();
 
 
                     this.ucMessageBox.Show(MessageController.MessageType.Success, msgWriteLogSuccess);

@@ -4,7 +4,8 @@
 // what the pages do with the answers. It keeps access points, zones and their terminals, tags and tag
 // types, assets and their tags and users, alert types, alert rules and alerts in one SQLite file
 // (appSettings "RFIDDatabase"), whose tables it makes on first use, with the alert types the pages know
-// (TG temperature, BVL battery level, MA/OZ/IZ zone rules; no call adds them, the descriptions are ours).
+// (TG temperature, BVL battery level, MA/OZ/IZ zone rules; no call adds them). frmAlertRuleMgmt compares the
+// descriptions of TG and MA ("Temperature Greater", "Movement Alert"); the others are ours.
 // Answers: a lookup that finds nothing returns null and no error; a call that fails returns null or
 // false and sets error.HasError and error.Message.
 // ProcessPayload is what a reader sends: its MAC and IP address and the tags it read, as
@@ -43,8 +44,8 @@ CREATE TABLE IF NOT EXISTS AlertRule (AlertRuleID INTEGER PRIMARY KEY AUTOINCREM
   ConstraintValue TEXT, UnitOfMeasure TEXT, Enabled INTEGER);
 CREATE TABLE IF NOT EXISTS Alert (AlertID INTEGER PRIMARY KEY AUTOINCREMENT, AlertRuleID INTEGER, ConstraintValue TEXT,
   ExceededValue TEXT, FirstTriggeredTime INTEGER, LastTriggeredTime INTEGER, Closed INTEGER);
-INSERT OR IGNORE INTO AlertType VALUES ('TG', 'Temperature', 1, 'Temperature:'), ('BVL', 'Battery level', 1, 'Battery level:'),
-  ('MA', 'Missing asset', 0, 'Zone:'), ('OZ', 'Out of zone', 0, 'Zone:'), ('IZ', 'In zone', 0, 'Zone:');";
+INSERT OR IGNORE INTO AlertType VALUES ('TG', 'Temperature Greater', 1, 'Temperature:'), ('BVL', 'Battery level', 1, 'Battery level:'),
+  ('MA', 'Movement Alert', 0, 'Zone:'), ('OZ', 'Out of zone', 0, 'Zone:'), ('IZ', 'In zone', 0, 'Zone:');";
 
         private const string AccessPointColumns = "Name,IPAddress,ServerIP,SubnetMask,Gateway,HardwareVersion,ProtocolVersion,FirmwareVersion,LastOnlineTime,Registered,Directional,InAntenna,OutAntenna,ZoneID";
         private const string TagColumns = "TagNumber,Name,Description,TagTypeID,Enabled,Registered,LastOnlineTime";
