@@ -4,10 +4,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.IO;
 using System.Linq;
 using System.Security.Principal;
 using System.ServiceModel.DomainServices.Server;
 using System.Threading;
+using System.Web;
+using System.Web.Security;
 using AccessManager_SL_Apps.Web;
 using AccessManager_SL_Apps.Web.Models;
 using AccessManager_SL_Apps.Web.Services;
@@ -81,6 +84,17 @@ class Program
         Console.WriteLine("Login of {0} with a wrong password: {1}", users[0], auth.Login(users[0], "wrong", false, null) == null ? "refused" : "accepted");
         Console.WriteLine("Anonymous caller: name '{0}'", auth.GetUser().Name);
 
+        // The operator's login, then its logout, each inside a web request as RIA hosting calls them: they set and clear the
+        // forms-authentication cookie. ASP.NET's hosting names the application's virtual path in its domain's data (forms
+        // authentication reads it there); this host does too.
+        AppDomain.CurrentDomain.SetData(".appVPath", "/SLApps");
+        HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/SLApps/", ""), new HttpResponse(TextWriter.Null));
+        User op = auth.Login(users[0], "op-secret", false, null);
+        Console.WriteLine("Login of {0}: {1}, {2}", users[0], op == null ? "refused" : "accepted as " + op.Name, FormsCookie());
+        HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/SLApps/", ""), new HttpResponse(TextWriter.Null));
+        Console.WriteLine("Logout: name '{0}', {1}", auth.Logout().Name, FormsCookie());
+        HttpContext.Current = null;
+
         // A registration with an empty user name: the host validates the entity, as RIA does before an invoke operation.
         UserRegistrationService registration = new UserRegistrationService();
         registration.Initialize(admin);
@@ -90,5 +104,18 @@ class Program
             Console.WriteLine("Registration: " + registration.CreateUser(data, "secret-1"));
         foreach (ValidationResult error in errors)
             Console.WriteLine("Registration refused: " + error.ErrorMessage);
+
+        // Two registrations through ASP.NET's membership (App.config names its stand-in), then the first user name again.
+        foreach (string name in new[] { "alice", "bob", "alice" })
+            Console.WriteLine("Registration of {0}: {1}", name, registration.CreateUser(new RegistrationData { UserName = name,
+                FriendlyName = "Friendly " + name, Email = name + "@example.com", Question = "Pet?", Answer = "Rex" }, "secret-1"));
+    }
+
+    /// <summary>What the current response does with the forms-authentication cookie.</summary>
+    static string FormsCookie()
+    {
+        string name = FormsAuthentication.FormsCookieName;
+        if (!HttpContext.Current.Response.Cookies.AllKeys.Contains(name)) return "no forms cookie";
+        return "forms cookie " + name + (HttpContext.Current.Response.Cookies[name].Value == "" ? " cleared" : " set");
     }
 }

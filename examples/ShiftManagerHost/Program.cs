@@ -79,10 +79,21 @@ class Program
         foreach (ValidationResult error in errors)
             Console.WriteLine("Registration refused: " + error.ErrorMessage);
 
-        // The anonymous caller as the authentication service sees it.
+        // Two registrations through ASP.NET's membership (App.config names its stand-in), then the first user name again.
+        foreach (string name in new[] { "alice", "bob", "alice" })
+            Console.WriteLine("Registration of {0}: {1}", name, registration.CreateUser(new RegistrationData { UserName = name,
+                FriendlyName = "Friendly " + name, Email = name + "@example.com", Question = "Pet?", Answer = "Rex" }, "secret-1"));
+
+        // The anonymous caller as the authentication service sees it, its login as alice, and alice on her next call.
         AuthenticationService auth = new AuthenticationService();
         auth.Initialize(new DomainServiceContext(new GenericPrincipal(new GenericIdentity(""), null)));
         User anonymous = auth.GetUser();
         Console.WriteLine("Anonymous caller: name '{0}', authenticated {1}", anonymous.Name, anonymous.IsAuthenticated);
+        Console.WriteLine("Login of alice with a wrong password: {0}", auth.Login("alice", "wrong-1", false, null) == null ? "refused" : "accepted");
+        Console.WriteLine("Login of alice: {0}", auth.Login("alice", "secret-1", false, null) == null ? "refused" : "accepted");
+        auth = new AuthenticationService();
+        auth.Initialize(new DomainServiceContext(new GenericPrincipal(new GenericIdentity("alice", "Forms"), null)));
+        User alice = auth.GetUser();
+        Console.WriteLine("Caller {0}: friendly name '{1}', roles {2}", alice.Name, alice.FriendlyName, string.Join(", ", alice.Roles));
     }
 }
