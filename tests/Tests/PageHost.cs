@@ -98,6 +98,9 @@ namespace Tests
             if (!error.NoErrorStatus) throw new InvalidOperationException(error.ErrorMessage);
         }
 
+        // Runs a call in the host's domain (the delegate crosses domains: a static or non-capturing one).
+        public string[] Run(Func<string, string[]> call, string arg) { return call(arg); }
+
         readonly Dictionary<string, string> cookies = new Dictionary<string, string> { { "Language", "en-US" } };
 
         // One request: answers the status, the Location header (on a redirect) and the body.

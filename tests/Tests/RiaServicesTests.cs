@@ -1,14 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.IO;
 using System.Linq;
 using System.Security.Principal;
 using System.ServiceModel.DomainServices.Server;
 using System.Text;
+using System.Web;
+using System.Web.Security;
 using AccessApp_ShiftManager.Web.Services;
 using AccessManager_SL_Apps.Web.Services;
 using AccessManagerCore;
 using Xunit;
+using ShiftManager = AccessApp_ShiftManager.Web;
+using SLApps = AccessManager_SL_Apps.Web;
 
 namespace Tests
 {
@@ -20,10 +25,10 @@ namespace Tests
     [Collection("RiaServices")]
     public class RiaServicesTests
     {
-        private static T Service<T>() where T : DomainService, new()
+        private static T Service<T>(string pCaller = "admin") where T : DomainService, new()
         {
             T service = new T();
-            service.Initialize(new DomainServiceContext(new GenericPrincipal(new GenericIdentity("admin"), null)));
+            service.Initialize(new DomainServiceContext(new GenericPrincipal(new GenericIdentity(pCaller), null)));
             return service;
         }
 
@@ -95,6 +100,78 @@ namespace Tests
                 { UserName = "", Email = "someone@example.com", Question = "Pet?", Answer = "Rex" }));
             Assert.Equal(new[] { "User name is required.", "E-mail is not a valid e-mail address." }, Errors(new AccessManager_SL_Apps.Web.RegistrationData
                 { UserName = "", Email = "someone", Question = "Pet?", Answer = "Rex" }));
+        }
+
+        private static PageHost s_webHost;
+
+        /// <summary>
+        /// Runs pCall(pArg) in an ASP.NET host of a copy of 002's src on the test database: membership, roles, profile and
+        /// forms authentication read the web host's config (under Mono, System.Web does not read the tests' App.config).
+        /// 001 has no web.config of its own; its host's config names the same providers. pCall crosses domains: no captures.
+        /// </summary>
+        private static string[] InWebHost(Func<string, string[]> pCall, string pArg)
+        {
+            if (s_webHost == null)
+                s_webHost = PageHost.Serve(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../002_AccessManagerSLAppsWeb/src"),
+                    Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "slapps-host"), "../../run/AccessManager.db", nHibernateSession.DatabasePath);
+            return s_webHost.Run(pCall, pArg);
+        }
+
+        [Fact]
+        public void RegistrationCreatesEachUserNameOnce()
+        {
+            Assert.Equal(new[] { "Success", "DuplicateUserName", "Success", "DuplicateUserName" }, InWebHost(name =>
+            {
+                ShiftManager.UserRegistrationService shiftManager = Service<ShiftManager.UserRegistrationService>();
+                ShiftManager.RegistrationData first = new ShiftManager.RegistrationData { UserName = name + "-001", Email = "reg@example.com", Question = "Pet?", Answer = "Rex" };
+                SLApps.UserRegistrationService slApps = Service<SLApps.UserRegistrationService>();
+                SLApps.RegistrationData second = new SLApps.RegistrationData { UserName = name + "-002", Email = "reg@example.com", Question = "Pet?", Answer = "Rex" };
+                return new[] { shiftManager.CreateUser(first, "secret-1").ToString(), shiftManager.CreateUser(first, "secret-2").ToString(),
+                    slApps.CreateUser(second, "secret-1").ToString(), slApps.CreateUser(second, "secret-2").ToString() };
+            }, "reg"));
+        }
+
+        [Fact]
+        public void ShiftManagerLoginChecksThePasswordAndTheUserHasItsFriendlyNameAndRole()
+        {
+            Assert.Equal(new[] { "refused", "login-001", "Login One", ShiftManager.UserRegistrationService.DefaultRole }, InWebHost(name =>
+            {
+                Service<ShiftManager.UserRegistrationService>().CreateUser(new ShiftManager.RegistrationData { UserName = name,
+                    FriendlyName = "Login One", Email = "login@example.com", Question = "Pet?", Answer = "Rex" }, "secret-1");
+                ShiftManager.AuthenticationService auth = Service<ShiftManager.AuthenticationService>("");
+                string wrong = auth.Login(name, "secret-2", false, null) == null ? "refused" : "accepted";
+                string login = auth.Login(name, "secret-1", false, null).Name;
+                // The caller's next call, as the user logged in.
+                ShiftManager.User user = Service<ShiftManager.AuthenticationService>(name).GetUser();
+                return new[] { wrong, login, user.FriendlyName }.Concat(user.Roles).ToArray();
+            }, "login-001"));
+        }
+
+        [Fact]
+        public void SLAppsOperatorLogsInAndOutWithTheFormsCookie()
+        {
+            UserDAO userDAO = new UserDAO();
+            UserMap user = userDAO.getUser("D" + AddDepartment(1) + "-1");
+            user.AdminLevel = SysControlDAO.OPERATOR_LEVEL;
+            user.Password = "op-secret";
+            userDAO.Update(user, false);
+            Assert.Equal(new[] { user.UserID, "set", "", "cleared" }, InWebHost(op =>
+            {
+                // Each call inside a request of its own, as RIA hosting makes them.
+                SLApps.AuthenticationService auth = Service<SLApps.AuthenticationService>("");
+                HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
+                string name = auth.Login(op, "op-secret", false, null).Name, login = FormsCookie();
+                HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
+                return new[] { name, login, auth.Logout().Name, FormsCookie() };
+            }, user.UserID));
+        }
+
+        /// <summary>What the current response does with the forms-authentication cookie: none, set or cleared.</summary>
+        private static string FormsCookie()
+        {
+            HttpCookieCollection cookies = HttpContext.Current.Response.Cookies;
+            if (!cookies.AllKeys.Contains(FormsAuthentication.FormsCookieName)) return "none";
+            return cookies[FormsAuthentication.FormsCookieName].Value == "" ? "cleared" : "set";
         }
 
         [Fact]
