@@ -113,7 +113,7 @@ namespace Tests
         {
             if (s_webHost == null)
                 s_webHost = PageHost.Serve(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../002_AccessManagerSLAppsWeb/src"),
-                    Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "slapps-host"), "../../run/AccessManager.db", nHibernateSession.DatabasePath);
+                    Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "slapps-host"), "../../run/AccessManager.db", TestDatabaseSessions.DatabasePath);
             return s_webHost.Run(pCall, pArg);
         }
 

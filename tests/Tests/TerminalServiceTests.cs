@@ -23,6 +23,9 @@ namespace Tests
 {
     internal static class TestDatabaseSessions
     {
+        /// <summary>The test database's file, read with the factories (later the setting may not be found).</summary>
+        internal static string DatabasePath;
+
         /// <summary>
         /// Builds the data layer's session factories (the shared one and the one with the 90 s
         /// timeout that registerDevice opens) as the test assembly loads: once a test has made an
@@ -32,6 +35,7 @@ namespace Tests
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Open()
         {
+            DatabasePath = nHibernateSession.DatabasePath;
             nHibernateSession.getNewInstance(0);
             nHibernateSession.getNewInstance(90);
         }
