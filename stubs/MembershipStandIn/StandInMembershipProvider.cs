@@ -1,8 +1,8 @@
 // Stands in for ASP.NET's membership provider over the application-services database (SQL Server's
 // aspnet_Membership tables), which can't be had here. A plain stand-in: it keeps the users it creates
-// (name, password, e-mail, question and answer) in the memory of the process, so they last as long as
-// it does. User names are compared without regard to case; a second user of a name is refused with
-// DuplicateUserName. Only creating and validating users is written; the other members are not supported.
+// (name, password, approval) in the memory of the process, so they last as long as it does. User
+// names are compared without regard to case; a second user of a name is refused with DuplicateUserName.
+// Only creating and validating users is written; the other members are not supported.
 using System;
 using System.Collections.Generic;
 using System.Web.Security;
@@ -13,7 +13,7 @@ namespace MembershipStandIn
     {
         private class StoredUser
         {
-            public string Password, Email, Question, Answer;
+            public string Password;
             public bool Approved;
             public DateTime Created;
         }
@@ -30,8 +30,7 @@ namespace MembershipStandIn
                     status = MembershipCreateStatus.DuplicateUserName;
                     return null;
                 }
-                StoredUser user = new StoredUser { Password = password, Email = email, Question = passwordQuestion, Answer = passwordAnswer,
-                    Approved = isApproved, Created = DateTime.Now };
+                StoredUser user = new StoredUser { Password = password, Approved = isApproved, Created = DateTime.Now };
                 users.Add(username, user);
                 status = MembershipCreateStatus.Success;
                 return new MembershipUser(Name, username, username, email, passwordQuestion, null, isApproved, false,
