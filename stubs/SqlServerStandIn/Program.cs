@@ -2,8 +2,9 @@
 // code (shift, leave, employee, holiday, group and type classes, reports, server setup, system
 // update, API data access) connects to it as to a server: Mono's System.Data.SqlClient speaks TDS
 // 7.4 to this listener on 127.0.0.1, which runs each batch and sp_executesql call on one SQLite file
-// after TSqlRewriter has turned the T-SQL forms that code uses into SQLite. Stored procedures exist
-// only in a real server: calling one answers with SQL Server's ordinary "Could not find stored
+// after TSqlRewriter has turned the T-SQL forms that code uses into SQLite. Of the stored procedures,
+// it serves the five reports whose logic 004 holds in C# (BelsaNixReport/StoredProcedures.cs, see
+// TdsSession.Report); calling any other answers with SQL Server's ordinary "Could not find stored
 // procedure" error, so the callers' error path runs.
 //
 //   mono SqlServerStandIn.exe <sqlite file> [port]      (port defaults to 14330)
@@ -50,7 +51,7 @@ namespace SqlServerStandIn
                 catch (SocketException) { return; }
                 catch (ObjectDisposedException) { return; }
                 // One thread per connection, each with its own SQLite connection.
-                new Thread(() => new TdsSession(client, databaseFile).Run()) { IsBackground = true }.Start();
+                new Thread(() => new TdsSession(client, databaseFile, Port).Run()) { IsBackground = true }.Start();
             }
         }
 

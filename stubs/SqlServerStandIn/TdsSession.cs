@@ -3,12 +3,16 @@
 // manager requests, attention) and answers from SQLite with COLMETADATA/ROW/DONE tokens.
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
 using System.Globalization;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
+using ObraTra.Account;
+using ObraTra.BelsaNixReport;
 
 namespace SqlServerStandIn
 {
@@ -34,6 +38,7 @@ namespace SqlServerStandIn
         readonly TcpClient client;
         readonly Stream net;
         readonly SqliteConnection db;
+        readonly int port;
         readonly MemoryStream outBuf = new MemoryStream();
         readonly BinaryWriter w;
         int packetSize = 4096;
@@ -41,9 +46,10 @@ namespace SqlServerStandIn
         string database = "master";
         long transactionId;
 
-        public TdsSession(TcpClient client, string databaseFile)
+        public TdsSession(TcpClient client, string databaseFile, int port)
         {
             this.client = client;
+            this.port = port;
             net = client.GetStream();
             w = new BinaryWriter(outBuf);
             db = new SqliteConnection("Data Source=" + databaseFile + ";Default Timeout=30");
@@ -169,7 +175,8 @@ namespace SqlServerStandIn
             ushort nameLength = rd.ReadUInt16();
             string proc = nameLength == 0xFFFF ? ProcName(rd.ReadUInt16()) : Ucs2(rd, nameLength);
             rd.ReadUInt16(); // option flags
-            if (!proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+            string report;
+            if (!Reports.TryGetValue(proc, out report) && !proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
             {
                 Error(2812, "Could not find stored procedure '" + proc + "'.");
                 Done(0xFE, 0x02, 0, 0);
@@ -185,6 +192,11 @@ namespace SqlServerStandIn
             {
                 Error(50000, e.Message);
                 Done(0xFE, 0x02, 0, 0);
+                return;
+            }
+            if (report != null)
+            {
+                Report(report, ps);
                 return;
             }
             // @stmt, @params (the definitions "@a int, @b nvarchar(10)"), then the values in that order.
@@ -214,6 +226,42 @@ namespace SqlServerStandIn
                 }
             }
             Done(0xFE, (ushort)(ok ? 0 : 0x02), 0, 0);
+        }
+
+        // The report procedures that 004's ReportClass calls on SQL Server, and the methods of 004's
+        // StoredProcedures that build the same reports; a procedure's parameters come in the method's order.
+        static readonly Dictionary<string, string> Reports = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "SP_GenerateLateReport", "GetReportLateBySearchOptionsGeneric" },
+            { "SP_GenerateFILOReport", "GetReportFILOBySearchOptionsGeneric" },
+            { "SP_GenerateInOutDetailReport", "GetReportInOutDetailBySearchOptionsGeneric" },
+            { "SP_GenerateAbsentPresentReport", "GetReportAbsentPresentBySearchOptionsGeneric" },
+            { "SP_GenerateRolLCallReport", "GetReportRollCallBySearchOptionsGeneric" },
+        };
+
+        /// <summary>Runs a report procedure: the StoredProcedures method for SQL Server, over a connection to this
+        /// stand-in; its table is the procedure's result set, an error it reports is the procedure's error.</summary>
+        void Report(string method, List<RpcParam> ps)
+        {
+            var m = typeof(StoredProcedures).GetMethod(method);
+            var formal = m.GetParameters();
+            var args = new object[formal.Length];
+            args[0] = "Data Source=127.0.0.1," + port + ";Initial Catalog=" + database + ";User ID=sa;Password=standin";
+            for (int i = 1; i < formal.Length - 1 && i <= ps.Count; i++)
+                args[i] = ps[i - 1].Value == null ? null : Convert.ChangeType(ps[i - 1].Value, Nullable.GetUnderlyingType(formal[i].ParameterType) ?? formal[i].ParameterType, Inv);
+            var error = new AccessError();
+            args[formal.Length - 1] = error;
+            var result = (DataSet)m.Invoke(new StoredProcedures(StoredProcedures.DatabaseType.SQLSERVER), args);
+            if (!error.NoErrorStatus)
+            {
+                Error(50000, error.ErrorMessage);
+                Done(0xFE, 0x02, 0, 0);
+                return;
+            }
+            using (var reader = result.Tables[0].CreateDataReader()) Done(0xFF, 0x11, 0xC1, WriteResult(reader));
+            w.Write((byte)0x79);
+            w.Write(0); // RETURNSTATUS
+            Done(0xFE, 0, 0, 0);
         }
 
         static string ProcName(int id)
@@ -425,7 +473,7 @@ namespace SqlServerStandIn
             using (var cmd = Command(sql, null)) cmd.ExecuteNonQuery();
         }
 
-        int WriteResult(SqliteDataReader reader)
+        int WriteResult(DbDataReader reader)
         {
             int n = reader.FieldCount;
             var rows = new List<object[]>();
@@ -455,7 +503,7 @@ namespace SqlServerStandIn
         }
 
         // Mono.Data.Sqlite converts by the declared column type and throws when a value doesn't fit it.
-        static object Raw(SqliteDataReader r, int i)
+        static object Raw(DbDataReader r, int i)
         {
             try { return r.GetValue(i); }
             catch (Exception) { }

@@ -161,4 +161,23 @@ namespace Tests
             Assert.Throws<FaultException>(() => service.getEmployees(byID, -5));
         }
     }
+
+    // ServiceDE as the web host serves it (API/ServiceDE.svc, opened as 004's web.config configures it).
+    [Collection("Pages")]
+    public class ServiceDEHostTests
+    {
+        readonly PagesFixture app;
+
+        public ServiceDEHostTests(PagesFixture app) { this.app = app; }
+
+        [Fact]
+        public void ServiceDELeavesNoTransactionOnTheThreadThatServedIt()
+        {
+            string[] answer = app.Host.Send("POST", "/API/ServiceDE.svc", "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>" +
+                "<testService xmlns=\"http://tempuri.org/\" /></s:Body></s:Envelope>", "text/xml; charset=utf-8", "\"http://tempuri.org/IServiceDE/testService\"");
+            Assert.Contains("<testServiceResult>ok</testServiceResult>", answer[2]);
+            // A transaction left current here would take in the data layer's next connection on this thread and hold its lock.
+            Assert.Null(app.Host.Run(_ => new[] { System.Transactions.Transaction.Current?.TransactionInformation.Status.ToString() }, null)[0]);
+        }
+    }
 }

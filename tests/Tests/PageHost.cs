@@ -160,6 +160,9 @@ namespace Tests
                 return name.Equals("SOAPAction", StringComparison.OrdinalIgnoreCase) ? SoapAction : base.GetUnknownRequestHeader(name);
             }
 
+            // WCF's HTTP channel reads the action from the request's header collection.
+            public override string[][] GetUnknownRequestHeaders() { return SoapAction == null ? null : new[] { new[] { "SOAPAction", SoapAction } }; }
+
             public override void SendStatus(int statusCode, string statusDescription) { Status = statusCode; }
 
             public override void SendKnownResponseHeader(int index, string value)

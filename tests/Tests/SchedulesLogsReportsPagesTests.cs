@@ -134,15 +134,10 @@ namespace Tests
 
         Browser ReportPage(string report) { return app.Browser().Get(Pages + report + ".aspx"); }
 
-        // Each report page on the logs of C1004: its SQL Server path calls a stored procedure that only
-        // SQL Server has, so the stand-in refuses it and the page shows the code's error message.
+        // The Auto In/Out report's SQL Server path calls a stored procedure that this code has no body for,
+        // so the stand-in refuses it and the page shows the code's error message.
         [Theory]
-        [InlineData("frmReportInOutDetail", "SP_GenerateInOutDetailReport")]
-        [InlineData("frmReportAbsentPresent", "SP_GenerateAbsentPresentReport")]
         [InlineData("frmReportAutoInOut", "SP_GenerateAutoInOutReport")]
-        [InlineData("frmReportFirstInLastOut", "SP_GenerateFILOReport")]
-        [InlineData("frmReportLate", "SP_GenerateLateReport")]
-        [InlineData("frmReportRollCall", "SP_GenerateRolLCallReport")]
         public void ReportShowsTheStoredProcedureError(string report, string procedure)
         {
             User(10004, "C1004", "Dan", "Dale");
@@ -152,6 +147,37 @@ namespace Tests
             if (page.Html.Contains("ddlEndTimeHour")) fields = fields.Concat(new[] { "ddlEndTimeHour", "18" }).ToArray();
             page.Click("btnSearch", fields);
             Assert.Contains("Could not find stored procedure '" + procedure + "'", page.Text);
+        }
+
+        // Issue 25: each report through the SQL Server stand-in, which runs the report procedures with 004's
+        // StoredProcedures. Logs of two users of "I10 Staff" on Monday 6 and Tuesday 7 April 2026: C2501 comes
+        // in at 08:55 and, late for 09:00, at 09:20, and leaves at 17:05 and 17:00; C2502 comes on Monday only,
+        // 08:50 to 17:30. The roll call lists access_report_rollcall, which nothing in this code fills.
+        [Theory]
+        [InlineData("frmReportLate", "Tue 2026-04-07 9:20:00 AM 2026-04-07 5:00:00 PM 27600 0 1200 0 0 Kim Kerr", "Mon 2026-04-06 8:50:00 AM 2026-04-06 5:30:00 PM 31200 600 0 0 1800 Lee Lowe")]
+        [InlineData("frmReportFirstInLastOut", "C2501 2026-04-06 12:00:00 AM Mon 2026-04-06 8:55:00 AM 2026-04-06 5:05:00 PM 29400", "C2502 2026-04-06 12:00:00 AM Mon 2026-04-06 8:50:00 AM 2026-04-06 5:30:00 PM 31200")]
+        [InlineData("frmReportInOutDetail", "Tuesday 2026-04-07 9:20:00 AM 2026-04-07 5:00:00 PM 27600 T25 T25", "Monday 2026-04-06 8:50:00 AM 2026-04-06 5:30:00 PM 31200 T25 T25")]
+        [InlineData("frmReportAbsentPresent", "C2501 2026-04-07 12:00:00 AM Tue Present", "C2502 2026-04-07 12:00:00 AM Tue Absent")]
+        [InlineData("frmReportRollCall", "C2501 IN 4/7/2026 9:20:00 AM Kim Kerr", "C2502 OUT 4/6/2026 5:30:00 PM Lee Lowe")]
+        public void ReportListsTheRowsOfTheLogs(string report, string first, string second)
+        {
+            User(10025, "C2501", "Kim", "Kerr");
+            User(10026, "C2502", "Lee", "Lowe");
+            if (app.Query("SELECT 1 FROM access_event_logs WHERE TERMINALSN = 'T25'").Rows.Count == 0)
+            {
+                foreach (string log in new[] { "C2501 IN 06 08:55", "C2501 OUT 06 17:05", "C2501 IN 07 09:20", "C2501 OUT 07 17:00", "C2502 IN 06 08:50", "C2502 OUT 06 17:30" })
+                {
+                    string[] f = log.Split(' ');
+                    app.Query("INSERT INTO access_event_logs (USERID, EVENTID, TERMINALSN, TIMESTAMPS, LOCALTIMESTAMP) VALUES (@p0, @p1, 'T25', @p2, @p2)", f[0], f[1], "2026-04-" + f[2] + " " + f[3] + ":00");
+                    if (f[2] == "07" || f[0] == "C2502" && f[1] == "OUT")
+                        app.Query("INSERT INTO access_report_rollcall (UserID, EventID, LocalTimestamp) VALUES (@p0, @p1, @p2)", f[0], f[1], "2026-04-" + f[2] + " " + f[3] + ":00");
+                }
+            }
+            var form = new[] { "txtUserID", "C250", "ddlDepartment", "1010", "txtStartDate", "2026-04-06", "txtEndDate", "2026-04-07", "ddlStartTimeHour", "09", "ddlEndTimeHour", "17" };
+            Browser page = ReportPage(report);
+            page.Click("btnSearch", form.Take(report == "frmReportRollCall" ? 4 : report == "frmReportLate" ? 12 : 8).ToArray());
+            Assert.Contains(first, page.Text);
+            Assert.Contains(second, page.Text);
         }
 
         [Fact]

@@ -1665,8 +1665,8 @@ namespace ObraTra.BelsaNixReport {
 										DateTime templateStartTimeDTemp = pStartTime.GetValueOrDefault();
 										DateTime templateEndTimeDTemp = pEndTime.GetValueOrDefault();
 										DateTime templateStartTimeDT = new DateTime(fromDTemp.Year, fromDTemp.Month, fromDTemp.Day, templateStartTimeDTemp.Hour, templateStartTimeDTemp.Minute, templateStartTimeDTemp.Second);
-										DateTime templateEndTimeDT = new DateTime(templateStartTimeDTemp.Year, templateStartTimeDTemp.Month, templateStartTimeDTemp.Day, templateEndTimeDTemp.Hour, templateEndTimeDTemp.Minute, templateEndTimeDTemp.Second);
-										if (templateStartTimeDTemp >= fromDTemp)
+										DateTime templateEndTimeDT = new DateTime(fromDTemp.Year, fromDTemp.Month, fromDTemp.Day, templateEndTimeDTemp.Hour, templateEndTimeDTemp.Minute, templateEndTimeDTemp.Second);
+										if (templateStartTimeDT >= fromDTemp)
 										{
 											TimeSpan tempTS1 = templateStartTimeDT - firstInDateTime.GetValueOrDefault();
 											timeInEarly = (int) tempTS1.TotalSeconds;
@@ -2804,18 +2804,6 @@ namespace ObraTra.BelsaNixReport {
                         if (pRow["WkDay"] != DBNull.Value)
                             wkDay = pRow["WkDay"].ToString();
 
-                        /* reset variables */
-                        currentUserID = null;
-                        currentLogDay = null;
-                        currentTimeIN = null;
-                        currentRemarkIn = null;
-                        currentTerminalIPIN = null;
-                        currentTerminalSNIN = null;
-                        lastUserID = string.Empty;
-                        lastLogDay = null;
-                        outLogRowCounter = 1;
-                        inLogRowCounter = 0;
-                        pCounter = 0;
                         lastEventID = eventID.ToLower();
 
                         /* write the pending 'IN' row and reset counters for each different userID */
@@ -3104,6 +3092,7 @@ namespace ObraTra.BelsaNixReport {
                                 tempTable.Rows.Add(newRow);
                             }
                         }/* end if (eventID == 'OUT') */
+                        lastUserID = userID;
 					}/* end foreach (DataRow pRow in pDataSetLog.Tables[0].Rows) */
 
 					/* add last row if lastEventID = 'IN' event */
