@@ -107,7 +107,10 @@ namespace AccessApp_ShiftManager.Web.Services
             IList<EmployeeShiftMap> lShifts = null;
             ShiftDAO lShiftDAO = new ShiftDAO();
 
-            lShifts = lShiftDAO.getShifts();        
+            lShifts = new List<EmployeeShiftMap>();
+            EmployeeShiftMap lShift = lShiftDAO.getShifts(pShiftID);
+            if (lShift != null)
+                lShifts.Add(lShift);
             
             return  lShifts.AsQueryable<EmployeeShiftMap>();
 
