@@ -533,7 +533,7 @@ namespace AccessManagerWebAPI
             status.groupID = grp.groupID;
             if (checkOP)
             {
-                if ((grp.groupID == 0) && (grp.groupName == "General Staff") && (grp.departmentID == 1))
+                if (grp.groupID == 0)
                 {
                     status.StatusType = InfoType.WARNING;
                     status.StatusMSG = "Default group cannot be deleted";
@@ -596,8 +596,13 @@ namespace AccessManagerWebAPI
                     {
                         Log.Error(ex.ToString());
                         status.StatusMSG = ex.ToString();
-                        status.StatusType = InfoType.INFO;
+                        status.StatusType = InfoType.ERROR;
                     }
+                }
+                else
+                {
+                    status.StatusType = InfoType.ERROR;
+                    status.StatusMSG = output;
                 }
             }
             else
