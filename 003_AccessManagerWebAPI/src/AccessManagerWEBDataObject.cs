@@ -514,7 +514,7 @@ namespace AccessManagerWebAPI
         private bool triggerTypeFieldSpecified;
 
         /// <remarks/>
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        [System.Xml.Serialization.XmlElementAttribute()]
         public triggerType? triggerType
         {
             get
