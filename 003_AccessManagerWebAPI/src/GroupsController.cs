@@ -325,10 +325,9 @@ namespace AccessManagerWebAPI
                         {
                             grprights[realrightcnt + dayweek_cnt] = new GroupRightsMap();
                             grprights[realrightcnt + dayweek_cnt].AccessID = access_id;
-                            // The rows take grp.groupID from the request, not the generated
-                            // grpMap.GroupID, so for a negative input the rows carry that negative
-                            // value.
-                            grprights[realrightcnt + dayweek_cnt].GroupID = grp.groupID;
+                            // The rows take grpMap.GroupID, which holds the generated ID when the
+                            // request gave a negative one.
+                            grprights[realrightcnt + dayweek_cnt].GroupID = grpMap.GroupID;
                             grprights[realrightcnt + dayweek_cnt].QuickAccess = grp.accessRight[cnt].quickAccess;
                             grprights[realrightcnt + dayweek_cnt].TerminalSN = grp.accessRight[cnt].terminalSN;
                             grprights[realrightcnt + dayweek_cnt].AccessRightName = access_right_name;
