@@ -122,7 +122,7 @@ namespace AccessManagerWebAPI
                 user.OtherName = newUser.OtherName;
             if (IsNotEqual(newUser.Password, user.Password))
                 user.Password = newUser.Password;
-            if (IsNotEqual(newUser.CardSN, user.CardSN))
+            if (!String.IsNullOrEmpty(usr.cardsn) && IsNotEqual(newUser.CardSN, user.CardSN))
             {
                 user.CardSN = newUser.CardSN;
             }
@@ -166,6 +166,7 @@ namespace AccessManagerWebAPI
 
                 int intCount = usr.fingerprints.Count();
                 int intIncr = 0;
+                UserFPMap fliMap = null;
                 Bitmap[] imgproData = new Bitmap[3];
                 Bitmap img1 = null;
 
@@ -232,6 +233,7 @@ namespace AccessManagerWebAPI
                             img1 = (Bitmap)Image.FromStream(ms);
 
                             imgproData[intIncr] = img1;
+                            fliMap = fpmap;
                             intIncr++;
                             
                             break;
@@ -255,12 +257,12 @@ namespace AccessManagerWebAPI
                     }
 
                     IDKitTemplate mt = new IDKitTemplate(imgproData);
-                    fpmap.FPTemplate = mt.IDKitFPTemplate;
-                    fpmap.FP_Type = FPType.FLI.ToString();
-                    fpmap.UserID = usr.userID.ToUpper();
+                    fliMap.FPTemplate = mt.IDKitFPTemplate;
+                    fliMap.FP_Type = FPType.FLI.ToString();
+                    fliMap.UserID = usr.userID.ToUpper();
                     try
                     {
-                        m_usr.SaveOrUpdateUserFP(fpmap);
+                        m_usr.SaveOrUpdateUserFP(fliMap);
                     }
                     catch (Exception exp)
                     {
@@ -467,6 +469,7 @@ namespace AccessManagerWebAPI
                 {
                     int intCount = usr.fingerprints.Count();
                     int intIncr = 0;
+                    UserFPMap fliMap = null;
                     Bitmap[] imgproData = new Bitmap[3];
                     Bitmap img1 = null;
                     for (int i = 0; i < intCount; i++)
@@ -532,6 +535,7 @@ namespace AccessManagerWebAPI
                                 img1 = (Bitmap)Image.FromStream(ms);
 
                                 imgproData[intIncr] = img1;
+                                fliMap = fpmap;
                                 intIncr++;
                                 break;
 
@@ -554,12 +558,12 @@ namespace AccessManagerWebAPI
                         }
 
                         IDKitTemplate mt = new IDKitTemplate(imgproData);
-                        fpmap.FPTemplate = mt.IDKitFPTemplate;
-                        fpmap.FP_Type = FPType.FLI.ToString();
-                        fpmap.UserID = usr.userID.ToUpper();
+                        fliMap.FPTemplate = mt.IDKitFPTemplate;
+                        fliMap.FP_Type = FPType.FLI.ToString();
+                        fliMap.UserID = usr.userID.ToUpper();
                         try
                         {
-                            m_usr.SaveOrUpdateUserFP(fpmap);
+                            m_usr.SaveOrUpdateUserFP(fliMap);
                         }
                         catch (Exception exp)
                         {
@@ -825,6 +829,7 @@ namespace AccessManagerWebAPI
 
                  int intCount = usr.fingerprints.Count();
                  int intIncr = 0;
+                 UserFPMap fliMap = null;
                  Bitmap[] imgproData = new Bitmap[3];
                  Bitmap img1 = null;
                  for (int i = 0; i < intCount; i++)
@@ -890,6 +895,7 @@ namespace AccessManagerWebAPI
                              img1 = (Bitmap)Image.FromStream(ms);
 
                              imgproData[intIncr] = img1;
+                             fliMap = fpmap;
                              intIncr++;
                             
                              break;
@@ -913,12 +919,12 @@ namespace AccessManagerWebAPI
                      }
 
                      IDKitTemplate mt = new IDKitTemplate(imgproData);
-                     fpmap.FPTemplate = mt.IDKitFPTemplate;
-                     fpmap.FP_Type = FPType.FLI.ToString();
-                     fpmap.UserID = usr.userID.ToUpper();
+                     fliMap.FPTemplate = mt.IDKitFPTemplate;
+                     fliMap.FP_Type = FPType.FLI.ToString();
+                     fliMap.UserID = usr.userID.ToUpper();
                      try
                      {
-                         m_usr.SaveOrUpdateUserFP(fpmap);
+                         m_usr.SaveOrUpdateUserFP(fliMap);
                      }
                      catch (Exception exp)
                      {
@@ -1009,6 +1015,7 @@ namespace AccessManagerWebAPI
             usr.status = new Status();
             usr.status.active = umap.Active;
             usr.status.autoMatch = umap.AutoMatch;
+            usr.status.fingerprint = umap.UseFP;
             usr.status.password = umap.UsePass;
             usr.status.smartCard = umap.UseCard;
 
