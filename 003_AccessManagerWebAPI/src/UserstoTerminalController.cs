@@ -40,6 +40,12 @@ namespace AccessManagerWebAPI
             
             accessError = new AccessError();
             termUserList = GetTerminalUserList(terminalID, accessError);
+            if (!accessError.NoErrorStatus)
+            {
+                pStatus.StatusMSG = accessError.ErrorMessage;
+                pStatus.StatusType = InfoType.ERROR;
+                return;
+            }
             foreach (string uid in userList)
             {
                 TerminalUserMap tmap = termUserList.Find((umap) =>
@@ -68,6 +74,12 @@ namespace AccessManagerWebAPI
 
             accessError = new AccessError();
             termUserList = GetTerminalUserList(terminalID, accessError);
+            if (!accessError.NoErrorStatus)
+            {
+                pStatus.StatusMSG = accessError.ErrorMessage;
+                pStatus.StatusType = InfoType.ERROR;
+                return;
+            }
             
             foreach (string uid in userList)
             {
@@ -309,9 +321,12 @@ namespace AccessManagerWebAPI
 
             }
             AccessError accessError = new AccessError();
-            // Errors from building the package land in a local object and are never copied into
-            // pStatus.
             userImp.CreateUserSQLPackage(accessError);
+            if (!accessError.NoErrorStatus)
+            {
+                pStatus.StatusMSG = accessError.ErrorMessage;
+                pStatus.StatusType = InfoType.ERROR;
+            }
         }
     }
 }
