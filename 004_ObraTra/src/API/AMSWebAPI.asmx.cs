@@ -47,10 +47,10 @@ namespace ObraTra.API
                 // AuthenticateSession throws.
                 response = sysControlDAO.AuthenticateSession(pUserID, pPassword, pClientIP);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 response.ResponseStatus = SVC_RESPONSE_STATUS.ERROR;
-                response.Message = ex.ToString();
+                response.Message = "Error authenticating session";
             }
             return response;
         }
@@ -240,10 +240,10 @@ namespace ObraTra.API
                     response.Message = "Invalid session ID";
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 response.ResponseStatus = SVC_RESPONSE_STATUS.ERROR;
-                response.Message = ex.ToString();
+                response.Message = "Error adding departments";
             }
             return response;
         }
@@ -277,10 +277,10 @@ namespace ObraTra.API
                     response.Message = "Invalid session ID";
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 response.ResponseStatus = SVC_RESPONSE_STATUS.ERROR;
-                response.Message = ex.ToString();
+                response.Message = "Error updating departments";
             }
             return response;
         }
@@ -315,10 +315,10 @@ namespace ObraTra.API
                     response.Message = "Invalid session ID";
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 response.ResponseStatus = SVC_RESPONSE_STATUS.ERROR;
-                response.Message = ex.ToString();
+                response.Message = "Error deleting departments";
             }
             return response;
         }

@@ -17,10 +17,10 @@ namespace ObraTra.API
                 sysControlDao = new AccessManagerCore.SysControlDAO();
                 response = sysControlDao.AuthenticateSession(pUserID, pPassword, pClinetIP);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 response.ResponseStatus = AMS.API.SVC_RESPONSE_STATUS.ERROR;
-                response.Message = ex.ToString();
+                response.Message = "Error authenticating session";
             }
             return response;
         }

@@ -157,10 +157,10 @@ namespace ObraTra.API
                 sysControlDAO = new SysControlDAO();
                 response = sysControlDAO.AuthenticateSession(pUserID, pPassword, pClinetIP);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 response.ResponseStatus = SVC_RESPONSE_STATUS.ERROR;
-                response.Message = ex.ToString();
+                response.Message = "Error authenticating session";
             }
             return response;
         }

@@ -86,10 +86,10 @@ namespace ObraTra.API
                     response.Message = "Invalid session ID";
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 response.ResponseStatus = AMS.API.SVC_RESPONSE_STATUS.ERROR;
-                response.Message = ex.ToString();
+                response.Message = "Error updating DE users";
             }
             return response;
         }
