@@ -61,9 +61,8 @@ namespace ObraTra.Account
                 cmd.Parameters.Add(objparam);
 
                 objparam = new SqlCeParameter("@Login", SqlDbType.NVarChar, 50);
-                // Every entry records the class-wide login, not a per-call value, so concurrent
-                // requests share whichever login was set last.
-                objparam.Value = loginName;
+                // Every entry records the login of the current session.
+                objparam.Value = ControlClass.currentLoginName;
                 cmd.Parameters.Add(objparam);
 
                 // Parameter sizes cap stored text: title 100, login 50 and message 255 characters.
