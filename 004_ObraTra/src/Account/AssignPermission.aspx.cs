@@ -145,9 +145,10 @@ namespace ObraTra.Account
                 int selectedAccountID = int.Parse(gvAccount.SelectedRow.Cells[0].Text);
                 string selectedAccount = gvAccount.SelectedRow.Cells[1].Text;
                 lblDisplayPermission.Text = msgDisplay + selectedAccount;
-                // The account ID and the admin flag are kept in session because btnApply_Click
-                // runs on a later postback and reads both from there.
+                // The account ID and the admin flag are kept in view state because btnApply_Click
+                // runs on a later postback of this page and reads both from there.
                 Session["selectedAccountID"] = selectedAccountID;
+                ViewState["selectedAccountID"] = selectedAccountID;
 
                 CheckBox chkGVAdmin = (CheckBox)gvAccount.SelectedRow.FindControl("chkGVAdmin");
                 // An administrator holds every permission, so all boxes are shown ticked and
@@ -155,11 +156,13 @@ namespace ObraTra.Account
                 if (chkGVAdmin.Checked == true)
                 {
                     Session["selectedAdminStatus"] = 1;
+                    ViewState["selectedAdminStatus"] = 1;
                     PopulateCheckBoxPermissionForAdmin();
                 }
                 else
                 {
                     Session["selectedAdminStatus"] = 0;
+                    ViewState["selectedAdminStatus"] = 0;
                     PopulateCheckBoxPermission(selectedAccountID);
                 }
 
@@ -464,17 +467,17 @@ namespace ObraTra.Account
         /// </summary>
         protected void btnApply_Click(object sender, EventArgs e)
         {
-            if (Session["selectedAccountID"] == null)
+            if (ViewState["selectedAccountID"] == null)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, msgselectedAccountIDNull);
                 AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, msgselectedAccountIDNull);
                 return;
             }
-            int selectAccountID = int.Parse(Session["selectedAccountID"].ToString());
+            int selectAccountID = int.Parse(ViewState["selectedAccountID"].ToString());
 
 
 
-            if (Session["selectedAdminStatus"] == null)
+            if (ViewState["selectedAdminStatus"] == null)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, msgselectedAdminStatusNull);
                 AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, msgselectedAdminStatusNull);
@@ -483,7 +486,7 @@ namespace ObraTra.Account
 
             // Administrator permissions are never written; the grids are just rebound and shown
             // fully ticked again.
-            if (Session["selectedAdminStatus"].ToString() == "1")
+            if (ViewState["selectedAdminStatus"].ToString() == "1")
             {
                 ucMessageBox.Show(MessageController.MessageType.Success, msgUpdateAdminPermission);
                 AppLogClass.WriteLog("ControlPanel", LogLevel.INFO, msgUpdateAdminPermission);
@@ -502,6 +505,7 @@ namespace ObraTra.Account
 
 
             AccessError err = new AccessError();
+            bool addFailed = false;
             // If the delete fails the method returns before any add, so the stored permissions are
             // left as they were.
             ControlClass.DeletePermissionByAccountID(selectAccountID, err);
@@ -525,6 +529,7 @@ namespace ObraTra.Account
 
                     if (!err.NoErrorStatus == true)
                     {
+                        addFailed = true;
                         ucMessageBox.Show(MessageController.MessageType.Error, "AddPermissionByAccountID, accountID:[" + selectAccountID + "], permissionID: [" + permissionID + "], error: " + err.ErrorMessage);
                         AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, "AddPermissionByAccountID, accountID:[" + selectAccountID + "], permissionID: [" + permissionID + "], error: " + err.ErrorMessage);
                     }
@@ -546,6 +551,7 @@ namespace ObraTra.Account
 
                     if (!err.NoErrorStatus == true)
                     {
+                        addFailed = true;
                         ucMessageBox.Show(MessageController.MessageType.Error, "AddPermissionByAccountID, accountID:[" + selectAccountID + "], permissionID: [" + permissionID + "], error: " + err.ErrorMessage);
                         AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, "AddPermissionByAccountID, accountID:[" + selectAccountID + "], permissionID: [" + permissionID + "], error: " + err.ErrorMessage);
                     }
@@ -566,6 +572,7 @@ namespace ObraTra.Account
 
                     if (!err.NoErrorStatus == true)
                     {
+                        addFailed = true;
                         ucMessageBox.Show(MessageController.MessageType.Error, "AddPermissionByAccountID, accountID:[" + selectAccountID + "], permissionID: [" + permissionID + "], error: " + err.ErrorMessage);
                         AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, "AddPermissionByAccountID, accountID:[" + selectAccountID + "], permissionID: [" + permissionID + "], error: " + err.ErrorMessage);
                     }
@@ -575,7 +582,10 @@ namespace ObraTra.Account
                     }
                 }
             }
-            ucMessageBox.Show(MessageController.MessageType.Success, msgUpdatePermission);
+            if (!addFailed)
+            {
+                ucMessageBox.Show(MessageController.MessageType.Success, msgUpdatePermission);
+            }
 
             permissionPanel.Visible = true;
             // Rebinding throws away what the user ticked; the checkboxes are then reloaded from
@@ -585,13 +595,13 @@ namespace ObraTra.Account
             gvPermissionsReport.DataBind();
 
             
-            if (Session["selectedAccountID"] != null)
+            if (ViewState["selectedAccountID"] != null)
             {
-                if ((Session["selectedAdminStatus"] != null) && (Session["selectedAdminStatus"].ToString() == "1"))
+                if ((ViewState["selectedAdminStatus"] != null) && (ViewState["selectedAdminStatus"].ToString() == "1"))
                 {
                     PopulateCheckBoxPermissionForAdmin();
                 }
-                PopulateCheckBoxPermission(int.Parse(Session["selectedAccountID"].ToString()));
+                PopulateCheckBoxPermission(int.Parse(ViewState["selectedAccountID"].ToString()));
             }
         }
 
