@@ -30,9 +30,9 @@ namespace ObraTra.Account
             string newPassword = txtNewPassword.Text.Trim();
             string confirmPassword = txtConfirmPassword.Text.Trim();
 
-            txtOldPassword.Attributes.Add("value", txtOldPassword.Text);
-            txtNewPassword.Attributes.Add("value", txtNewPassword.Text);
-            txtConfirmPassword.Attributes.Add("value", txtConfirmPassword.Text);
+            txtOldPassword.Attributes.Remove("value");
+            txtNewPassword.Attributes.Remove("value");
+            txtConfirmPassword.Attributes.Remove("value");
 
             if (ControlClass.currentLoginPassword != oldPassword)
             {
