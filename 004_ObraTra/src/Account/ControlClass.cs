@@ -24,8 +24,50 @@ namespace ObraTra.Account
         public static string commonFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + @"\Belsanix\AccessManager";
         public static string controlDatabaseFile = commonFolder + @"\AccessManager_Config";
         public static string sourceControlDatabaseFile = AppDomain.CurrentDomain.BaseDirectory + @"\data\AccessManager_Config";
-        public static string currentLoginName = "";
-        public static string currentLoginPassword = "";
+        private static string _currentLoginName = "";
+        public static string currentLoginName
+        {
+            get
+            {
+                HttpContext ctx = HttpContext.Current;
+                if (ctx != null && ctx.Session != null)
+                {
+                    object v = ctx.Session["currentLoginName"];
+                    return v == null ? "" : (string)v;
+                }
+                return _currentLoginName;
+            }
+            set
+            {
+                HttpContext ctx = HttpContext.Current;
+                if (ctx != null && ctx.Session != null)
+                    ctx.Session["currentLoginName"] = value;
+                else
+                    _currentLoginName = value;
+            }
+        }
+        private static string _currentLoginPassword = "";
+        public static string currentLoginPassword
+        {
+            get
+            {
+                HttpContext ctx = HttpContext.Current;
+                if (ctx != null && ctx.Session != null)
+                {
+                    object v = ctx.Session["currentLoginPassword"];
+                    return v == null ? "" : (string)v;
+                }
+                return _currentLoginPassword;
+            }
+            set
+            {
+                HttpContext ctx = HttpContext.Current;
+                if (ctx != null && ctx.Session != null)
+                    ctx.Session["currentLoginPassword"] = value;
+                else
+                    _currentLoginPassword = value;
+            }
+        }
         public static string SQLSERVER_DbInstallScript = AppDomain.CurrentDomain.BaseDirectory + @"\data\dbinstall_script.sql"; 
         public static string DbInstallReportingScriptFile = AppDomain.CurrentDomain.BaseDirectory + @"\data\dbinstall_reporting_script.sql";  
         public static string sourceAppSettingsFile = AppDomain.CurrentDomain.BaseDirectory + @"\data\app_settings.xml";
