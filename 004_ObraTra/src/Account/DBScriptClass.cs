@@ -419,8 +419,8 @@ namespace ObraTra.Account
                 //Run Through the install sql command one by one
                 foreach (string sql in InstallScript)
                 {
-                    // Empty batches are skipped, since Compact throws on a blank command.
-                    if (sql.Length > 0)
+                    // Empty and whitespace-only batches are skipped, since Compact throws on a blank command.
+                    if (sql.Trim().Length > 0)
                     {
                         myCommand.CommandText = sql;
                         myCommand.ExecuteNonQuery();
