@@ -13,16 +13,13 @@ namespace ObraTra.Account
     public partial class Default : System.Web.UI.Page
     {
         /// <summary>
-        /// Groups are rebuilt only on the first request and kept in Session; the permission check
+        /// Groups are rebuilt on every request and kept in Session; the permission check
         /// runs on every request because disabling a control is not kept across postbacks by
         /// Enabled alone.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
-            {
-                ConstructGroups();
-            }
+            ConstructGroups();
 
             IconValidationByPermission();
         }
