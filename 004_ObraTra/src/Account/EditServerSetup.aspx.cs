@@ -93,10 +93,8 @@ namespace ObraTra.Account
                 ddlSelectMethod.SelectedValue = termSetting.apb_method.ToString();
                 ddlTimezone.SelectedValue = termSetting.timezone.ToString();
 
-                // Only ever sets the box to checked; when sntp_enable is not 1 the box keeps
-                // whatever state it already had.
-                if (termSetting.sntp_enable == 1)
-                    chkSNTPServer.Checked = true;
+                // The box is checked only when sntp_enable is 1 and cleared otherwise.
+                chkSNTPServer.Checked = (termSetting.sntp_enable == 1);
                 txtSNTPServer.Text = termSetting.sntp_server;
                 
                 // The value is written as an HTML attribute rather than through Text, so it is
