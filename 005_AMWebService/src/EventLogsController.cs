@@ -332,9 +332,9 @@ namespace AMWebService
 
             if (smsconfig != null && smsconfig.Value == 1 && sms_email.Value == 1)
             {
-                // Descriptions holds "server,user,password". Missing parts leave those values
-                // null, and extra parts are ignored.
-                string[] smsconfigvalue = smsconfig.Descriptions.Split(',');
+                // Descriptions holds "server,user,password"; the password keeps any commas it holds.
+                // Missing parts leave those values null.
+                string[] smsconfigvalue = smsconfig.Descriptions.Split(new char[] { ',' }, 3);
                 if (smsconfigvalue != null)
                 {
                     for (int i = 0; i < smsconfigvalue.Length; i++)

@@ -450,12 +450,16 @@ namespace ObraTra.Account
                         dbServer = getSMSsetting(DBServer, DBDatabase, DBUserName, DBPassword);
                         if (dbServer != "error" && dbServer != null)
                         {
-                            String[] Sms = dbServer.Split(',');
-                            ddlSMS.SelectedValue = Sms[0].ToString();
-                            txtSMSuser.Text = Sms[1].ToString();
-                            txtSMSpw.Attributes.Add("value", Sms[2].ToString());
+                            int sep = dbServer.LastIndexOf(',');
+                            String[] Sms = dbServer.Substring(0, sep).Split(new char[] { ',' }, 3);
+                            if (Sms.Length == 3)
+                            {
+                                ddlSMS.SelectedValue = Sms[0].ToString();
+                                txtSMSuser.Text = Sms[1].ToString();
+                                txtSMSpw.Attributes.Add("value", Sms[2].ToString());
+                            }
 
-                            if (Sms[3].ToString() == "1") { cbSMS.Checked = true; ddlSMS.Enabled = true; txtSMSuser.Enabled = true; txtSMSpw.Enabled = true; }
+                            if (dbServer.Substring(sep + 1) == "1") { cbSMS.Checked = true; ddlSMS.Enabled = true; txtSMSuser.Enabled = true; txtSMSpw.Enabled = true; }
                             else { cbSMS.Checked = false; ddlSMS.Enabled = false; txtSMSuser.Enabled = false; txtSMSpw.Enabled = false; }
                         }
                         else
@@ -552,12 +556,16 @@ namespace ObraTra.Account
                         dbServer = getEmailsetting(DBServer, DBDatabase, DBUserName, DBPassword);
                         if (dbServer != "error" && dbServer != null)
                         {
-                            String[] Email = dbServer.Split(',');
-                            txtEmailServer.Text = Email[0].ToString();
-                            txtEmailuser.Text = Email[1].ToString();
-                            txtEmailpw.Attributes.Add("value", Email[2].ToString());
+                            int sep = dbServer.LastIndexOf(',');
+                            String[] Email = dbServer.Substring(0, sep).Split(new char[] { ',' }, 3);
+                            if (Email.Length == 3)
+                            {
+                                txtEmailServer.Text = Email[0].ToString();
+                                txtEmailuser.Text = Email[1].ToString();
+                                txtEmailpw.Attributes.Add("value", Email[2].ToString());
+                            }
 
-                            if (Email[3].ToString() == "1") { cbEmail.Checked = true; txtEmailServer.Enabled = true; txtEmailuser.Enabled = true; txtEmailpw.Enabled = true; }
+                            if (dbServer.Substring(sep + 1) == "1") { cbEmail.Checked = true; txtEmailServer.Enabled = true; txtEmailuser.Enabled = true; txtEmailpw.Enabled = true; }
                             else { cbEmail.Checked = false; txtEmailServer.Enabled = false; txtEmailuser.Enabled = false; txtEmailpw.Enabled = false; }
                         }
                         else
