@@ -288,6 +288,8 @@ namespace ObraTra.BelsaNixAccessManager
             EventLogsMap log = new EventLogsMap();
             UserDAO userDAO = new UserDAO(nHSession.SessionFactory);
             UserMap usr = new UserMap();
+            try
+            {
             
 
             usr = userDAO.getUser(pUserID);
@@ -372,6 +374,12 @@ namespace ObraTra.BelsaNixAccessManager
                 eventLogDAO.Save(log);            
             else
                 pError.SetErrorMessage("Event log exists");
+            }
+            finally
+            {
+                eventLogDAO.Dispose();
+                userDAO.Dispose();
+            }
         }
 
         public static int getlastLogID(AccessError error)
