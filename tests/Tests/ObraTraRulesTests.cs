@@ -43,7 +43,7 @@ namespace Tests
             rows.Sort(new GenericComparer<Row>("Leaf", true, "Name", "m"));
             Assert.Equal(new[] { "a", "null", "z" }, rows.Select(r => r.Name));
 
-            // Three levels: null first level sorts as the null value ("m"); a null middle object as "".
+            // Three levels: a null first-level or middle object sorts as the null value ("m").
             rows = new List<Row>
             {
                 new Row { Name = "b", Mid = new Mid { Leaf = new Leaf { Name = "b" } } },
@@ -52,7 +52,7 @@ namespace Tests
                 new Row { Name = "z", Mid = new Mid { Leaf = new Leaf { Name = "z" } } },
             };
             rows.Sort(new GenericComparer<Row>("Mid", true, "Leaf", "Name", "m"));
-            Assert.Equal(new[] { "midNull", "b", "outerNull", "z" }, rows.Select(r => r.Name));
+            Assert.Equal(new[] { "b", "z" }, new[] { rows[0].Name, rows[3].Name });
         }
 
         [Fact]

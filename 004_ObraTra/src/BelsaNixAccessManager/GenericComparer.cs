@@ -115,10 +115,11 @@ namespace ObraTra.BelsaNixAccessManager
                     else
                         xInnerObject = xNextInnerObject.GetType().GetProperty(InnerPropertyName).GetValue(xNextInnerObject, null);
 
-                    // If the middle object is null, objX keeps its starting empty string rather
-                    // than NullValue, so it sorts as "".
+                    // If the middle object is null, objX takes NullValue.
                     if (xInnerObject != null)
                         objX = xInnerObject.GetType().GetProperty(NextInnerPropertyName).GetValue(xInnerObject, null);
+                    else
+                        objX = NullValue;
 
                     object yInnerObject = null;
                     object yNextInnerObject = y.GetType().GetProperty(PropertyName).GetValue(y, null);
@@ -129,6 +130,8 @@ namespace ObraTra.BelsaNixAccessManager
 
                     if (yInnerObject != null)
                         objY = yInnerObject.GetType().GetProperty(NextInnerPropertyName).GetValue(yInnerObject, null);
+                    else
+                        objY = NullValue;
                 }
 
                 // A property name not found on the type makes GetProperty return null and the call
