@@ -24,6 +24,8 @@ namespace ObraTra.BelsaNixAccessManager
             {
                 string imageName = this.Page.Request["ImageFile"].ToString();
                 string targetFile = Account.AppLogClass.commonFolder + "\\" + imageName;
+                string baseFolder = Path.GetFullPath(Account.AppLogClass.commonFolder + "\\");
+                if (!Path.GetFullPath(targetFile).StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase)) targetFile = defaultPhoto;
                 buffer = ReadByteArrayFromFile(targetFile);
 
                 Response.OutputStream.Write(buffer, 0, buffer.Length);
