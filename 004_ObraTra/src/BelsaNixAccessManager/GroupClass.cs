@@ -527,11 +527,12 @@ namespace ObraTra.BelsaNixAccessManager
             AccessError pError)
         {
             System.Collections.Generic.IList<GroupRightsMap> rightsOptionsList = null;
+            GroupDAO groupDAO = null;
 
             try
             {
                 nHibernateSession nhs = nHibernateSession.Instance;
-                GroupDAO groupDAO = new GroupDAO(nhs);
+                groupDAO = new GroupDAO(nhs);
 
                 rightsOptionsList = groupDAO.getGroupRightsByTerminalID(pTerminalSN);
             }
@@ -541,6 +542,10 @@ namespace ObraTra.BelsaNixAccessManager
                 {
                     pError.SetErrorMessage("GetGroupRightsByTerminalID exception: " + ex.Message);
                 }
+            }
+            finally
+            {
+                if (groupDAO != null) groupDAO.Dispose();
             }
 
             // Returns null when the query fails.
@@ -571,6 +576,8 @@ namespace ObraTra.BelsaNixAccessManager
                     {
                         GroupMap groupMap = new GroupMap();
                         groupMap.GroupName = "";
+                        groupMap.DepartmentMap = new DepartmentMap();
+                        groupMap.DepartmentMap.DepartmentName = "";
 
                         rightsMap.GroupMap = groupMap;
                     }
