@@ -65,13 +65,13 @@ namespace ObraTra.BelsaNixAccessManager
             return sn;
         }
         /// <summary>
-        /// Prepends an even parity bit over the first 10 bits and appends an odd parity bit over
+        /// Prepends an even parity bit over the first 12 bits and appends an odd parity bit over
         /// the rest.
         /// </summary>
         private static string addparity(string hidcardbin)
         {
-            string eng = checkforparity(hidcardbin.Substring(0, 10), true);
-            string ong = checkforparity(hidcardbin.Substring(10), false);
+            string eng = checkforparity(hidcardbin.Substring(0, 12), true);
+            string ong = checkforparity(hidcardbin.Substring(12), false);
             return (eng + ong);
         }
         private static string checkforparity(string bin, bool parity)
@@ -135,12 +135,12 @@ namespace ObraTra.BelsaNixAccessManager
                 return "";
             serial = ibuf;
 
-            int serialdecimal;
+            long serialdecimal;
 
             try
             {
-                // Any parse failure, including a value beyond Int32, returns an empty string.
-                serialdecimal = Convert.ToInt32(serial, 16);
+                // Any parse failure, including a value beyond Int64, returns an empty string.
+                serialdecimal = Convert.ToInt64(serial, 16);
             }
             catch (Exception)
             {
@@ -168,6 +168,7 @@ namespace ObraTra.BelsaNixAccessManager
                             {
                                 serial = "0" + serial;
                             }
+                            bitcount = 26;
                         }
                         else 
                             return "";                      
@@ -176,7 +177,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
            
             serial = "1" + serial;
-            serial = Convert.ToString(Convert.ToInt32(serial, 2), 16);
+            serial = Convert.ToString(Convert.ToInt64(serial, 2), 16);
 
             switch (bitcount)
             {
