@@ -470,6 +470,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 for (int j = 0; j < gvCSVData.Rows.Count; j++)
                 {
+                    objMapObject = new UserImportMapObject();
                     MapUserImportObject(objMapObject, j);
                     string generateUserID = "";
                     
@@ -561,7 +562,7 @@ namespace ObraTra.BelsaNixAccessManager
                             AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "UserID(import):[" + objMapObject.UserID + "] is added successfully");
                         }
                     }
-                    else if (pCurUserMap != null && pCardUserMap == null)
+                    else if (pCurUserMap != null && (pCardUserMap == null || pCardUserMap == pCurUserMap))
                     {
                         // Update existing user //
                         // Update User Using NHibernate //
@@ -668,7 +669,7 @@ namespace ObraTra.BelsaNixAccessManager
                 using (TextReader tr = new StreamReader(pFileName))
                 {
                     // Input file first line.
-                    string[] Headers = tr.ReadLine().Split(pSeparator.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    string[] Headers = tr.ReadLine().Split(pSeparator.ToCharArray());
 
                     // Create dataset table columns
                     if (pFirstColumnHeader)
