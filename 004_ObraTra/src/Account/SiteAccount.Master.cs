@@ -15,20 +15,28 @@ namespace ObraTra.Account
     public partial class SiteAccount : System.Web.UI.MasterPage
     {
         /// <summary>
-        /// Runs on every request, postbacks included: the page check first, then the group map is
-        /// built only on the first load, then the menu is filtered from that map.
+        /// The page check runs in the master's Init, before the content page's Init and Load.
         /// </summary>
-        protected void Page_Load(object sender, EventArgs e)
+        protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
             // Sets the AppDomain flag that SQL Server Compact reads before it will run under
             // ASP.NET hosting; it is set before any data access on the page.
             AppDomain.CurrentDomain.SetData("SQLServerCompactEditionUnderWebHosting", true);
             NoAccessValidation();
+        }
+
+        /// <summary>
+        /// Runs on every request, postbacks included: the group map of this page's controls is
+        /// built, then the menu is filtered from that map.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
             if (!IsPostBack)
             {
                 Session["SortExpressionAndDirection1"] = null;
-                ConstructGroups();
             }
+            ConstructGroups();
             MenuValidationByPermission();
         }
         

@@ -13,15 +13,19 @@ namespace ObraTra.BelsaNixAccessManager
 {
     public partial class SiteAccessManager : System.Web.UI.MasterPage
     {
-        protected void Page_Load(object sender, EventArgs e)
+        protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
             // This flag must be set before any data access on the request, so it comes before the
             // permission checks.
             AppDomain.CurrentDomain.SetData("SQLServerCompactEditionUnderWebHosting", true);
-            // Runs before anything else on every request, postbacks included, so a session that
-            // expires mid-use is turned away on its next postback.
+            // Runs in the master's Init, before the content page's Init and Load, on every request,
+            // postbacks included, so a session that expires mid-use is turned away on its next postback.
             NoAccessValidation();
+        }
 
+        protected void Page_Load(object sender, EventArgs e)
+        {
             if (!IsPostBack)
             {
                 // The sort state of the content pages is cleared on every fresh GET of any page
@@ -30,15 +34,14 @@ namespace ObraTra.BelsaNixAccessManager
                 Session["SortExpressionAndDirection2"] = null;
                 Session["SortExpressionAndDirection3"] = null;
 
-                // The menu map is rebuilt only on first load and kept in session. Postbacks reuse
-                // it from MenuValidationByPermission. It holds references to this page instance's
-                // controls, so MenuValidationByPermission acts on controls that belong to an
-                // earlier request.
-                ConstructGroups();
             }
 
+            // The menu map holds references to this page instance's controls, so it is rebuilt on
+            // every request and MenuValidationByPermission acts on the current controls.
+            ConstructGroups();
+
             // Runs on every request, because control visibility set here is not kept between
-            // postbacks in the way the session map is.
+            // postbacks.
             MenuValidationByPermission();
         }
 
@@ -485,15 +488,13 @@ namespace ObraTra.BelsaNixAccessManager
 
             accessMgrGroup.AddHeader(header);
 
-            // Stored per session. A later load of this master replaces it only on a non-postback
-            // request.
+            // Stored per session. Every later load of this master replaces it.
             Session["AccessManagerGroup"] = accessMgrGroup;
         }
 
         private void MenuValidationByPermission()
         {            
-            // Reached if ConstructGroups never ran in this session, for example when the first
-            // request to this master was a postback.
+            // Reached if the session holds no permissions or no menu map.
             if (Session["UserPermission"] == null || Session["AccessManagerGroup"] == null)
             {
                 Account.AppLogClass.WriteLog("ControlPanel", Account.LogLevel.ERROR, "MenuValidationByPermission(AccessManager) - session is null");

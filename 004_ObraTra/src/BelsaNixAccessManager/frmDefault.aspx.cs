@@ -30,12 +30,8 @@ namespace ObraTra.BelsaNixAccessManager
 
             msgDBSetup = this.GetLocalResourceObject("msgDBSetup").ToString();
 
-            // The permission map is built only on the first request and kept in session; postbacks
-            // reuse it, so a new icon added here shows up only after a fresh visit to the page.
-            if (!IsPostBack)
-            {
-                ConstructGroups();
-            }
+            // The permission map holds this page instance's buttons, so it is built on every request.
+            ConstructGroups();
 
             // Runs on every request, postbacks included, because the Enabled state set on each
             // button must be applied again for each response.

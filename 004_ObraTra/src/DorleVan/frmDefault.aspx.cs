@@ -13,15 +13,12 @@ namespace ObraTra.DorleVan
     public partial class frmDefault : System.Web.UI.Page
     {
         /// <summary>
-        /// Runs on every request: the permission map is built only on first load, but the Enabled
-        /// flags are applied again on each postback.
+        /// Runs on every request: the permission map of this page instance's buttons is built and
+        /// the Enabled flags are applied.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
-            {
-                ConstructGroups();
-            }
+            ConstructGroups();
             IconValidationByPermission();
         }
 

@@ -19,15 +19,22 @@ namespace ObraTra.RFID
     public partial class SiteRFID : System.Web.UI.MasterPage
     {
         /// <summary>
-        /// The order matters. Access is checked before the menu is built, so a user without access
-        /// is redirected before any menu work runs. The menu is filtered on every request,
-        /// including postbacks.
+        /// The order matters. Access is checked in the master's Init, before the content page's
+        /// Init and Load, so a user without access is redirected before any page or menu work runs.
+        /// </summary>
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            AppDomain.CurrentDomain.SetData("SQLServerCompactEditionUnderWebHosting", true);
+            NoAccessValidation();
+        }
+
+        /// <summary>
+        /// The menu map holds this page instance's controls, so it is built and filtered on every
+        /// request, including postbacks.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            AppDomain.CurrentDomain.SetData("SQLServerCompactEditionUnderWebHosting", true);
-            NoAccessValidation();
-
             if (!IsPostBack)
             {
                 // These sort settings are reset on first load, so sorting does not carry over from
@@ -35,8 +42,8 @@ namespace ObraTra.RFID
                 Session["SortExpressionAndDirection1"] = null;
                 Session["SortExpressionAndDirection2"] = null;
                 Session["SortExpressionAndDirection3"] = null;
-                ConstructGroups();
             }
+            ConstructGroups();
 
             MenuValidationByPermission();
         }
