@@ -42,9 +42,9 @@ namespace ObraTra.BelsaNixAccessManager
                     return;
                 }
 
-                // The SMS record takes the ID before it is uppercased below, so it keeps the
-                // caller's casing.
-                uSMSmap.UserID = umap.UserID;
+                // The SMS record takes the ID in the uppercased form the user is stored in
+                // below.
+                uSMSmap.UserID = umap.UserID.ToUpper();
 
                 if (umap.UserID.Length > 15)
                 {
