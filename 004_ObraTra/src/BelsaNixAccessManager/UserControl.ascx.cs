@@ -203,7 +203,6 @@ namespace ObraTra.BelsaNixAccessManager
             {
                 byte[] bimage = null;
                 bimage = ImageUpload.FileBytes;
-                this.ViewState["ImageByte"] = bimage;
 
                 // only .jpg, .gif and .bmp supported
                 string extn = System.IO.Path.GetExtension(ImageUpload.FileName);
@@ -211,6 +210,7 @@ namespace ObraTra.BelsaNixAccessManager
                 
                 if (extn.Equals(".jpg") || extn.Equals(".gif") || extn.Equals(".bmp"))
                 {
+                    this.ViewState["ImageByte"] = bimage;
                     System.IO.FileInfo fileInfo = new System.IO.FileInfo(ImageUpload.PostedFile.FileName);
                     String strFileName = fileInfo.Name;
 
@@ -368,8 +368,8 @@ namespace ObraTra.BelsaNixAccessManager
                 if (this.ViewState["ImageByte"] != null)
                 {
                     bimage = (byte[])(this.ViewState["ImageByte"]);                    
-                    user.UserPhoto = bimage;
                 }
+                user.UserPhoto = bimage;
 
                 // user employee profile
                 if (user.UserEmp == null)
@@ -512,9 +512,6 @@ namespace ObraTra.BelsaNixAccessManager
                 }
 
                 updateOrSaveUser(user, Groups, Departments, ref dao);
-
-                ucMessageBox.Show(MessageController.MessageType.Success, msgUpdateSuccess + user.UserID);
-                btnNewUser.Enabled = true;
             }
             catch (Exception ex)
             {
@@ -642,7 +639,7 @@ namespace ObraTra.BelsaNixAccessManager
         {
             if (Session["SortExpressionAndDirection3"] == null)
             {
-                e.InputParameters["pSortExpression3"] = "UserID";
+                e.InputParameters["pSortExpression"] = "UserID";
                 e.InputParameters["pSortDirection"] = "asc";
 
                 Session["SortExpressionAndDirection3"] = "UserID asc";
@@ -797,10 +794,12 @@ namespace ObraTra.BelsaNixAccessManager
             {
                 ImagePreview.ImageUrl = "~/BelsaNixAccessManager/Getimage.aspx?UserID="+pUsr.UserID;
                 this.ViewState["ImageByte"] = pUsr.UserPhoto;
+                btnRemove.Visible = true;
             }
             else
             {
                 ImagePreview.ImageUrl = "~/Images/no_image.gif";
+                this.ViewState["ImageByte"] = null;
                 btnRemove.Visible = false;
             }
 
@@ -854,6 +853,10 @@ namespace ObraTra.BelsaNixAccessManager
                         String dtstr_Emp_DOB = dt_Emp_DOB.Date.ToString("MM/dd/yyyy");
                         txtEmpDOB.Text = dtstr_Emp_DOB;
                     }
+                    else
+                    {
+                        txtEmpDOB.Text = "";
+                    }
                     
                 }else
                 {
@@ -870,6 +873,10 @@ namespace ObraTra.BelsaNixAccessManager
                     {
                         string dt_Emp_Visa = pUsr.UserEmp.VisaExpire.Value.Date.ToString("MM/dd/yyyy");
                         txtEmpVisaExpiry.Text = dt_Emp_Visa;
+                    }
+                    else
+                    {
+                        txtEmpVisaExpiry.Text = "";
                     }
                 }else
                 {
@@ -1020,7 +1027,11 @@ namespace ObraTra.BelsaNixAccessManager
             AccessError _error = new AccessError();
             Boolean autoSyncBlackList = ControlClass.GetAutoSync(_error);
 
-            if (_error.NoErrorStatus == false) return;
+            if (_error.NoErrorStatus == false)
+            {
+                ucMessageBox.Show(MessageController.MessageType.Error, _error.ErrorMessage);
+                return;
+            }
 
 
             if (pUsr.ID > 0)
@@ -1125,6 +1136,9 @@ namespace ObraTra.BelsaNixAccessManager
                     }
                 }
             }
+
+            ucMessageBox.Show(MessageController.MessageType.Success, msgUpdateSuccess + pUsr.UserID);
+            btnNewUser.Enabled = true;
 
 
             

@@ -535,9 +535,6 @@ namespace ObraTra.BelsaNixAccessManager
 
                 emp_Photo = ImageUpload.FileBytes;
 
-                // Save to memory
-                ViewState["ImageByte"] = emp_Photo; 
-
                 string sFileExtension =
                     System.IO.Path.GetExtension(ImageUpload.FileName);
                 sFileExtension = sFileExtension.ToLower();
@@ -546,6 +543,8 @@ namespace ObraTra.BelsaNixAccessManager
                     || sFileExtension.Equals(".gif")
                     || sFileExtension.Equals(".bmp"))
                 {
+                        // Save to memory
+                        ViewState["ImageByte"] = emp_Photo;
                         System.IO.FileInfo file = new System.IO.FileInfo(ImageUpload.PostedFile.FileName);
                         string fileName = file.Name;
                         string sSaveLocation = AppLogClass.commonFolder + "\\" + fileName;
