@@ -541,6 +541,13 @@ namespace ObraTra.BelsaNixAccessManager
                 // The terminal's stored users are loaded into session. This session copy is the
                 // working list that add, remove and commit all operate on.
                 List<TerminalUserMap> lstTerminalUser = TerminalClass.GetAllTerminalUserListByTerminalID("UserID", "asc", this.ddlTerminalList.SelectedValue, errorBack);
+                if (errorBack.NoErrorStatus == false)
+                {
+                    this.ucMessageBox.Show(MessageController.MessageType.Error, "GetAllTerminalUserListByTerminalID(frmAddUserToTerminal), " + errorBack.ErrorMessage);
+
+                    AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "GetAllTerminalUserListByTerminalID(frmAddUserToTerminal), " + errorBack.ErrorMessage);
+                    lstTerminalUser = null;
+                }
                 Session["TerminalUserList"] = lstTerminalUser;
             }
             else
@@ -926,6 +933,13 @@ namespace ObraTra.BelsaNixAccessManager
                 //now execute dbsync package
                 AccessError setdbsyncPackage = new AccessError();
                 dbsyncfromDB.CreateUserSQLPackage(setdbsyncPackage);
+                if (setdbsyncPackage.NoErrorStatus == false)
+                {
+                    this.ucMessageBox.Show(MessageController.MessageType.Error, "Prepare DB sync(commit - create package) - " + setdbsyncPackage.ErrorMessage);
+
+                    AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync(commit - create package) - " + setdbsyncPackage.ErrorMessage);
+                    return;
+                }
                 //<--- end first compare db
             }
 
