@@ -21,6 +21,8 @@ namespace ObraTra.BelsaNixAccessManager
         string msgAddBellSchedule;
         string msgAddSuccess;
         string msgDeleteSuccess;
+        AccessError deleteError;
+        AccessError selectError;
         /// <summary>
         /// The whole page is first rendered into a buffer so the Localize pass can rewrite the
         /// markup before it reaches the response.
@@ -282,12 +284,13 @@ namespace ObraTra.BelsaNixAccessManager
         protected void objDataSourceBellSchedule_Deleting(object sender, ObjectDataSourceMethodEventArgs e)
         {
             AccessError error = new AccessError();
+            deleteError = error;
             e.InputParameters["pError"] = error;
         }
 
         protected void objDataSourceBellSchedule_Deleted(object sender, ObjectDataSourceStatusEventArgs e)
         {
-            AccessError error = new AccessError();
+            AccessError error = deleteError ?? new AccessError();
             if (!error.NoErrorStatus)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, error.ErrorMessage);
@@ -305,12 +308,13 @@ namespace ObraTra.BelsaNixAccessManager
             else e.InputParameters["pTerminalID"] = ddlTerminal.SelectedValue;
 
             AccessError error = new AccessError();
+            selectError = error;
             e.InputParameters["pError"] = error;
         }
 
         protected void objDataSourceBellSchedule_Selected(object sender, ObjectDataSourceStatusEventArgs e)
         {
-            AccessError error = new AccessError();
+            AccessError error = selectError ?? new AccessError();
             if (!error.NoErrorStatus)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, error.ErrorMessage);
