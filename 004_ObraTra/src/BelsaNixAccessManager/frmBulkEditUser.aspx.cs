@@ -622,7 +622,14 @@ namespace ObraTra.BelsaNixAccessManager
                     // user.
                     if (tmlUserList.Count > 0)
                     {
-                        newUserImport.CreateUserSQLUpdatePackage(error);
+                        AccessError pkgError = new AccessError();
+                        newUserImport.CreateUserSQLUpdatePackage(pkgError);
+                        if (!pkgError.NoErrorStatus)
+                        {
+                            ucMessageBox.Show(MessageController.MessageType.Error, "Prepare DB sync(commit - create package) - " + pkgError.ErrorMessage);
+                            AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync(commit - create package) - " + pkgError.ErrorMessage);
+                            return;
+                        }
                     }
                 }
             }
