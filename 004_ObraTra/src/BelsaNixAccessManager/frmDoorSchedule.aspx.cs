@@ -156,7 +156,10 @@ namespace ObraTra.BelsaNixAccessManager
         private void LoadExistingDoorScheduleByTerminal()
         {
             AccessError pError = new AccessError();
-            List<TerminalMap> resTerminal = TerminalClass.GetAllTerminals("TerminalName", "asc", pError);
+            int iDeptID = GetDepartmentID();
+            List<TerminalMap> resTerminal = (iDeptID == -1)
+                ? TerminalClass.GetAllTerminals("TerminalName", "asc", pError)
+                : TerminalClass.GetTerminalsByDeptID(iDeptID, "TerminalName", "asc", pError);
             if (!pError.NoErrorStatus)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, "LoadExistingDoorScheduleByTerminal, " + pError.ErrorMessage);
