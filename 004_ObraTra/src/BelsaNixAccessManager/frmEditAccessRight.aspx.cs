@@ -200,11 +200,11 @@ namespace ObraTra.BelsaNixAccessManager
                 Label lblRightName = (Label)e.Row.FindControl("lblRightName");
 
                 HyperLink hyperUpdate = (HyperLink)e.Row.FindControl("hyperUpdate");
-                // The edit link passes the row's values straight into the query string of the
+                // The edit link passes the row's values, URL-encoded, into the query string of the
                 // details page.
-                hyperUpdate.NavigateUrl = "frmEditAccessRightDetails.aspx?" + "GroupID=" + lblGroupID.Text +
-                    "&GroupName=" + lblGroupName.Text + "&TerminalSN=" + lblTerminalSN.Text + "&AccessID=" + lblAccessID.Text
-                     + "&DeptName=" + lblDepartmentName.Text + "&RightName=" + lblRightName.Text;
+                hyperUpdate.NavigateUrl = "frmEditAccessRightDetails.aspx?" + "GroupID=" + HttpUtility.UrlEncode(lblGroupID.Text) +
+                    "&GroupName=" + HttpUtility.UrlEncode(lblGroupName.Text) + "&TerminalSN=" + HttpUtility.UrlEncode(lblTerminalSN.Text) + "&AccessID=" + HttpUtility.UrlEncode(lblAccessID.Text)
+                     + "&DeptName=" + HttpUtility.UrlEncode(lblDepartmentName.Text) + "&RightName=" + HttpUtility.UrlEncode(lblRightName.Text);
             }
         }
 
