@@ -733,7 +733,8 @@ namespace ObraTra.BelsaNixAccessManager
             // same weekday.
             if (result.Count > 0)
             {
-                string[] arrayTimeSchedule = new string[8];
+                SetupTimeScheduleArray();
+                string[] arrayTimeSchedule = (string[])Session["ArrayTimePattern"];
 
                 foreach (GroupRightsMap group_right in result)
                 {

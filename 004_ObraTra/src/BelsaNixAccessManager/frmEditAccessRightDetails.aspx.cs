@@ -66,6 +66,7 @@ namespace ObraTra.BelsaNixAccessManager
                         AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "frmEditAccessRightDetails - " + error.ErrorMessage);
                         return;
                     }
+                    SetupTimeScheduleArray();
                     if (groupList.Count > 0)
                     {
                         GroupRightsMap gr = groupList[0];
@@ -101,9 +102,9 @@ namespace ObraTra.BelsaNixAccessManager
                         }
 
                         // Eight slots are used, one per WEEKDAY value including HOLIDAY, indexed
-                        // by the enum's integer value. A weekday with no stored row leaves its
-                        // slot null.
-                        string[] myPatterns = new string[8];
+                        // by the enum's integer value. A weekday with no stored row keeps its
+                        // all-off pattern.
+                        string[] myPatterns = (string[])Session["ArrayTimePattern"];
                         foreach (GroupRightsMap pattern in groupList)
                         {
                             WEEKDAY weekday = (WEEKDAY)Enum.Parse(typeof(WEEKDAY), pattern.WeekDay, true);
@@ -567,8 +568,10 @@ namespace ObraTra.BelsaNixAccessManager
             {
 
                 // The copied right replaces all eight days of the working pattern. The name,
-                // group, terminal and quick access fields keep their values.
-                string[] myPatterns = new string[8];
+                // group, terminal and quick access fields keep their values; a weekday with no
+                // copied row keeps its all-off pattern.
+                SetupTimeScheduleArray();
+                string[] myPatterns = (string[])Session["ArrayTimePattern"];
                 foreach (GroupRightsMap pattern in ruleList)
                 {
                     WEEKDAY weekday = (WEEKDAY)Enum.Parse(typeof(WEEKDAY), pattern.WeekDay, true);
