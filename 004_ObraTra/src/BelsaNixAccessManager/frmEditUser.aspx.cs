@@ -562,6 +562,7 @@ namespace ObraTra.BelsaNixAccessManager
                 {
                     ImagePreview_edit.ImageUrl = "~/BelsaNixAccessManager/Getimage.aspx?UserID=" + userID;
                     ViewState["ImageByte"] = user.UserPhoto;
+                    btnRemove_edit.Visible = true;
 
                 }
                 else
