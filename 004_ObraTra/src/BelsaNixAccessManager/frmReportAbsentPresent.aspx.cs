@@ -628,7 +628,10 @@ namespace ObraTra.BelsaNixAccessManager
                 else
                 {
                     // departmentID
-                    ddlDepartment.SelectedValue = s.departmentID.ToString();
+                    if (ddlDepartment.Items.FindByValue(s.departmentID.ToString()) != null)
+                    {
+                        ddlDepartment.SelectedValue = s.departmentID.ToString();
+                    }
 
                     // period
                     if (String.IsNullOrEmpty(s.startDate.ToString()) && String.IsNullOrEmpty(s.endDate.ToString()))

@@ -691,7 +691,8 @@ namespace ObraTra.BelsaNixAccessManager
             // No saved setting leaves the controls as they are.
             if (setting == null) { _status = false; return _status; } 
 
-            ddlDepartment.SelectedValue = setting.departmentID.ToString();
+            if (ddlDepartment.Items.FindByValue(setting.departmentID.ToString()) != null)
+                ddlDepartment.SelectedValue = setting.departmentID.ToString();
 
             // ToString on a null nullable DateTime gives an empty string, so this means both dates
             // are missing.

@@ -576,9 +576,10 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
-                // Setting a value that is not among the department items throws, for example a
-                // saved department that the current restricted user does not have in the list.
-                ddlDepartment.SelectedValue = result.departmentID.ToString();
+                // A saved department that is not among the items, for example one the current
+                // restricted user does not have in the list, is skipped.
+                if (ddlDepartment.Items.FindByValue(result.departmentID.ToString()) != null)
+                    ddlDepartment.SelectedValue = result.departmentID.ToString();
                 // A null DateTime? gives "" from ToString, so this check means both dates are
                 // unset. If only one is set, Value on the other throws below.
                 if (string.IsNullOrEmpty(result.startDate.ToString()) && string.IsNullOrEmpty(result.endDate.ToString()))

@@ -569,9 +569,9 @@ public class frmReportInOutDetail : System.Web.UI.Page
             }
             else
             {
-                // The saved ID must be one of the items LoadDepartment added. Otherwise setting
-                // SelectedValue throws.
-                this.ddlDepartment.SelectedValue = oSetting.departmentID.ToString();
+                // A saved ID that is not one of the items LoadDepartment added is skipped.
+                if (this.ddlDepartment.Items.FindByValue(oSetting.departmentID.ToString()) != null)
+                    this.ddlDepartment.SelectedValue = oSetting.departmentID.ToString();
                 // A null Nullable<DateTime> gives "" from ToString, so this branch means neither
                 // date was saved.
                 if (string.IsNullOrEmpty(oSetting.startDate.ToString()) && string.IsNullOrEmpty(oSetting.endDate.ToString()))

@@ -389,7 +389,8 @@ namespace ObraTra.BelsaNixAccessManager
             {
                 if (rpt != null)
                 {
-                    ddlDepartment.SelectedValue = rpt.departmentID.ToString();
+                    if (ddlDepartment.Items.FindByValue(rpt.departmentID.ToString()) != null)
+                        ddlDepartment.SelectedValue = rpt.departmentID.ToString();
                     ddlTrigger.SelectedValue = rpt.eventTrigger;
                 }
             }
