@@ -641,7 +641,7 @@ namespace ObraTra.BelsaNixAccessManager
                     else
                     {
                         txtStartDate.Text = s.startDate.Value.ToString("yyyy-MM-dd");
-                        txtEndDate.Text = s.endDate.Value.ToString("yyyy-MM-dd");
+                        txtEndDate.Text = s.endDate.Value.AddDays(-1).ToString("yyyy-MM-dd");
                         res = true;
                     }
 

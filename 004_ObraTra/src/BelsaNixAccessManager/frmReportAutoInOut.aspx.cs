@@ -703,7 +703,7 @@ namespace ObraTra.BelsaNixAccessManager
             else
             {
                 txtStartDate.Text = ((DateTime)setting.startDate).ToString("yyyy-MM-dd");
-                txtEndDate.Text = ((DateTime)setting.endDate).ToString("yyyy-MM-dd");
+                txtEndDate.Text = ((DateTime)setting.endDate).AddDays(-1).ToString("yyyy-MM-dd");
                 _status = true;
                 
             }

@@ -589,7 +589,7 @@ namespace ObraTra.BelsaNixAccessManager
                 else
                 {
                     txtStartDate.Text = result.startDate.Value.ToString("yyyy-MM-dd");
-                    txtEndDate.Text = result.endDate.Value.ToString("yyyy-MM-dd");
+                    txtEndDate.Text = result.endDate.Value.AddDays(-1).ToString("yyyy-MM-dd");
                     loadSetting = true;
                 }
 

@@ -581,7 +581,7 @@ public class frmReportInOutDetail : System.Web.UI.Page
                 else
                 {
                     this.txtStartDate.Text = oSetting.startDate.Value.ToString("yyyy-MM-dd");
-                    this.txtEndDate.Text = oSetting.endDate.Value.ToString("yyyy-MM-dd");
+                    this.txtEndDate.Text = oSetting.endDate.Value.AddDays(-1).ToString("yyyy-MM-dd");
                     Record = true;
                 }
 

@@ -604,7 +604,7 @@ namespace ObraTra.BelsaNixAccessManager
                 {
                     // The stored exclusive end date is shown as is in the end date box.
                     txtStartDate.Text = ((DateTime)_setting.startDate).ToString("yyyy-MM-dd");
-                    txtEndDate.Text = ((DateTime)_setting.endDate).ToString("yyyy-MM-dd");
+                    txtEndDate.Text = ((DateTime)_setting.endDate).AddDays(-1).ToString("yyyy-MM-dd");
                     result = true;
                 }
 
