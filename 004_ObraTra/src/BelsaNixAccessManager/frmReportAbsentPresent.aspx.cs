@@ -179,11 +179,11 @@ namespace ObraTra.BelsaNixAccessManager
             // Reference on date: http://msdn.microsoft.com/en-us/library/system.datetime.aspx
             // Reference for local report path: http://msdn.microsoft.com/en-us/library/ms251671(v=ws.10).aspx
 
-            string culture = Request.Cookies["Language"].Value;
+            string culture = Request.Cookies["Language"] != null ? Request.Cookies["Language"].Value : "en-US";
             // The cookie value becomes part of a file path. Any value holding a character not
             // allowed in a file name falls back to the default report file. For example, "fr-FR"
             // loads Report_AbsentPresent-fr-FR.rdlc.
-            if (Request.Cookies["Language"].Value == "en-US" || culture.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+            if (culture == "en-US" || culture.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
             {
                 ReportViewerAbsent.LocalReport.ReportPath = @"BelsaNixAccessManager\Report_AbsentPresent.rdlc";
             }

@@ -208,8 +208,8 @@ namespace ObraTra.BelsaNixAccessManager
             // The cookie value chooses a localized .rdlc file named after the culture. A value
             // with characters that are not allowed in file names falls back to the default report
             // path.
-            string culture = HttpContext.Current.Request.Cookies["Language"].Value;
-            if (HttpContext.Current.Request.Cookies["Language"].Value == "en-US"
+            string culture = HttpContext.Current.Request.Cookies["Language"] != null ? HttpContext.Current.Request.Cookies["Language"].Value : "en-US";
+            if (culture == "en-US"
                 || culture.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
             {
                 ReportViewerAutoInOutDetail.LocalReport.ReportPath = "BelsaNixAccessManager\\Report_AutoInOutDetail.rdlc";

@@ -179,12 +179,13 @@ namespace ObraTra.BelsaNixAccessManager
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            // Throws if the Language cookie is absent. A value holding characters not allowed in
+            // An absent Language cookie falls back to the default report. A value holding characters not allowed in
             // file names falls back to the default report, so the cookie cannot change the path of
             // the .rdlc file.
-            string language = Request.Cookies["Language"].Value;
+            HttpCookie languageCookie = Request.Cookies["Language"];
+            string language = languageCookie != null ? languageCookie.Value : null;
 
-            if (Request.Cookies["Language"].Value == "en-US"
+            if (language == null || language == "en-US"
                 || language.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
                 ReportViewerFILO.LocalReport.ReportPath = "BelsaNixAccessManager\\Report_FILO.rdlc";
             else

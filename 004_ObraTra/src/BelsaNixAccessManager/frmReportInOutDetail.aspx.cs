@@ -220,11 +220,11 @@ public class frmReportInOutDetail : System.Web.UI.Page
     {
         #region Set the appropriate datasource
         //get language of user
-        string lang = Request.Cookies["Language"].Value;
+        string lang = Request.Cookies["Language"] != null ? Request.Cookies["Language"].Value : "en-US";
         // The default report file is used for en-US, and also when the cookie value holds
         // characters that are invalid in a file name, so such a value never becomes part of the
         // path. Other languages load Report_InOutDetail-<lang>.rdlc.
-        if (Request.Cookies["Language"].Value == "en-US" || lang.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+        if (lang == "en-US" || lang.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
         {
             ReportViewerInOutDetail.LocalReport.ReportPath = "BelsaNixAccessManager\\Report_InOutDetail.rdlc";
         }

@@ -196,12 +196,12 @@ namespace ObraTra.BelsaNixAccessManager
         protected void btnSearch_Click(object sender, EventArgs e)
         {
             //For language swtiching
-            string _lang = Request.Cookies["Language"].Value;
+            string _lang = Request.Cookies["Language"] != null ? Request.Cookies["Language"].Value : "en-US";
 
             // The default language, or a cookie value holding characters not allowed in file
             // names, falls back to the base report. Otherwise the path becomes
             // Report_Late-<lang>.rdlc, so a report file must exist for each language.
-            if (Request.Cookies["Language"].Value == "en-US"//default language
+            if (_lang == "en-US"//default language
                 || (_lang ?? "").IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
                 this.ReportViewerLate.LocalReport.ReportPath = @"BelsaNixAccessManager\Report_Late.rdlc";
             else

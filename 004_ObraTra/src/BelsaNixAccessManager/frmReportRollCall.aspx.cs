@@ -256,7 +256,7 @@ namespace ObraTra.BelsaNixAccessManager
         /// </summary>
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string pLanguage = HttpContext.Current.Request.Cookies["Language"].Value;
+            string pLanguage = HttpContext.Current.Request.Cookies["Language"] != null ? HttpContext.Current.Request.Cookies["Language"].Value : "en-US";
             if (pLanguage == "en-US" || (pLanguage != null && pLanguage.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0))
             {
                 ReportViewerRollCall.LocalReport.ReportPath = "BelsaNixAccessManager\\Report_RollCall.rdlc";
