@@ -592,9 +592,10 @@ namespace ObraTra.BelsaNixAccessManager
                 result = false;
             else
             {
-                // Assigning a department the list does not contain, such as a restricted user's
-                // saved "All", throws on this ddl.
-                ddlDepartment.SelectedValue = _setting.departmentID.ToString();
+                // A saved department the list does not contain, such as a restricted user's
+                // saved "All", is skipped and the ddl keeps its current selection.
+                if (ddlDepartment.Items.FindByValue(_setting.departmentID.ToString()) != null)
+                    ddlDepartment.SelectedValue = _setting.departmentID.ToString();
 
                 // Null nullable dates give an empty string from ToString, so this test means both
                 // dates are unset. If only one is set, the casts below throw.
