@@ -150,6 +150,7 @@ namespace ObraTra.BelsaNixAccessManager
             }
             else
             {
+                txtMagicString.Attributes["value"] = magic_string;
                 ucMessageBox.Show(MessageController.MessageType.Success, "Terminal settings are updated successfully");
                 AppLogClass.WriteLog("ControlPanel", LogLevel.INFO, "Terminal settings are updated successfully");
             }
