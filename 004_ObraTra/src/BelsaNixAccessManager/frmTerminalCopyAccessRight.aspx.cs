@@ -389,11 +389,23 @@ namespace ObraTra.BelsaNixAccessManager
             AppLogClass.WriteLog("AccessManager", LogLevel.INFO, msgCopySource + ":[" + ddlSourceTerminal.SelectedValue + "], " + msgCopyDest + ":[" + ddlDestinationTerminal.SelectedValue + "]");
             error = new AccessError();
             destTerminalMap = TerminalClass.GetTerminalByTerminalID(destTerminalID, error);
+            if (!error.NoErrorStatus || destTerminalMap == null)
+            {
+                ucMessageBox.Show(MessageController.MessageType.Error, "GetTerminalByTerminalID(frmTerminalCopyAccessRight), " + error.ErrorMessage);
+                AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "GetTerminalByTerminalID(frmTerminalCopyAccessRight), " + error.ErrorMessage);
+                return;
+            }
 
             error = new AccessError();
             // The source rights are read before the destination is cleared. This list drives the
             // batching below.
             IList<GroupRightsMap> grCopyTerminaltoList = GroupClass.GetGroupRightsByTerminalID(ddlSourceTerminal.SelectedValue, error);
+            if (!error.NoErrorStatus || grCopyTerminaltoList == null)
+            {
+                ucMessageBox.Show(MessageController.MessageType.Error, "GetGroupRightsByTerminalID(frmTerminalCopyAccessRight), " + error.ErrorMessage);
+                AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "GetGroupRightsByTerminalID(frmTerminalCopyAccessRight), " + error.ErrorMessage);
+                return;
+            }
 
             #region delete the existing access rights of the destination terminal
             error = new AccessError();
