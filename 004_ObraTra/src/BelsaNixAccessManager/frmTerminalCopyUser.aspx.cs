@@ -23,6 +23,7 @@ namespace ObraTra.BelsaNixAccessManager
         string msgCopySuccess;
         string msgTerminalUser = "The number of users for the destination terminal exceed.";
         int maxUser = 0;
+        bool bMergeFailed = false;
 
         protected Localize Localize1;
         protected MessageController ucMessageBox;
@@ -462,12 +463,20 @@ namespace ObraTra.BelsaNixAccessManager
                     }
 
                     CopyALLUsers(UserSourceList, Destination_Terminal, mError);
+                    if (!mError.NoErrorStatus)
+                    {
+                        ucMessageBox.Show(MessageController.MessageType.Error, mError.ErrorMessage);
+                        AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, mError.ErrorMessage);
+                        return;
+                    }
                 }
                 else
                 {
                     // A merge from another terminal has no up-front count check. The limit is
                     // applied per user inside MergeUser instead.
                     MergeUser(true, terminalUserSourceList, Destination_Terminal);
+                    if (bMergeFailed)
+                        return;
                 }
             }
 
@@ -478,6 +487,7 @@ namespace ObraTra.BelsaNixAccessManager
             // therefore also included.
             List<TerminalUserMap> terminalUserMapList = TerminalClass.GetAllTerminalUserListByTerminalID(null, null, Destination_Terminal, mError);
             UserImportClass userImport = new UserImportClass(Destination_Terminal, true);
+            bool bSyncError = false;
             foreach (TerminalUserMap usermap in terminalUserMapList)
             {
                 string sUserID = usermap.UserID;
@@ -489,6 +499,7 @@ namespace ObraTra.BelsaNixAccessManager
                 {
                     ucMessageBox.Show(MessageController.MessageType.Error, "Prepare DB sync - " + mError.ErrorMessage);
                     AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync - " + mError.ErrorMessage);
+                    bSyncError = true;
 
                 }
                 else
@@ -508,13 +519,24 @@ namespace ObraTra.BelsaNixAccessManager
                     {
                         ucMessageBox.Show(MessageController.MessageType.Error, "Prepare DB sync(add users) - " + mError.ErrorMessage);
                         AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync(add users) - " + mError.ErrorMessage);
+                        bSyncError = true;
                     }
                 }
             }
             AccessError mError2 = new AccessError();
             // The package is created even when some users failed to resolve or add above. The
-            // success message below is shown regardless of mError2.
+            // success message below is shown only when everything succeeded.
             userImport.CreateUserSQLPackage(mError2);
+            if (!mError2.NoErrorStatus)
+            {
+                ucMessageBox.Show(MessageController.MessageType.Error, "Prepare DB sync - " + mError2.ErrorMessage);
+                AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync - " + mError2.ErrorMessage);
+            }
+            if (!mError2.NoErrorStatus || bSyncError)
+            {
+                gvDestination.DataBind();
+                return;
+            }
 
             ucMessageBox.Show(MessageController.MessageType.Success, msgCopySuccess);
             AppLogClass.WriteLog("AccessManager", LogLevel.INFO, msgCopySuccess);
@@ -528,6 +550,7 @@ namespace ObraTra.BelsaNixAccessManager
         private void MergeUser(bool pIsDBSync, List<TerminalUserMap> terminalUserSourceList, string Target_Terminal)
         {
             AccessError mError = new AccessError();
+            bMergeFailed = true;
 
             foreach (TerminalUserMap usermap in terminalUserSourceList)
             {
@@ -576,6 +599,7 @@ namespace ObraTra.BelsaNixAccessManager
                     }
                 }
             }
+            bMergeFailed = false;
         }
 
         /// <summary>
@@ -596,7 +620,7 @@ namespace ObraTra.BelsaNixAccessManager
             int userexist;
             foreach (TerminalUserMap usermap in terminalUserSourceList)
             {
-                error = new AccessError();
+                mError = new AccessError();
 
                 userexist = -1;
                 userexist = TerminalClass.GetExistingAccessUserUid(usermap.UserID, error);
@@ -634,7 +658,7 @@ namespace ObraTra.BelsaNixAccessManager
             int userexist;
             foreach (UserMap usermap in UserSourceList)
             {
-                error = new AccessError();
+                mError = new AccessError();
                 userexist = -1;
                 // A user who already has an access UID of 1 or more keeps that UID on the
                 // destination. Otherwise the central user's ID is used.
