@@ -200,9 +200,14 @@ namespace ObraTra.BelsaNixAccessManager
                 ucMessageBox.Show(MessageController.MessageType.Error, message);
                 return;
             }
-            TerminalDept td = new TerminalDept();
-            // The terminal was not re-checked for an existing link; the list only offers unlinked
+            // The terminal is re-checked for an existing link, since the list only offers unlinked
             // terminals as of the last bind.
+            if (IsTerminalExists(GetTermDeptView(), ddlTerminal.SelectedItem.Value.ToString()))
+            {
+                ucMessageBox.Show(MessageController.MessageType.Error, "Terminal is already associated with a department!");
+                return;
+            }
+            TerminalDept td = new TerminalDept();
             td.TerminalID = ddlTerminal.SelectedItem.Value.ToString();
             td.DepartmentMap = dMap;
             bool isInSertSuccess = tdDAO.InsertTerminalDept(td);
