@@ -158,7 +158,7 @@ namespace ObraTra.BelsaNixAccessManager
         private void ReloadPopup()
         {
             // Binding the details view raises objDataSourceTerminalDetails_Selecting, which also
-            // stores the chosen terminal in TerminalClass.currentTerminal for a later resync.
+            // stores the chosen terminal in this page's view state for a later resync.
             dvTerminalDetails.DataBind();
             dvTerminalDetails.Visible = true;
 
@@ -195,6 +195,7 @@ namespace ObraTra.BelsaNixAccessManager
             // This is a static member, so the value is shared by every request using
             // TerminalClass, not only this page's user.
             TerminalClass.currentTerminal = terminalID;
+            ViewState["CurrentTerminal"] = terminalID;
         }
 
 
@@ -427,7 +428,7 @@ namespace ObraTra.BelsaNixAccessManager
 
         /// <summary>
         /// First rebuilds the terminal's DB sync list from all users, then rereads that list and
-        /// builds an import package for it. It works on TerminalClass.currentTerminal, set when the
+        /// builds an import package for it. It works on the terminal kept in view state, set when the
         /// details popup was last bound.
         /// </summary>
         private void resyncusers()
@@ -439,7 +440,7 @@ namespace ObraTra.BelsaNixAccessManager
 
             users = UserClass.GetAllUser(MyERROR);
 
-            string currentTerminal = TerminalClass.currentTerminal;
+            string currentTerminal = Convert.ToString(ViewState["CurrentTerminal"]);
 
             CopyALLUsers(users, currentTerminal,MyERROR);
 
@@ -460,6 +461,7 @@ namespace ObraTra.BelsaNixAccessManager
             var TerminalUserList = TerminalClass.GetAllTerminalUserListByTerminalID(null,null,currentTerminal, MyERROR);
 
             UserImportClass myIUC = new UserImportClass(currentTerminal, true);
+            bool resyncFailed = false;
           
             foreach (TerminalUserMap terminaluser in TerminalUserList)
             {
@@ -474,6 +476,7 @@ namespace ObraTra.BelsaNixAccessManager
                     lblResyncStatus.ForeColor = System.Drawing.Color.Red;
                     //add logging entry
                     AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync - " + MyERROR.ErrorMessage);
+                    resyncFailed = true;
                 }
                 else
                 {
@@ -502,15 +505,28 @@ namespace ObraTra.BelsaNixAccessManager
                         lblResyncStatus.ForeColor = System.Drawing.Color.Red;
                         //add logging entry
                         AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync(add users) - " + MyERROR.ErrorMessage);
+                        resyncFailed = true;
                     }
 
                 }//else on -if (usermap == null)
 
             }//end of foreach
             AccessError dummyAccessError = new AccessError();
-            // The package result is not checked, so the success message follows whatever this call
-            // reports.
+            // The package result is checked, and success is shown only when no step failed.
             myIUC.CreateUserSQLPackage(dummyAccessError);///we have this package to be executed in the insert query
+            if (!dummyAccessError.NoErrorStatus)
+            {
+                lblResyncStatus.Text = ("Prepare DB sync(package) - " + dummyAccessError.ErrorMessage);
+                lblResyncStatus.ForeColor = System.Drawing.Color.Red;
+                //add logging entry
+                AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync(package) - " + dummyAccessError.ErrorMessage);
+                resyncFailed = true;
+            }
+            if (resyncFailed)
+            {
+                ShowPopup();
+                return;
+            }
             lblResyncStatus.Text = "Resync users success";
             lblResyncStatus.ForeColor = System.Drawing.Color.Blue;
             //add logging entry
@@ -541,9 +557,8 @@ namespace ObraTra.BelsaNixAccessManager
 
             foreach (UserMap userMap in UserSourceList)
             {
-                // This only rebinds the local parameter, so errors after the delete step do not
-                // reach the caller's object, which then still reports the delete's status.
-                error = new AccessError();
+                // The caller's error object is used throughout, so a failure below stops the copy
+                // and reaches the caller.
 
                 userInTerminaluid = -1; //init
 
