@@ -505,6 +505,8 @@ namespace ObraTra.BelsaNixAccessManager
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, "ddlTerminal_SelectedIndexChanged - " + errorObject.ErrorMessage);
                 AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "ddlTerminal_SelectedIndexChanged - " + errorObject.ErrorMessage);
+                SetupTimeScheduleArray();
+                RefreshScheduleGridview();
                 return;
             }
             
