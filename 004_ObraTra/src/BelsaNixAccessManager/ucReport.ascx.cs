@@ -55,12 +55,12 @@ namespace ObraTra.BelsaNixAccessManager
         private void LoadReport(ReportType pReportType, AccessError pError)
         {
 
-            String language = Request.Cookies["Language"].Value;
+            String language = Request.Cookies["Language"] != null ? Request.Cookies["Language"].Value : "en-US";
             switch (pReportType)
             {
                 //ReportAbsentPresent
                 case ReportType.REPORTABSENTPRESENT:
-                    if (Request.Cookies["Language"].Value == "en-US")
+                    if (language == "en-US")
                     {
                         ReportViewer1.LocalReport.ReportPath = Server.MapPath("Report_AbsentPresent.rdlc");
                     }
@@ -85,7 +85,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 //ReportAutoInOut
                 case ReportType.REPORTAUTOINOUT:
-                    if (Request.Cookies["Language"].Value == "en-US")
+                    if (language == "en-US")
                     {
                         ReportViewer1.LocalReport.ReportPath = Server.MapPath("Report_AutoInOutDetail.rdlc");
                     }
@@ -110,7 +110,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 //ReportFire
                 case ReportType.REPORTFIRE:
-                    if (Request.Cookies["Language"].Value == "en-US")
+                    if (language == "en-US")
                     {
                         ReportViewer1.LocalReport.ReportPath = Server.MapPath("Report_Fire.rdlc");
                     }
@@ -132,7 +132,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 //ReportFirstInLatestOUt
                 case ReportType.REPORTFIRSTINLASTOUT:
-                    if (Request.Cookies["Language"].Value == "en-US")
+                    if (language == "en-US")
                     {
                         ReportViewer1.LocalReport.ReportPath = Server.MapPath("Report_FILO.rdlc");
                     }
@@ -154,7 +154,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 //ReportInOutDetail
                 case ReportType.REPORTINOUTDETAIL:
-                    if (Request.Cookies["Language"].Value == "en-US")
+                    if (language == "en-US")
                     {
                         ReportViewer1.LocalReport.ReportPath = Server.MapPath("Report_InOutDetail.rdlc");
                     }
@@ -175,7 +175,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 //ReportLate
                 case ReportType.REPORTLATE:
-                    if (Request.Cookies["Language"].Value == "en-US")
+                    if (language == "en-US")
                     {
                         ReportViewer1.LocalReport.ReportPath = Server.MapPath("Report_Late.rdlc");
                     }
@@ -199,7 +199,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 //ReportRollCall
                 case ReportType.REPORTROLLCALL:
-                    if (Request.Cookies["Language"].Value == "en-US")
+                    if (language == "en-US")
                     {
                         ReportViewer1.LocalReport.ReportPath = Server.MapPath("Report_RollCall.rdlc");
                     }
