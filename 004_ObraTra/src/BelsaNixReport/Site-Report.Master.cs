@@ -34,12 +34,9 @@ namespace ObraTra.BelsaNixReport
             // Access is checked before the menu is built or filtered, so a redirect happens before
             // any menu work is done.
             NoAccessValidation();
-            if (!IsPostBack)
-            {
-                // The menu groups are built only on the first request and kept in
-                // Session["ReportGroup"]. Postbacks reuse the stored groups.
-                ConstructGroups();
-            }
+            // The menu groups are built on every request from this page's controls and kept
+            // in Context.Items["ReportGroup"] for this request only.
+            ConstructGroups();
             MenuValidationByPermission();
         }
 
@@ -380,7 +377,7 @@ namespace ObraTra.BelsaNixReport
             pg.AddHeader(pgh);			
             #endregion
 
-            Session["ReportGroup"] = pg;
+            Context.Items["ReportGroup"] = pg;
         }
 
         /// <summary>
@@ -390,10 +387,9 @@ namespace ObraTra.BelsaNixReport
         /// </summary>
         private void MenuValidationByPermission()
         {
-            // Both session values must be present. If ConstructGroups was skipped on a postback
-            // after the session expired, the report group is gone and the user is sent to
-            // NoAccess.
-            if (Session["UserPermission"] == null || Session["ReportGroup"] == null)
+            // Both the user rights and the report group must be present. If either is missing,
+            // the user is sent to NoAccess.
+            if (Session["UserPermission"] == null || Context.Items["ReportGroup"] == null)
             {
                 AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, "MenuValidationByPermission(Report) - session is null");
                 Response.Redirect("~/NoAccess.aspx?Reason=5");
@@ -405,7 +401,7 @@ namespace ObraTra.BelsaNixReport
                 return;     //has permission / super admin
             }
 
-            PermissionGroup pg = (PermissionGroup)Session["ReportGroup"];
+            PermissionGroup pg = (PermissionGroup)Context.Items["ReportGroup"];
             System.Collections.Hashtable ht = pg.HeaderList;
             foreach (System.Collections.DictionaryEntry entryPg in ht)
             {
