@@ -474,6 +474,7 @@ namespace ObraTra.DorleVan
 
                 string query = "Update timeatt_empgroup Set Emp_Group = :GroupName, Emp_Grp_Desc = :Description Where EmpGroup_ID = :GroupID";
                 OracleCommand cmd = new OracleCommand(query, connection);
+                cmd.BindByName = true;
 
                 OracleParameter oraPara = new OracleParameter("GroupID", OracleDbType.Int32);
                 oraPara.Value = pGroupID;

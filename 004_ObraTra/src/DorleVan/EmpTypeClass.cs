@@ -600,10 +600,11 @@ namespace ObraTra.DorleVan
                                       " Where EmpTypeID = :TypeID";
 
                 OracleCommand cmd = new OracleCommand(selectString, thisConnection);
+                cmd.BindByName = true;
 
-                // TypeID is added first but appears last in the statement. With Oracle's default
-                // positional binding, the values are matched by position, not by name, so this
-                // order affects which value goes where.
+                // TypeID is added first but appears last in the statement. Binding by name is
+                // turned on above, so the values are matched by name, not by position, and this
+                // order does not affect which value goes where.
                 OracleParameter param = new OracleParameter("TypeID", OracleDbType.Int32);
                 param.Value = pTypeID;
                 cmd.Parameters.Add(param);

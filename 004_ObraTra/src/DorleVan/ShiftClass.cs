@@ -1442,6 +1442,7 @@ namespace ObraTra.DorleVan
 
 
                 OracleCommand vCommand = new OracleCommand(vSQLstmt, vCon);
+                vCommand.BindByName = true;
                 vCommand.Transaction = vTran;
 
                 OracleParameter vOracleParam = new OracleParameter("ShiftName", OracleDbType.NVarchar2, 100);
