@@ -484,9 +484,9 @@ namespace ObraTra.DorleVan
                 pmUserID.Value = pUserID;
                 rstCommand.Parameters.Add(pmUserID);
 
-                // The DateTime is sent through a text-typed parameter. The provider converts it to
-                // a string, so the database stores it by parsing that text.
-                SqlParameter pmLeaveDate = new SqlParameter("@LeaveDate", SqlDbType.NVarChar, 50);
+                // The DateTime is sent through a date-typed parameter, so no text conversion
+                // takes place.
+                SqlParameter pmLeaveDate = new SqlParameter("@LeaveDate", SqlDbType.DateTime);
                 pmLeaveDate.Value = pLeaveDate;
                 rstCommand.Parameters.Add(pmLeaveDate);
 
@@ -526,9 +526,9 @@ namespace ObraTra.DorleVan
                 pmUserID.Value = pUserID;
                 rstCommand.Parameters.Add(pmUserID);
 
-                // As in the SQL Server version, the date goes through an NVarchar2 parameter and
-                // is converted to text first.
-                OracleParameter pmLeaveDate = new OracleParameter("LeaveDate", OracleDbType.NVarchar2, 50);
+                // As in the SQL Server version, the date goes through a date-typed parameter and
+                // is not converted to text.
+                OracleParameter pmLeaveDate = new OracleParameter("LeaveDate", OracleDbType.TimeStamp);
                 pmLeaveDate.Value = pLeaveDate;
                 rstCommand.Parameters.Add(pmLeaveDate);
 
