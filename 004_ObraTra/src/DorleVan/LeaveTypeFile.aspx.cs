@@ -107,9 +107,9 @@ namespace ObraTra.DorleVan
         /// </summary>
         protected void objDataSourceLeave_Updating(object sender, ObjectDataSourceMethodEventArgs e)
         {
-            string strLeaveTypeID = e.InputParameters["Leave_TypeID"].ToString().Trim();
-            string strLeaveType = e.InputParameters["Leave_Type"].ToString().Trim();
-            string strDescription = e.InputParameters["Description"].ToString().Trim();
+            string strLeaveTypeID = Convert.ToString(e.InputParameters["Leave_TypeID"]).Trim();
+            string strLeaveType = Convert.ToString(e.InputParameters["Leave_Type"]).Trim();
+            string strDescription = Convert.ToString(e.InputParameters["Description"]).Trim();
 
             if (strLeaveType.Length > 15)
             {

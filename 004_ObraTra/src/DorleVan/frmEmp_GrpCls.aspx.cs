@@ -114,9 +114,9 @@ namespace ObraTra.DorleVan
         {
             // The grid supplies its bound column names; they are renamed below to the p-prefixed
             // names the update method takes.
-            string ID = e.InputParameters["EmpGroup_ID"].ToString().Trim();
-            string groupName = e.InputParameters["Emp_Group"].ToString().Trim();
-            string description = e.InputParameters["Emp_Grp_Desc"].ToString().Trim();
+            string ID = Convert.ToString(e.InputParameters["EmpGroup_ID"]).Trim();
+            string groupName = Convert.ToString(e.InputParameters["Emp_Group"]).Trim();
+            string description = Convert.ToString(e.InputParameters["Emp_Grp_Desc"]).Trim();
 
             if (groupName.Length > 15)
             {

@@ -148,9 +148,9 @@ namespace ObraTra.DorleVan
         {
             // These keys come from the grid's bound fields. Below they are renamed to the
             // parameter names of the update method.
-            string groupID = e.InputParameters["EmpTypeID"].ToString().Trim();
-            string groupName = e.InputParameters["EmpTypeName"].ToString().Trim();
-            string description = e.InputParameters["EmpTypeDesc"].ToString().Trim();
+            string groupID = Convert.ToString(e.InputParameters["EmpTypeID"]).Trim();
+            string groupName = Convert.ToString(e.InputParameters["EmpTypeName"]).Trim();
+            string description = Convert.ToString(e.InputParameters["EmpTypeDesc"]).Trim();
 
             // Same limits as when adding: 15 characters for the name and 50 for the description.
             // Setting Cancel stops the update method from running.
