@@ -192,8 +192,8 @@ namespace ObraTra.DorleVan
                 String lSQL = "Select distinct timeatt_report_FILO.* " +
                     "From timeatt_report_FILO left join access_user on access_user.User_ID = timeatt_report_FILO.UserID left join access_user_dept on access_user.User_ID = access_user_dept.User_ID " +
                     "Where ((UserID = :UserID) OR (:UserID IS NULL)) " +
-                    "And ((EmpNo like '%'+ :EmpNo + '%') OR (:EmpNo IS NULL)) " +
-                    "And ((UserFirstName like '%'+ :FirstName + '%') OR (:FirstName IS NULL)) " +
+                    "And ((EmpNo like '%' || :EmpNo || '%') OR (:EmpNo IS NULL)) " +
+                    "And ((UserFirstName like '%' || :FirstName || '%') OR (:FirstName IS NULL)) " +
                     "And ((Dept_ID = :DepartmentID) OR (:DepartmentID IS NULL)) " +
                     "And ((EmpTypeID = :EmpTypeID) OR (:EmpTypeID IS NULL)) " +
                     "And ((EmpGroupID = :GroupID) OR (:GroupID IS NULL)) " +
@@ -203,6 +203,7 @@ namespace ObraTra.DorleVan
                     "Order By UserID asc, ShiftID, ShiftStartDateTime";
 
                 OracleCommand lCMD = new OracleCommand(lSQL, con);
+                lCMD.BindByName = true;
 
                 //USER ID
                 OracleParameter prm = new OracleParameter("UserID", OracleDbType.NVarchar2, 50);
@@ -340,7 +341,7 @@ namespace ObraTra.DorleVan
                     "And ((Dept_ID = @DepartmentID) OR (@DepartmentID IS NULL)) " +
                     "And ((EmpTypeID = @EmpTypeID) OR (@EmpTypeID IS NULL)) " +
                     "And ((EmpGroupID = @GroupID) OR (@GroupID IS NULL)) " +
-                    "And ((TimeIn >= @FromDate) OR (@FromDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut <= @ToDate))) " +
+                    "And ((TimeIn >= @FromDate) OR (@FromDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut >= @FromDate))) " +
                     "And ((TimeIn < @ToDate) OR (@ToDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut <= @ToDate))) " +
                     "Order By UserID asc, SortDateTime";
 
@@ -420,19 +421,20 @@ namespace ObraTra.DorleVan
             {
                 con.Open();
 
-                String lSQL = "Select distinct timeatt_report_InOutDetail.*, RowDate = CASE WHEN TimeIn IS null THEN TRUNC(TimeOut, 'DD') Else TRUNC(TimeIn, 'DD') End ,SortDateTime = CASE WHEN TimeIn IS null THEN TimeOut Else TimeIn End " +
+                String lSQL = "Select distinct timeatt_report_InOutDetail.*, CASE WHEN TimeIn IS null THEN TRUNC(TimeOut, 'DD') Else TRUNC(TimeIn, 'DD') End AS RowDate, CASE WHEN TimeIn IS null THEN TimeOut Else TimeIn End AS SortDateTime " +
                     "From timeatt_report_InOutDetail left join access_user on access_user.User_ID = timeatt_report_InOutDetail.UserID left join access_user_dept on access_user.User_ID = access_user_dept.User_ID " +
                     "Where ((UserID = :UserID) OR (:UserID IS NULL)) " +
-                    "And ((EmpNo like '%'+ :EmpNo + '%') OR (:EmpNo IS NULL)) " +
-                    "And ((UserFirstName like '%'+ :FirstName + '%') OR (:FirstName IS NULL)) " +
+                    "And ((EmpNo like '%' || :EmpNo || '%') OR (:EmpNo IS NULL)) " +
+                    "And ((UserFirstName like '%' || :FirstName || '%') OR (:FirstName IS NULL)) " +
                     "And ((Dept_ID = :DepartmentID) OR (:DepartmentID IS NULL)) " +
                     "And ((EmpTypeID = :EmpTypeID) OR (:EmpTypeID IS NULL)) " +
                     "And ((EmpGroupID = :GroupID) OR (:GroupID IS NULL)) " +
-                    "And ((TimeIn >= :FromDate) OR (:FromDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut <= :ToDate))) " +
+                    "And ((TimeIn >= :FromDate) OR (:FromDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut >= :FromDate))) " +
                     "And ((TimeIn < :ToDate) OR (:ToDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut <= :ToDate))) " +
                     "Order By UserID asc, SortDateTime";
 
                 OracleCommand lCMD = new OracleCommand(lSQL, con);
+                lCMD.BindByName = true;
 
                 //USER ID
                 OracleParameter prm = new OracleParameter("UserID", OracleDbType.NVarchar2, 50);
@@ -563,7 +565,7 @@ namespace ObraTra.DorleVan
                     "And ((Dept_ID = @DepartmentID) OR (@DepartmentID IS NULL)) " +
                     "And ((EmpTypeID = @EmpTypeID) OR (@EmpTypeID IS NULL)) " +
                     "And ((EmpGroupID = @GroupID) OR (@GroupID IS NULL)) " +
-                    "And ((TimeIn >= @FromDate) OR (@FromDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut <= @ToDate))) " +
+                    "And ((TimeIn >= @FromDate) OR (@FromDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut >= @FromDate))) " +
                     "And ((TimeIn < @ToDate) OR (@ToDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut <= @ToDate))) " +
                     "Order By UserID asc, RowDate";
 
@@ -642,19 +644,20 @@ namespace ObraTra.DorleVan
             {
                 con.Open();
 
-                String lSQL = "Select distinct timeatt_report_InOutDetail.*, RowDate = CASE WHEN TimeIn IS null THEN TRUNC(TimeOut, 'DD') Else TRUNC(TimeIn, 'DD') End " +
+                String lSQL = "Select distinct timeatt_report_InOutDetail.*, CASE WHEN TimeIn IS null THEN TRUNC(TimeOut, 'DD') Else TRUNC(TimeIn, 'DD') End AS RowDate " +
                     "From timeatt_report_InOutDetail left join access_user on access_user.User_ID = timeatt_report_InOutDetail.UserID left join access_user_dept on access_user.User_ID = access_user_dept.User_ID " +
                     "Where ((UserID = :UserID) OR (:UserID IS NULL)) " +
-                    "And ((EmpNo like '%'+ :EmpNo + '%') OR (:EmpNo IS NULL)) " +
-                    "And ((UserFirstName like '%'+ :FirstName + '%') OR (:FirstName IS NULL)) " +
+                    "And ((EmpNo like '%' || :EmpNo || '%') OR (:EmpNo IS NULL)) " +
+                    "And ((UserFirstName like '%' || :FirstName || '%') OR (:FirstName IS NULL)) " +
                     "And ((Dept_ID = :DepartmentID) OR (:DepartmentID IS NULL)) " +
                     "And ((EmpTypeID = :EmpTypeID) OR (:EmpTypeID IS NULL)) " +
                     "And ((EmpGroupID = :GroupID) OR (:GroupID IS NULL)) " +
-                    "And ((TimeIn >= :FromDate) OR (:FromDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut <= :ToDate))) " +
+                    "And ((TimeIn >= :FromDate) OR (:FromDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut >= :FromDate))) " +
                     "And ((TimeIn < :ToDate) OR (:ToDate IS NULL) OR ((TimeIn IS NULL) AND (TimeOut <= :ToDate))) " +
                     "Order By UserID asc, RowDate";
 
                 OracleCommand lCMD = new OracleCommand(lSQL, con);
+                lCMD.BindByName = true;
 
                 //USER ID
                 OracleParameter prm = new OracleParameter("UserID", OracleDbType.NVarchar2, 50);
@@ -923,8 +926,8 @@ namespace ObraTra.DorleVan
                 String lSQL = "Select distinct timeatt_report_AbsentPresent.* " +
                     "From timeatt_report_AbsentPresent left join access_user on access_user.User_ID = timeatt_report_AbsentPresent.UserID left join access_user_dept on access_user.User_ID = access_user_dept.User_ID " +
                     "Where ((UserID = :UserID) OR (:UserID IS NULL)) " +
-                    "And ((EmpNo like '%'+ :EmpNo + '%') OR (:EmpNo IS NULL)) " +
-                    "And ((UserFirstName like '%'+ :FirstName + '%') OR (:FirstName IS NULL)) " +
+                    "And ((EmpNo like '%' || :EmpNo || '%') OR (:EmpNo IS NULL)) " +
+                    "And ((UserFirstName like '%' || :FirstName || '%') OR (:FirstName IS NULL)) " +
                     "And ((Dept_ID = :DepartmentID) OR (:DepartmentID IS NULL)) " +
                     "And ((EmpTypeID = :EmpTypeID) OR (:EmpTypeID IS NULL)) " +
                     "And ((EmpGroupID = :GroupID) OR (:GroupID IS NULL)) " +
@@ -941,6 +944,7 @@ namespace ObraTra.DorleVan
                     "Order By UserID asc, ReportDate";
 
                 OracleCommand lCMD = new OracleCommand(lSQL, con);
+                lCMD.BindByName = true;
 
                 //USER ID
                 OracleParameter prm = new OracleParameter("UserID", OracleDbType.NVarchar2, 50);
@@ -1201,8 +1205,8 @@ namespace ObraTra.DorleVan
                 String lSQL = "Select distinct timeatt_report_FILO.* " +
                     "From timeatt_report_FILO left join access_user on access_user.User_ID = timeatt_report_FILO.UserID left join access_user_dept on access_user.User_ID = access_user_dept.User_ID " +
                     "Where ((UserID = :UserID) OR (:UserID IS NULL)) " +
-                    "And ((EmpNo like '%'+ :EmpNo + '%') OR (:EmpNo IS NULL)) " +
-                    "And ((UserFirstName like '%'+ :FirstName + '%') OR (:FirstName IS NULL)) " +
+                    "And ((EmpNo like '%' || :EmpNo || '%') OR (:EmpNo IS NULL)) " +
+                    "And ((UserFirstName like '%' || :FirstName || '%') OR (:FirstName IS NULL)) " +
                     "And ((Dept_ID = :DepartmentID) OR (:DepartmentID IS NULL)) " +
                     "And ((EmpTypeID = :EmpTypeID) OR (:EmpTypeID IS NULL)) " +
                     "And ((EmpGroupID = :GroupID) OR (:GroupID IS NULL)) " +
@@ -1212,6 +1216,7 @@ namespace ObraTra.DorleVan
                     "Order By UserID asc, ShiftID, ShiftStartDateTime";
 
                 OracleCommand lCMD = new OracleCommand(lSQL, con);
+                lCMD.BindByName = true;
 
                 //USER ID
                 OracleParameter prm = new OracleParameter("UserID", OracleDbType.NVarchar2, 50);

@@ -710,13 +710,14 @@ namespace ObraTra.DorleVan
                                             "left join dbo.timeatt_empgroup taeg on taeg.EmpGroup_ID = timeatt_useremp.EmpGroup_ID " +
                                             "left join dbo.timeatt_emptype emtp on emtp.Emptypeid = timeatt_useremp.Emp_Type " +
                                             "Where ((timeatt_useremp.User_ID = :UserID) OR (:UserID IS NULL)) " +
-                                            "And ((EmpNo like '%'+ :EmpNo + '%') OR (:EmpNo IS NULL)) " +
+                                            "And ((EmpNo like '%' || :EmpNo || '%') OR (:EmpNo IS NULL)) " +
                                             "And ((timeatt_useremp.EmpGroup_ID = :GroupID) OR (:GroupID IS NULL)) " +
                                             "And ((Emp_Type = :EmpType) OR (:EmpType IS NULL)) " +
-                                            "And ((User_FirstName like '%'+ :FirstName + '%') OR (:FirstName IS NULL)) " +
+                                            "And ((User_FirstName like '%' || :FirstName || '%') OR (:FirstName IS NULL)) " +
                                             "Order By timeatt_useremp.User_ID asc, Emp_last_Update desc";
 
                 OracleCommand _Comm = new OracleCommand(_CommandString, _Conn);
+                _Comm.BindByName = true;
 
                     // Each null search value is sent as DBNull, which switches off the matching
                     // filter in the query.
