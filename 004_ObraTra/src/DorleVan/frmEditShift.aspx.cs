@@ -233,8 +233,8 @@ namespace ObraTra.DorleVan
             txtTo2.Text = "00:00";
 
             // put in initial data
-            txtBreak1.Text = ":00";
-            txtBreak2.Text = ":00";
+            txtBreak1.Text = "00";
+            txtBreak2.Text = "00";
         }
 
         /// <summary>
@@ -405,6 +405,10 @@ namespace ObraTra.DorleVan
                 }
                 else
                 {
+                    // start both rules as disabled before placing the rows
+                    rblTimeRoundType1.SelectedIndex = 3;
+                    rblTimeRoundType2.SelectedIndex = 3;
+
                     // each row is placed by its roundID
                     foreach (DataRow row in ds.Tables[0].Rows)
                     {
@@ -419,14 +423,14 @@ namespace ObraTra.DorleVan
 
                         // Only Round_ID 1 and 2 are placed. Other IDs are ignored. If a shift has
                         // just one row, the other rule's controls keep the defaults from
-                        // LoadTimeRoundingControls, and its radio list is not set here.
+                        // LoadTimeRoundingControls, and its radio list stays on disabled.
                         switch (roundID)
                         {
                             case 1:
                                 // populate the time rounding controls
                                 ddlAmount1.SelectedValue = string.Format("{0:00}", roundAmount);
                                 // Mid_Point is shown with two digits, so 7 becomes "07". This
-                                // replaces the ":00" default put in by LoadTimeRoundingControls.
+                                // replaces the "00" default put in by LoadTimeRoundingControls.
                                 txtBreak1.Text = string.Format("{0:00}", midPoint);
                                 txtFrom1.Text = fromHour + ":" + fromMin;
                                 txtTo1.Text = toHour + ":" + toMin;

@@ -77,8 +77,8 @@ namespace ObraTra.DorleVan
             txtFrom2.Text = "00:00";
             txtTo1.Text = "00:00";
             txtTo2.Text = "00:00";
-            txtBreak1.Text = ":00";
-            txtBreak2.Text = ":00";
+            txtBreak1.Text = "00";
+            txtBreak2.Text = "00";
         }
 
         protected void chkBreakSchedule_CheckedChanged(object sender, EventArgs e)
@@ -223,8 +223,7 @@ namespace ObraTra.DorleVan
                 {
                     oTimeRoundObject.Disabled = false;
                     oTimeRoundObject.Amount = int.Parse(ddlAmount1.SelectedValue);
-                    // The midpoint box is initialised to ":00". int.Parse on that text throws, so
-                    // an enabled rule needs its mask to supply the digits.
+                    // The midpoint box is initialised to "00".
                     oTimeRoundObject.MidPoint = int.Parse(txtBreak1.Text.Trim());
                     oTimeRoundObject.RoundType = int.Parse(rblTimeRoundType1.SelectedValue);
 
