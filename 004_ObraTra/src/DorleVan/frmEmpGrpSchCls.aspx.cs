@@ -151,7 +151,12 @@ namespace ObraTra.DorleVan
 
         private void AssignShift()
         {
-            // int.Parse throws if the placeholder with its empty value is still selected.
+            // The placeholder with its empty value means no group type was chosen.
+            if (ddlGroupType.SelectedValue == "")
+            {
+                ucMessageBox.Show(MessageController.MessageType.Error, "Please select a group type before assigning shift schedule");
+                return;
+            }
             int iGroupID = int.Parse(ddlGroupType.SelectedValue);
 
             AccessError pError = new AccessError();
