@@ -237,7 +237,7 @@ namespace ObraTra.DorleVan
                     return;
                 }
                 // No duplicate date
-                AddLeave(userID, fromDate, toDate, leaveType);
+                AddLeave(userID, fromDate, toDate, leaveType, false);
             }
         }
 
@@ -245,7 +245,7 @@ namespace ObraTra.DorleVan
         /// Adds one record per day from pFromDate to pToDate inclusive. A day that fails is logged
         /// and skipped, so the rest of the range still gets added.
         /// </summary>
-        private void AddLeave(string pUserID, DateTime pFromDate, DateTime pToDate, int pLeaveType)
+        private void AddLeave(string pUserID, DateTime pFromDate, DateTime pToDate, int pLeaveType, bool pSkipExisting)
         {
             bool duplicateFound = false;
             string lastDuplicateError = "";
@@ -290,11 +290,16 @@ namespace ObraTra.DorleVan
                 AppLogClass.WriteLog("Report", LogLevel.INFO,
                                     "Employee leave is added successfully");
             }
+            else if (pSkipExisting)
+            {
+                // "No" was chosen: the days that already had leave fail and are skipped.
+                ucMessageBox.Show(MessageController.MessageType.Success, "Employee leave is updated successfully");
+                AppLogClass.WriteLog("Report", LogLevel.ERROR, lastDuplicateError);
+            }
             else
             {
-                // When any day failed, usually because leave already existed, this still shows as
-                // success, and the first failure is logged.
-                ucMessageBox.Show(MessageController.MessageType.Success, "Employee leave is updated successfully");
+                // Any other failed day is told to the user, and the first failure is logged.
+                ucMessageBox.Show(MessageController.MessageType.Error, "Employee leave was not added for some days, " + lastDuplicateError);
                 AppLogClass.WriteLog("Report", LogLevel.ERROR, lastDuplicateError);
             }
             // Rebinds so the grid shows the rows just written.
@@ -321,7 +326,7 @@ namespace ObraTra.DorleVan
                                     errCode.ErrorMessage);
                 return;
             }
-            AddLeave(strUserID, strFromDate, strToDate, strLeaveType);
+            AddLeave(strUserID, strFromDate, strToDate, strLeaveType, false);
         }
 
         protected void btnNo_Click(object sender, System.EventArgs e)
@@ -335,7 +340,7 @@ namespace ObraTra.DorleVan
             // an edit after that is not checked again.
             strFromDate = DateTime.Parse(DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd"));
             strToDate = DateTime.Parse(DateTime.Parse(txtToDate.Text).ToString("yyyy-MM-dd"));
-            AddLeave(strUserID, strFromDate, strToDate, strLeaveType);
+            AddLeave(strUserID, strFromDate, strToDate, strLeaveType, true);
         }
 
         /// <summary>
