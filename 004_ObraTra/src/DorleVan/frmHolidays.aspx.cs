@@ -160,9 +160,9 @@ namespace ObraTra.DorleVan
 
             if (rblHolidayType.SelectedItem.Value != "1")
             {
-                // TotalDays is the whole-day gap, so 2024-03-01 to 2024-03-05 gives 4 while five
-                // dates are saved below; a single-day holiday keeps the default of 1.
-                lDuration = int.Parse(lToDateTime.Subtract(lFromDateTime).TotalDays.ToString());
+                // TotalDays is the whole-day gap, so 2024-03-01 to 2024-03-05 gives 4; one is added
+                // to match the five dates saved below; a single-day holiday keeps the default of 1.
+                lDuration = int.Parse(lToDateTime.Subtract(lFromDateTime).TotalDays.ToString()) + 1;
             }
             else
                 lToDateTime = lFromDateTime;
