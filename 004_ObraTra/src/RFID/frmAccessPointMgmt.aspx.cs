@@ -116,9 +116,8 @@ namespace ObraTra.RFID
                 return;
             }
 
-            // Only an empty selected text is rejected here. When nothing is selected, the later
-            // GetZoneByName call dereferences SelectedItem.
-            if ((null != ddlZoneName2.SelectedItem) && string.IsNullOrEmpty(ddlZoneName2.SelectedItem.Text))
+            // A missing selection or an empty selected text is rejected here.
+            if ((null == ddlZoneName2.SelectedItem) || string.IsNullOrEmpty(ddlZoneName2.SelectedItem.Text))
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, "No zone is specified!");
                 return;
@@ -198,7 +197,7 @@ namespace ObraTra.RFID
 
         protected void btnUpdate_Click(object sender, EventArgs e)
         {
-            if (null == ddlRegAccessPoint.SelectedValue)
+            if (null == ddlRegAccessPoint.SelectedItem)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, "No Access Point is selected!");
                 return;
