@@ -631,6 +631,13 @@ namespace ObraTra.RFID
                     }
                 }
 
+                // Temperature cells carry the display unit suffix, which is removed before the
+                // numeric check.
+                if (alertRule.AlertType != null && alertRule.AlertType.AlertTypeID == "TG")
+                {
+                    Constraint = Constraint.Replace("°c", "").Replace("°F", "").Trim();
+                }
+
                 if (alertRule.AlertType != null && alertRule.AlertType.Numeric)
                 {
                     if (!IsFloatChar(Constraint))
@@ -643,6 +650,14 @@ namespace ObraTra.RFID
 
                 }
                 alertRule.ConstraintValue = Constraint;
+
+                // Non-Celsius rules are shown in Fahrenheit, so the edited value is stored in Celsius.
+                if (alertRule.AlertType != null && alertRule.AlertType.AlertTypeID == "TG" && alertRule.UnitOfMeasure != "Celsius")
+                {
+                    float tempInFaherenheit = 0;
+                    float.TryParse(Constraint, out tempInFaherenheit);
+                    alertRule.ConstraintValue = (((tempInFaherenheit - 32) * 5) / 9).ToString();
+                }
 
                 error = new RFIDService.Error();
                 bool found = WebService.RFIDWebService.UpdateAlertRule(alertRule, ref error);
