@@ -800,7 +800,7 @@ namespace ObraTra.RFID
                     {
                         // The tags are compared by display name. If the names match, nothing
                         // changes.
-                        if (tags[0].Name != ddlPopTag.SelectedItem.Text)
+                        if (ddlPopTag.SelectedItem != null && tags[0].Name != ddlPopTag.SelectedItem.Text)
                         {
                             TagAsset ta = new TagAsset();
                             ta.AssetID = asset.AssetID;
@@ -829,7 +829,7 @@ namespace ObraTra.RFID
                             }
                         }
                     }
-                    else if (ddlPopTag.SelectedItem.Text != "")
+                    else if (ddlPopTag.SelectedItem != null && ddlPopTag.SelectedItem.Text != "")
                     {
                         error = new Error();
                         Tag newTag = WebService.RFIDWebService.GetTagByName(ddlPopTag.SelectedItem.Text, ref error);
@@ -876,8 +876,8 @@ namespace ObraTra.RFID
         protected void AssetGridView_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
         {
             this.txtPopAssetID.Text = AssetGridView.Rows[e.NewSelectedIndex].Cells[0].Text;
-            this.txtPopName.Text = AssetGridView.Rows[e.NewSelectedIndex].Cells[1].Text;
-            this.txtPopDesc.Text = AssetGridView.Rows[e.NewSelectedIndex].Cells[2].Text;
+            this.txtPopName.Text = HttpUtility.HtmlDecode(AssetGridView.Rows[e.NewSelectedIndex].Cells[1].Text);
+            this.txtPopDesc.Text = HttpUtility.HtmlDecode(AssetGridView.Rows[e.NewSelectedIndex].Cells[2].Text);
             CheckBox chkActive = AssetGridView.Rows[e.NewSelectedIndex].Cells[3].Controls[0] as CheckBox;
             if (chkActive != null)
             {
@@ -886,7 +886,7 @@ namespace ObraTra.RFID
             // A GridView renders an empty cell as "&nbsp;". It is cleared so that text is not
             // saved as a description. Cells[4] is compared as it stands, so an untagged row
             // matches the blank item only if its text is empty.
-            if (txtPopDesc.Text == "&nbsp;")
+            if (AssetGridView.Rows[e.NewSelectedIndex].Cells[2].Text == "&nbsp;")
             {
                 txtPopDesc.Text = string.Empty;
             }
