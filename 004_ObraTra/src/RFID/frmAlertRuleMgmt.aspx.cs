@@ -1026,7 +1026,7 @@ namespace ObraTra.RFID
             //rule id
             txtPopAlertRuleID.Text = AlertRuleGridView.Rows[e.NewSelectedIndex].Cells[0].Text;
             //rule name
-            txtPopName.Text = AlertRuleGridView.Rows[e.NewSelectedIndex].Cells[1].Text;
+            txtPopName.Text = HttpUtility.HtmlDecode(AlertRuleGridView.Rows[e.NewSelectedIndex].Cells[1].Text);
 
             //include none
             RFIDService.Error error = new RFIDService.Error();

@@ -904,7 +904,7 @@ namespace ObraTra.RFID
                 {
                     ddlPopTag.Items.Add(new ListItem(tag.Name, tag.TagID.ToString()));
                 }
-                string associatedTag = AssetGridView.Rows[e.NewSelectedIndex].Cells[4].Text;
+                string associatedTag = HttpUtility.HtmlDecode(AssetGridView.Rows[e.NewSelectedIndex].Cells[4].Text);
                 for (int i = 0; i < ddlPopTag.Items.Count; i++)
                 {
                     if (associatedTag == ddlPopTag.Items[i].Text)

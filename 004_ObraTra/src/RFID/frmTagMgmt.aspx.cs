@@ -424,7 +424,7 @@ namespace ObraTra.RFID
                 }
                 else
                 {
-                    doesAssetExist = false;
+                    doesAssetExist = !String.IsNullOrEmpty(assetName);
                 }
 
                 // The existing links are removed before the new one is inserted, so the tag does
@@ -433,7 +433,7 @@ namespace ObraTra.RFID
                 {
                     err = new Error();
 
-                    foreach (Asset prevAsset in assetArray)
+                    foreach (Asset prevAsset in assetArray ?? new Asset[0])
                     {
                         TagAsset prevTagAsset = new TagAsset();
                         prevTagAsset.AssetID = prevAsset.AssetID;
@@ -794,12 +794,12 @@ namespace ObraTra.RFID
         protected void TagGridView_RowSelecting(object sender, GridViewSelectEventArgs e)
         {
             txtPopTagID.Text = TagGridView.Rows[e.NewSelectedIndex].Cells[0].Text;
-            txtPopName.Text = TagGridView.Rows[e.NewSelectedIndex].Cells[1].Text;
-            txtPopDesc.Text = TagGridView.Rows[e.NewSelectedIndex].Cells[2].Text;
+            txtPopName.Text = HttpUtility.HtmlDecode(TagGridView.Rows[e.NewSelectedIndex].Cells[1].Text);
+            txtPopDesc.Text = HttpUtility.HtmlDecode(TagGridView.Rows[e.NewSelectedIndex].Cells[2].Text);
 
             // A bound field renders an empty cell as "&nbsp;", so without this check the edit box
             // would show that literal text and saving would write it back as the description.
-            if (txtPopDesc.Text == "&nbsp;")
+            if (txtPopDesc.Text == HttpUtility.HtmlDecode("&nbsp;"))
             {
                 txtPopDesc.Text = string.Empty;
             }
@@ -837,7 +837,7 @@ namespace ObraTra.RFID
 
                 // Matching is by display name, so when two assets share a name the first one in
                 // the list is selected.
-                string assetName = TagGridView.Rows[e.NewSelectedIndex].Cells[5].Text;
+                string assetName = HttpUtility.HtmlDecode(TagGridView.Rows[e.NewSelectedIndex].Cells[5].Text);
 
                 ddlPopAsset.SelectedIndex = 0;
 

@@ -741,11 +741,11 @@ namespace ObraTra.RFID
         protected void ZoneGridView_RowSelecting(object sender, GridViewSelectEventArgs e)
         {
             this.txtPopZoneID.Text = ZoneGridView.Rows[e.NewSelectedIndex].Cells[0].Text;
-            this.txtPopName.Text = ZoneGridView.Rows[e.NewSelectedIndex].Cells[1].Text;
-            this.txtPopDesc.Text = ZoneGridView.Rows[e.NewSelectedIndex].Cells[2].Text;
+            this.txtPopName.Text = HttpUtility.HtmlDecode(ZoneGridView.Rows[e.NewSelectedIndex].Cells[1].Text);
+            this.txtPopDesc.Text = HttpUtility.HtmlDecode(ZoneGridView.Rows[e.NewSelectedIndex].Cells[2].Text);
             // A GridView renders an empty cell as "&nbsp;", so that text is turned back into an
             // empty description.
-            if (this.txtPopDesc.Text == "&nbsp;")
+            if (ZoneGridView.Rows[e.NewSelectedIndex].Cells[2].Text == "&nbsp;")
             {
                 this.txtPopDesc.Text = string.Empty;
             }
