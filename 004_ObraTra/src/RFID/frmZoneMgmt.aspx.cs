@@ -144,6 +144,17 @@ namespace ObraTra.RFID
                 string content = string.Format("Zone is added successfully.", txtZoneName.Text);
                 ucMessageBox.Show(MessageController.MessageType.Success, content);
             }
+            else
+            {
+                string errorMsg = "Zone is not added. ";
+                if (error.HasError)
+                {
+                    errorMsg += error.Message;
+                    AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, "frmZoneMgmt.btnAddNewZone_Click:InsertZone error: " + error.Message);
+                }
+
+                ucMessageBox.Show(MessageController.MessageType.Error, errorMsg);
+            }
         }
 
         /// <summary>
@@ -173,8 +184,7 @@ namespace ObraTra.RFID
             // result.
             Session["FindZone"] = false;
 
-            string content = string.Format("Zone is added successfully.", txtZoneName.Text);
-            ucMessageBox.Show(MessageController.MessageType.Success, content);
+            string content;
 
             error = new ObraTra.RFIDService.Error();
             ObraTra.RFIDService.Zone returnZone = WebService.RFIDWebService.GetZoneByName(zone.Name, out error);
@@ -218,6 +228,11 @@ namespace ObraTra.RFID
                         {
                             AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, "frmZoneMgmt.btnAddTerminal_Click:InsertTerminalZone error: " + error.Message);
                         }
+                    }
+                    else
+                    {
+                        content = string.Format("Zone is added successfully.", txtZoneName.Text);
+                        ucMessageBox.Show(MessageController.MessageType.Success, content);
                     }
 
                     // The grid is rebound whether or not the insert succeeded.
@@ -682,9 +697,9 @@ namespace ObraTra.RFID
                     error = new ObraTra.RFIDService.Error();
                     string[] returnTerminalIDs = WebService.RFIDWebService.GetTerminalIDsByZoneID(returnZone.ZoneID, out error);
                     // The terminal step runs only when the zone already has a terminal and the
-                    // first one differs from the popup selection. Results of the terminal calls
-                    // are not reported.
-                    if (returnTerminalIDs != null && returnTerminalIDs.Count() > 0 && returnTerminalIDs[0] != ddlPopTerminal.SelectedItem.Text)
+                    // first one differs from a non-blank popup selection. Results of the terminal
+                    // calls are not reported.
+                    if (returnTerminalIDs != null && returnTerminalIDs.Count() > 0 && !string.IsNullOrEmpty(ddlPopTerminal.SelectedItem.Text) && returnTerminalIDs[0] != ddlPopTerminal.SelectedItem.Text)
                     {
                         RFIDService.TerminalZone terminalZone = new ObraTra.RFIDService.TerminalZone();
                         terminalZone.ZoneID = returnZone.ZoneID;
@@ -700,7 +715,7 @@ namespace ObraTra.RFID
                                 error = new ObraTra.RFIDService.Error();
                                 RFIDService.TerminalZone addTerminalZone = new ObraTra.RFIDService.TerminalZone();
                                 addTerminalZone.ZoneID = returnZone.ZoneID;
-                                addTerminalZone.TerminalID = returnTerminalIDs[0];
+                                addTerminalZone.TerminalID = ddlPopTerminal.SelectedItem.Text;
                                 WebService.RFIDWebService.InsertTerminalZone(addTerminalZone, out error);
                             }
                         }
@@ -751,16 +766,24 @@ namespace ObraTra.RFID
             }
 
             string terminalID = ZoneGridView.Rows[e.NewSelectedIndex].Cells[3].Text;
-            // Only terminals without a zone are offered. A blank first entry lets nothing be
-            // selected.
+            if (terminalID == "&nbsp;")
+            {
+                terminalID = string.Empty;
+            }
+            // Terminals without a zone are offered, plus the row's own terminal. A blank first
+            // entry lets nothing be selected.
             List<TerminalMap> terminalList = GetAllTerminals();
-            if (terminalList != null && terminalList.Count > 0)
+            if (terminalList != null && (terminalList.Count > 0 || !string.IsNullOrEmpty(terminalID)))
             {
                 ddlPopTerminal.Items.Clear();
                 ddlPopTerminal.Items.Add("");
                 foreach (TerminalMap item in terminalList)
                 {
                     ddlPopTerminal.Items.Add(item.TerminalID);
+                }
+                if (!string.IsNullOrEmpty(terminalID))
+                {
+                    ddlPopTerminal.Items.Add(terminalID);
                 }
                 // Selects the row's terminal if it appears in the list. Otherwise the selection is
                 // left as it was.
