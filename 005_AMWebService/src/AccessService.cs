@@ -482,8 +482,14 @@ namespace AMWebService
                             Log.Info("sendUsers REGISTRATION, for Terminal:" + terminalID);
                             tc = new TerminalController(myInstance);
                             tc.UpdateStatus(terminalID, "busy");
-                            uc.AddMasterUsers(users, terminalID);
-                            tc.UpdateStatus(terminalID, "online");
+                            try
+                            {
+                                uc.AddMasterUsers(users, terminalID);
+                            }
+                            finally
+                            {
+                                tc.UpdateStatus(terminalID, "online");
+                            }
                             tc.Dispose();
                             break;
                         case syncType.USERADD:
