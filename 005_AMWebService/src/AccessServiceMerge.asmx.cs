@@ -641,6 +641,10 @@ namespace AMWebService
                 catch (Exception e)
                 {
                     Log.Error("Web service sendUsers ERROR:" + e.ToString());
+                    if (tcontroller != null)
+                    {
+                        tcontroller.UpdateStatus(terminalID, "online");
+                    }
                 }
                 finally
                 {
