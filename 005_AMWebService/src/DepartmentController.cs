@@ -124,11 +124,12 @@ namespace AMWebService
                 for (i = 0; i < pSyncInfo.SyncDataIDs.Length; i++)
                 {
                     dept = new Department();
-                    // For a delete only the ID is known, and that object is never added to the
-                    // result.
+                    // For a delete only the ID is known, so the object added to the result
+                    // carries just that ID.
                     if (pSyncInfo.SyncTypeID == syncType.DEPARTMENTDELETE)
                     {
                         dept.departmentID = Convert.ToInt32(pSyncInfo.SyncDataIDs[i]);
+                        ret.Add(dept);
                     }
                     else
                     {
