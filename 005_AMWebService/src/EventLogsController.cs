@@ -98,8 +98,17 @@ namespace AMWebService
                 {
                     // An unknown id throws here, and the catch then falls back to the unconverted
                     // time.
-                    TimeZoneInfo tzi = TimeZoneInfo.FindSystemTimeZoneById(tz);
-                    log.LocalTimeStamps = TimeZoneInfo.ConvertTimeFromUtc(log.TimeStamps, tzi);
+                    try
+                    {
+                        TimeZoneInfo tzi = TimeZoneInfo.FindSystemTimeZoneById(tz);
+                        log.LocalTimeStamps = TimeZoneInfo.ConvertTimeFromUtc(log.TimeStamps, tzi);
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error("Converting timezone problem: " + ex.ToString());
+                        log.LocalTimeStamps = log.TimeStamps;
+                        log.Department = "";
+                    }
                 }
 
                 if (photo != null)
