@@ -141,9 +141,12 @@ namespace AMWebService
         public byte[] getSQLDumpPackage(string pTerminalID, syncType pSyncType)
         {
             byte[] sqlDump = null;
-            // This throws if no sync row exists, because syncMap is dereferenced without a null
-            // check.
+            // This returns null if no sync row exists.
             SyncDBMap syncMap = _syncDBAccess.GetSync(pTerminalID, pSyncType);
+            if (syncMap == null)
+            {
+                return null;
+            }
             sqlDump = syncMap.SyncPackage;
             // The sync row is removed before the caller delivers the package, so each package is
             // handed out at most once.
