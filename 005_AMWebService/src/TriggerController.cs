@@ -161,6 +161,9 @@ namespace AMWebService
                     m_trig.Delete<TriggerTermScheduleMap>(tts);
                 }
                 ttime.RemoveAllSchedules();
+                ttime.TriggerName = newName;
+                ttime.TriggerStatus = stat;
+                ttime.Event = evnt;
                 Timespec[] spec = pTrigger.timeSpec;
                 foreach (Timespec tm in spec)
                 {
