@@ -204,8 +204,8 @@ namespace AMWebService
             // in memory so that they will not be moved by garbage collection.
             fixed (byte* pSrc = src, pDst = dst)
             {
-                byte* ps = pSrc;
-                byte* pd = pDst;
+                byte* ps = pSrc + srcIndex;
+                byte* pd = pDst + dstIndex;
 
                 // Loop over the count in blocks of 4 bytes, copying an integer (4 bytes) at a time:
                 for (int i = 0; i < count / 4; i++)
