@@ -55,13 +55,20 @@ namespace Tests
         [Fact]
         public void AddedUserIsReadBack()
         {
-            User user = new User { userID = "C0032", password = "12", firstName = "Mei", lastName = "Tan", otherName = "",
+            User user = new User { userID = "C0032", password = "12", firstName = "Mei", lastName = "Tan", otherName = "", cardsn = "3203",
                 adminLevel = AdminLevel.PERSONALUSER, status = new Status { active = true, password = true } };
             var answer = InRequest((s, session) => Tuple.Create(s.addUser(session, user), s.getUsers(session, new getUsersCriteria { userID = "C0032" })));
             Assert.Equal("OK", answer.Item1);
             User back = Assert.Single(answer.Item2);
             Assert.Equal("Tan", back.lastName);
             Assert.Equal(AdminLevel.PERSONALUSER, back.adminLevel);
+
+            // An update that sends no card serial keeps the stored one.
+            user.cardsn = null;
+            user.lastName = "Lim";
+            back = InRequest((s, session) => { s.updateUser(session, "C0032", user); return s.getUsers(session, new getUsersCriteria { userID = "C0032" }).Single(); });
+            Assert.Equal("Lim", back.lastName);
+            Assert.Equal("3203", back.cardsn);
         }
 
         [Fact]
@@ -86,6 +93,13 @@ namespace Tests
                 return s.getGroups(session, new getGroupsCriteria());
             });
             Assert.Equal("T003GROUP", Assert.Single(groups, g => g.groupID == 3101).groupName);
+
+            // A negative ID asks for a generated one, and the group's access rights are stored under it.
+            AccessRight right = new AccessRight { AccessRightName = "T003RIGHT", terminalSN = "T003TERM" };
+            GroupUpdateStatus added = InRequest((s, session) => s.addGroup(session, new Group { groupID = -1, groupName = "T003NEW", departmentID = 3102, accessRight = new[] { right } }));
+            Assert.Equal(InfoType.INFO, added.StatusType);
+            groups = InRequest((s, session) => s.getGroups(session, new getGroupsCriteria()));
+            Assert.Equal("T003TERM", Assert.Single(Assert.Single(groups, g => g.groupID == added.groupID).accessRight).terminalSN);
         }
 
         [Fact]
