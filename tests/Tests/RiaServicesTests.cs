@@ -71,6 +71,8 @@ namespace Tests
             EmployeeShiftMap shift = new EmployeeShiftMap { ShiftName = "Shift of " + user, ShiftStart = DateTime.Today.AddHours(9),
                 ShiftEnd = DateTime.Today.AddHours(17), Enable_MON = true, BreakEnable = true, BreakAmount = 30 };
             service.AddEmployeeShiftMap(shift);
+            service.AddEmployeeShiftMap(new EmployeeShiftMap { ShiftName = "Other shift of " + user, ShiftStart = shift.ShiftStart, ShiftEnd = shift.ShiftEnd });
+            Assert.Equal(shift.ShiftName, service.GetSingleEmployeeShiftMap(shift.ShiftID).Single().ShiftName);
             service.AddEmployeeShift(new EmployeeShift { ShiftID = shift.ShiftID, UserID = user });
             DateTime monday = new DateTime(2024, 3, 4);
             EventLogsDAO logs = new EventLogsDAO();
