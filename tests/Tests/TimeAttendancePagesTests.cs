@@ -159,6 +159,8 @@ namespace Tests
             Assert.Contains("Holiday is added successfully", page.Text);
             Assert.Contains("2031-12-24 2031-12-26 12 Christmas", page.Text);
             Assert.Equal(3L, app.Query("SELECT count(*) FROM timeatt_holidays WHERE Description = @p0 AND Annual_Holiday = 1", "12 Christmas").Rows[0][0]);
+            // The duration counts both ends.
+            Assert.Equal(3, Convert.ToInt32(app.Query("SELECT DISTINCT Duration FROM timeatt_holidays WHERE Description = @p0", "12 Christmas").Rows[0][0]));
 
             page = app.Browser().Get("/DorleVan/frmEditHolidays.aspx").Click("btnSearch", "txtFromDate", "2031-12-01", "txtToDate", "2031-12-31", "txtDescription", "12 Christmas");
             Assert.Contains("2031-12-24 2031-12-26 12 Christmas", page.Text);
