@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 9's jobs, each from its page (BelsaNixAccessManager) through PageHost.
+    // The user and department jobs, each from its page (BelsaNixAccessManager) through PageHost.
     [Collection("Pages")]
     public class AccessManagerPagesTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 10's jobs: schedules, triggers, event logs, reports, settings, images, import and export.
+    // The jobs of schedules, triggers, event logs, reports, settings, images, import and export.
     [Collection("Pages")]
     public class SchedulesLogsReportsPagesTests
     {
@@ -83,7 +83,7 @@ namespace Tests
         // A user of the department "I10 Staff" (the logs and reports need one).
         void User(int uid, string id, string first, string last)
         {
-            app.Query("INSERT OR IGNORE INTO access_department (DepartmentID, DepartmentName, DepartmentDesc) VALUES (1010, 'I10 Staff', 'Issue 10')");
+            app.Query("INSERT OR IGNORE INTO access_department (DepartmentID, DepartmentName, DepartmentDesc) VALUES (1010, 'I10 Staff', 'Tests')");
             if (app.Query("SELECT 1 FROM access_user WHERE User_ID = @p0", id).Rows.Count > 0) return;
             app.Query("INSERT INTO access_user (User_UID, User_ID, User_FirstName, User_LastName, User_AdminLevel, User_active) VALUES (@p0, @p1, @p2, @p3, 'USER', 1)", uid, id, first, last);
             app.Query("INSERT INTO access_user_dept (User_ID, Dept_ID) VALUES (@p0, 1010)", id);
@@ -149,7 +149,7 @@ namespace Tests
             Assert.Contains("Could not find stored procedure '" + procedure + "'", page.Text);
         }
 
-        // Issue 25: each report through the SQL Server stand-in, which runs the report procedures with 004's
+        // Each report through the SQL Server stand-in, which runs the report procedures with 004's
         // StoredProcedures. Logs of two users of "I10 Staff" on Monday 6 and Tuesday 7 April 2026: C2501 comes
         // in at 08:55 and, late for 09:00, at 09:20, and leaves at 17:05 and 17:00; C2502 comes on Monday only,
         // 08:50 to 17:30. The roll call lists access_report_rollcall, which nothing in this code fills.

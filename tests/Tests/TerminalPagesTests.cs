@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 9's access group, access right and terminal jobs, each from its page (BelsaNixAccessManager).
+    // The access group, access right and terminal jobs, each from its page (BelsaNixAccessManager).
     [Collection("Pages")]
     public class TerminalPagesTests
     {

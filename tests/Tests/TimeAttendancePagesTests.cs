@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 12's jobs, each from its time-attendance page (DorleVan) through PageHost and the SQL Server stand-in.
+    // The time-attendance jobs, each from its page (DorleVan) through PageHost and the SQL Server stand-in.
     [Collection("Pages")]
     public class TimeAttendancePagesTests
     {
