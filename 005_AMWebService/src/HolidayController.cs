@@ -275,10 +275,10 @@ namespace AMWebService
         {
             // Both calls get the same UTC instant so the unsync and the cleanup agree on one
             // cut-off time.
-            DateTime dtmLocalTime = System.DateTime.Now.ToUniversalTime();
+            DateTime dtmUtcTime = System.DateTime.Now.ToUniversalTime();
             Log.Info(String.Format("holiday id :{0} terminalid: {1} ", hdayID, terminalID));
-            m_hday.HolidayUnsync(stype, terminalID, hdayID, dtmLocalTime);
-            m_hday.CleanHolidaySync(stype, terminalID, dtmLocalTime);
+            m_hday.HolidayUnsync(stype, terminalID, hdayID, dtmUtcTime);
+            m_hday.CleanHolidaySync(stype, terminalID, dtmUtcTime);
         }
 
         public void DumpHoliday2SQLite(string terminalID, StreamWriter sw)

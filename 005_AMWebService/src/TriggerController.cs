@@ -40,14 +40,14 @@ namespace AMWebService
                 TriggerTermMap ttmap = m_trig.GetTriggerTermByTerminalIDAndTriggerID(pTerminalID, trigID);
                 if (ttmap == null)
                 {
-                    bool noEvent = false;
+                    bool isEvent = false;
                     int stat = 1;
 
                     // IN, OUT and F1 to F40 get Event 1. Every other trigger gets Event 0 and
                     // stays enabled.
                     if(trigName=="IN" || trigName=="OUT")
                     {
-                        noEvent = true;
+                        isEvent = true;
                     }
                     else
                     {
@@ -56,7 +56,7 @@ namespace AMWebService
                             string strCheck = "F" + i.ToString();
                             if (trigName == strCheck)
                             {
-                                noEvent = true;
+                                isEvent = true;
                                 // F1 to F10 start enabled. F11 to F40 start disabled.
                                 if (i <= 10)
                                 {
@@ -71,7 +71,7 @@ namespace AMWebService
                         }
                     }
                     int evnt = 0;
-                    if (noEvent)
+                    if (isEvent)
                     {
                         evnt = 1;
                     }
@@ -90,12 +90,12 @@ namespace AMWebService
         {
             triggerType typ = pTrigger.triggerType;
             int trigID = (int)typ;
-            bool noEvent = false;
+            bool isEvent = false;
             string trigName = Enum.GetName(typeof(triggerType), typ);
 
             if (trigName == "IN" || trigName == "OUT")
             {
-                noEvent = true;
+                isEvent = true;
             }
             else
             {
@@ -104,13 +104,13 @@ namespace AMWebService
                     string strCheck = "F" + i.ToString();
                     if (trigName == strCheck)
                     {
-                        noEvent = true;
+                        isEvent = true;
                         break;
                     }
                 }
             }
             int evnt=0;
-            if(noEvent)evnt=1;
+            if(isEvent)evnt=1;
 
             int stat=0;
             string newName="";
@@ -206,12 +206,12 @@ namespace AMWebService
         {
             triggerType typ = pTrigger.triggerType;
             int trigID = (int)typ;
-            bool noEvent = false;
+            bool isEvent = false;
             string trigName = Enum.GetName(typeof(triggerType), typ);
 
             if (trigName == "IN" || trigName == "OUT")
             {
-                noEvent = true;
+                isEvent = true;
             }
             else
             {
@@ -219,12 +219,12 @@ namespace AMWebService
                 // only F1 to F40.
                 if (trigName.Substring(0, 1) == "F")
                 {
-                    noEvent = true;
+                    isEvent = true;
                 }
             }
 
             int evnt = 0;
-            if (noEvent) evnt = 1;
+            if (isEvent) evnt = 1;
 
             int stat = 0;
             string newName = "";
@@ -242,7 +242,7 @@ namespace AMWebService
             TriggerTermMap ttime = null;
             // Triggers other than IN, OUT or F-names return null, so UpdateTriggers skips them
             // without saving.
-            if (noEvent)
+            if (isEvent)
             {
                 ttime = new TriggerTermMap();
                 ttime.TerminalID = pTerminalID;
@@ -440,7 +440,7 @@ namespace AMWebService
                     {
                         foreach (TriggerTermScheduleMap ttm in ttms2)
                         {
-                            string query = ttm.TimePattern;
+                            string pattern = ttm.TimePattern;
                             int start = 0;
                             int end = 0;
                             // A WeekDay matching none of the cases leaves start and end at 0, so
@@ -480,7 +480,7 @@ namespace AMWebService
                             // whole dump.
                             for (int i = start; i <= end; i++)
                             {
-                                wkday[i] = Convert.ToInt32(query.Substring(cc, 1));
+                                wkday[i] = Convert.ToInt32(pattern.Substring(cc, 1));
                                 cc++;
                                 // Only slots marked 1 produce a statement, so a 0 never clears a
                                 // slot in the terminal database.
@@ -515,10 +515,10 @@ namespace AMWebService
         /// </summary>
         public void AddTriggerSyncSlaveReg(string terminalID)
         {
-            IList<TriggerTermMap> tgtls = m_trig.GetTriggerTermBySearchOption(terminalID);
-            foreach (TriggerTermMap tgtl in tgtls)
+            IList<TriggerTermMap> ttms = m_trig.GetTriggerTermBySearchOption(terminalID);
+            foreach (TriggerTermMap ttmap in ttms)
             {
-                m_trig.ManualtriggerSyncToTerminal(tgtl.TriggerID, terminalID, Sync_Status.PendingSync);
+                m_trig.ManualtriggerSyncToTerminal(ttmap.TriggerID, terminalID, Sync_Status.PendingSync);
             }
         }
 

@@ -162,7 +162,7 @@ namespace AccessManagerWebAPI.controller
         /// </summary>
         private String getTimePattern(Weekday day, ref IList<DoorScheduleMap> dsmap)
         {
-            String aa;
+            String pattern;
             int ii;
             int beginIndex = 0, endIndex = -1;
             switch (day)
@@ -200,19 +200,19 @@ namespace AccessManagerWebAPI.controller
                     endIndex = 383;
                     break;
             }
-            aa="";
+            pattern="";
             for (ii = beginIndex; ii <= endIndex; ii++)
             {
                 if (dsmap[ii].DoorStatus == "66")
                 {
-                    aa += "1";
+                    pattern += "1";
                 }
                 else
                 {
-                    aa += "0";
+                    pattern += "0";
                 }
             }
-            return aa;
+            return pattern;
 
         }
         private static readonly ILog log =
