@@ -51,21 +51,21 @@ namespace AMWebService
         {
             SyncInfo s = new SyncInfo();
             SyncInfoObj sOBJ;
-            nHibernateSession m_nSession = nHibernateSession.Instance;
+            nHibernateSession nSession = nHibernateSession.Instance;
 
             sOBJ = m_term.getSyncInfoObj(pTerminalID);
             if (sOBJ != null)
             {
-                s.SyncItemIDs = (int[])sOBJ.syncItemIDList.ToArray();
-                s.SyncDataIDs = (int[])sOBJ.syncDataIDList.ToArray();
+                s.SyncItemIDs = sOBJ.syncItemIDList.ToArray();
+                s.SyncDataIDs = sOBJ.syncDataIDList.ToArray();
                 s.SyncTypeID = sOBJ.syncType;
 
                 // A send-user-ID sync is one-shot and is deleted as soon as it is handed out.
                 // Other sync types stay pending until RemoveSync is called.
                 if (s.SyncTypeID == syncType.SENDUSERID)
                 {
-                    TerminalSettingsDAO m_settingDAO = new TerminalSettingsDAO(m_nSession);
-                    m_settingDAO.RemoveSyncByTermSyncType(pTerminalID, AccessManagerCore.SyncType.SYNC_SEND_USER_ID_MESSAGE);
+                    TerminalSettingsDAO settingDAO = new TerminalSettingsDAO(nSession);
+                    settingDAO.RemoveSyncByTermSyncType(pTerminalID, AccessManagerCore.SyncType.SYNC_SEND_USER_ID_MESSAGE);
                 }
             }
             else
@@ -396,8 +396,8 @@ namespace AMWebService
             // This path always reports a user count of zero.
             sTermSettings.userCount = 0;
             sTermSettings.apbMethod = (ApbMethod)termsettingMap.apb_method;
-            TerminalDAO m_term = new TerminalDAO(nHibernateSession.Instance);
-            TerminalMap tmap = m_term.getTerminalByTerminalID(pTerminalID);
+            TerminalDAO termDAO = new TerminalDAO(nHibernateSession.Instance);
+            TerminalMap tmap = termDAO.getTerminalByTerminalID(pTerminalID);
             // This initial value is always replaced by one of the two branches below.
             String tz = "NO TIMEZONE";
             // A registered terminal's own time zone wins. The server-level settings zone is used
@@ -496,8 +496,7 @@ namespace AMWebService
 
         public string getTerminalWinTimezoneInfo(string pTerminalSN)
         {
-            string timezoneinfo=m_term.getTerminalTimeZone(pTerminalSN);
-            return timezoneinfo;
+            return m_term.getTerminalTimeZone(pTerminalSN);
         }
         public void InitRID(int uid)
         {
