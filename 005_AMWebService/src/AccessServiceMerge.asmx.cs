@@ -216,10 +216,10 @@ namespace AMWebService
 
                 if (terminalGroup == "slave")
                 {
-                    TriggerController databaseController = new TriggerController(session);
-                    databaseController.AddDefaultTriggers(terminal.terminalSN, false);
+                    TriggerController triggerController = new TriggerController(session);
+                    triggerController.AddDefaultTriggers(terminal.terminalSN, false);
 
-                    databaseController.Dispose();
+                    triggerController.Dispose();
 
 
                 }
@@ -400,7 +400,7 @@ namespace AMWebService
                     agentport = 80;
                     usercount = 0;
                     remarks = "DEFAULT";
-                    result = 0;
+                    result = (int)ApbMethod.DISABLE;
                          
                 }
             }
@@ -417,7 +417,7 @@ namespace AMWebService
                 agentport = 80;
                 usercount = 0;
                 remarks = "DEFAULT";
-                result = 0;
+                result = (int)ApbMethod.DISABLE;
             }
             finally
             {
