@@ -33,7 +33,7 @@ namespace AccessManagerCore
 
         public AUTOSYNCSTATUS getAutoSyncStatus()
         {
-            return getValue(ConfigType.UserAutoSync) == 1 ? AUTOSYNCSTATUS.ENABLE : AUTOSYNCSTATUS.DISABLE;
+            return getValue(ConfigType.UserAutoSync) == (int)AUTOSYNCSTATUS.ENABLE ? AUTOSYNCSTATUS.ENABLE : AUTOSYNCSTATUS.DISABLE;
         }
 
         /// <summary>The system-wide anti-passback defaults, or null.</summary>

@@ -42,9 +42,9 @@ namespace AccessManagerWebAPI.controller
                 session.UserID = userID;
                 session.AdminLevel = admLevel;
                 session.LastSession = DateTime.Now;
-                // The timeout is in minutes, so 1440 gives a 24-hour idle limit that
-                // ValidateSession measures against LastSession.
-                session.SessionTimout =  1440 ;
+                // The timeout is in minutes, a 24-hour idle limit that ValidateSession measures
+                // against LastSession.
+                session.SessionTimout = SysControlDAO.SESSION_MINUTES;
                 m_session.AddSession(session);
                 return session.ID;
             }
