@@ -22,8 +22,7 @@ namespace AccessManagerWebAPI
         {
             Log.Info("Login");
             SessionController sc = new SessionController();
-            long session = sc.ValidateLogin(username, password, HttpContext.Current.Request.UserHostAddress.ToString());
-            return session;
+            return sc.ValidateLogin(username, password, HttpContext.Current.Request.UserHostAddress.ToString());
         }
 
         [WebMethod]
@@ -1559,8 +1558,7 @@ namespace AccessManagerWebAPI
             AccessManagerCore.nHibernateSession npSession = AccessManagerCore.nHibernateSession.Instance;
             AccessManagerCore.ConfigDAO configDao = new AccessManagerCore.ConfigDAO(npSession);
 
-            int intValue = configDao.getValue(config);
-            return intValue;
+            return configDao.getValue(config);
         }
         #endregion
     }

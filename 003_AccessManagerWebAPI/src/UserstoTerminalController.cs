@@ -133,7 +133,7 @@ namespace AccessManagerWebAPI
             {
                 nSession = AccessManagerCore.nHibernateSession.Instance;
                 termUserDAO = new TerminalUserDAO(nSession.SessionFactory);
-                result = (List<TerminalUserMap>)termUserDAO.getListTerminalUser(terminalID);
+                result = termUserDAO.getListTerminalUser(terminalID);
             }
             catch (Exception exc)
             {
@@ -229,12 +229,7 @@ namespace AccessManagerWebAPI
         public bool IsTermMapExist(string terminalID)
         {
             Log.Info(string.Format("IsTermMapExist uid: {0}", terminalID));
-            TerminalMap TermMap=new TerminalMap();
-            
-            bool found = m_term.TerminalExists(terminalID);
-
-           
-            return found;
+            return m_term.TerminalExists(terminalID);
         }
 
         /// <summary>
