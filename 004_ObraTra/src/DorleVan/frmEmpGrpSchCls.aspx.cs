@@ -119,23 +119,23 @@ namespace ObraTra.DorleVan
         protected void btnAssign_Click(object sender, EventArgs e)
         {
             //Check Whether At least One Shift Is Selected
-            bool err = false;
+            bool isSelected = false;
 
-            // err becomes true as soon as one ticked row is found; saving is refused when none is
+            // isSelected becomes true as soon as one ticked row is found; saving is refused when none is
             // ticked.
             for (int i = 0; i < gvShift.Rows.Count; i++)
             {
-                GridViewRow Row = (GridViewRow)(gvShift.Rows[i]);
+                GridViewRow Row = gvShift.Rows[i];
                 bool CheckedFlag = ((CheckBox)Row.FindControl("chkGridview")).Checked;
 
                 if (CheckedFlag == true)
                 {
-                    err = true;
+                    isSelected = true;
                     break;
                 }
             }
 
-            if (err == false)
+            if (isSelected == false)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, "Please select at least a shift schedule before assigning to group type");
                 AppLogClass.WriteLog("Report", LogLevel.ERROR, "Please select at least a shift schedule before assigning to group type");
@@ -176,7 +176,7 @@ namespace ObraTra.DorleVan
 
             for (int i = 0; i < gvShift.Rows.Count; i++)
             {
-                GridViewRow Row = (GridViewRow)(gvShift.Rows[i]);
+                GridViewRow Row = gvShift.Rows[i];
                 
                 bool CheckedFlag = ((CheckBox)Row.FindControl("chkGridview")).Checked;
 
@@ -221,7 +221,7 @@ namespace ObraTra.DorleVan
 
                 for (int i = 0; i < gvShift.Rows.Count; i++)
                 {
-                    GridViewRow Row = (GridViewRow)(gvShift.Rows[i]);
+                    GridViewRow Row = gvShift.Rows[i];
 
                     CheckBox ck = ((CheckBox)Row.FindControl("chkGridview"));
                     ck.Checked = false;
@@ -248,7 +248,7 @@ namespace ObraTra.DorleVan
 
             for (int i = 0; i < gvShift.Rows.Count; i++)
             {
-                GridViewRow Row = (GridViewRow)(gvShift.Rows[i]);
+                GridViewRow Row = gvShift.Rows[i];
                 CheckBox ck = ((CheckBox)Row.FindControl("chkGridview"));
 
                 string sShiftID = gvShift.Rows[i].Cells[1].Text; 

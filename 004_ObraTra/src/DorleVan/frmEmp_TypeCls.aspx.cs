@@ -148,16 +148,16 @@ namespace ObraTra.DorleVan
         {
             // These keys come from the grid's bound fields. Below they are renamed to the
             // parameter names of the update method.
-            string groupID = Convert.ToString(e.InputParameters["EmpTypeID"]).Trim();
-            string groupName = Convert.ToString(e.InputParameters["EmpTypeName"]).Trim();
+            string empTypeID = Convert.ToString(e.InputParameters["EmpTypeID"]).Trim();
+            string empTypeName = Convert.ToString(e.InputParameters["EmpTypeName"]).Trim();
             string description = Convert.ToString(e.InputParameters["EmpTypeDesc"]).Trim();
 
             // Same limits as when adding: 15 characters for the name and 50 for the description.
             // Setting Cancel stops the update method from running.
-            if(groupName.Length>15)
+            if(empTypeName.Length>15)
             {
-                ucMessageBox.Show(MessageController.MessageType.Error, "Employee type [" + groupName + "] cannot be more than 15 characters");
-                AppLogClass.WriteLog("Report", LogLevel.ERROR, "Employee type [" + groupName + "] cannot be more than 15 characters");
+                ucMessageBox.Show(MessageController.MessageType.Error, "Employee type [" + empTypeName + "] cannot be more than 15 characters");
+                AppLogClass.WriteLog("Report", LogLevel.ERROR, "Employee type [" + empTypeName + "] cannot be more than 15 characters");
 
                 e.Cancel = true;
                 return;
@@ -175,7 +175,7 @@ namespace ObraTra.DorleVan
             _error = new AccessError();
             // The row's own ID is passed, presumably so the duplicate check does not match the
             // record that is being renamed.
-            bool ExistStatus = EmpTypeClass.IsEmployeeTypeExist(int.Parse(groupID),groupName, _error);
+            bool ExistStatus = EmpTypeClass.IsEmployeeTypeExist(int.Parse(empTypeID),empTypeName, _error);
             if (!_error.NoErrorStatus)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, _error.ErrorMessage);
@@ -187,22 +187,22 @@ namespace ObraTra.DorleVan
 
             if (ExistStatus)
             {
-                ucMessageBox.Show(MessageController.MessageType.Error, "Employee type [" + groupName + "] is already exist in database");
-                AppLogClass.WriteLog("Report", LogLevel.ERROR, "Employee type [" + groupName + "] is already exist in database");
+                ucMessageBox.Show(MessageController.MessageType.Error, "Employee type [" + empTypeName + "] is already exist in database");
+                AppLogClass.WriteLog("Report", LogLevel.ERROR, "Employee type [" + empTypeName + "] is already exist in database");
 
                 e.Cancel = true;
                 return;
             }
 
-            AppLogClass.WriteLog("Report", LogLevel.INFO, "Updating employee type - name:[" + groupName + "], Description:[" + description + "]");
+            AppLogClass.WriteLog("Report", LogLevel.INFO, "Updating employee type - name:[" + empTypeName + "], Description:[" + description + "]");
 
             //pass to method parameter
             _error = new AccessError();
             // The field is replaced again so that the Updated handler reads the error from this
             // update call.
             e.InputParameters["pError"] = _error;
-            e.InputParameters["pTypeID"] = groupID;
-            e.InputParameters["pTypeName"] = groupName;
+            e.InputParameters["pTypeID"] = empTypeID;
+            e.InputParameters["pTypeName"] = empTypeName;
             e.InputParameters["pDescription"] = description;
             // The original keys are removed, so the parameter set matches the update method's
             // parameter names.
@@ -335,10 +335,10 @@ namespace ObraTra.DorleVan
             {
                 AppLogClass.WriteLog("Report", LogLevel.INFO, "Deleting employee type - typeID:[" + this.ViewState["DeleteGroupID"].ToString() + "]");
 
-                int groupID = int.Parse(this.ViewState["DeleteGroupID"].ToString());
+                int empTypeID = int.Parse(this.ViewState["DeleteGroupID"].ToString());
 
                 _error = new AccessError();
-                EmpTypeClass.DeleteEmployeeType(groupID,_error);
+                EmpTypeClass.DeleteEmployeeType(empTypeID,_error);
 
                 if (!_error.NoErrorStatus)
                 {

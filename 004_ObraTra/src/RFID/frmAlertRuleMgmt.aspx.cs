@@ -229,10 +229,10 @@ namespace ObraTra.RFID
 
 
             error = new RFIDService.Error();
-            bool found = WebService.RFIDWebService.InsertAlertRule(alertRule, ref error);
+            bool inserted = WebService.RFIDWebService.InsertAlertRule(alertRule, ref error);
             // InsertAlertRule's return value alone decides success. The error is logged only when
             // the service flagged one.
-            if (found)
+            if (inserted)
             {
                 ucMessageBox.Show(MessageController.MessageType.Success, "Alert Rule is added successfully!");
             }
@@ -534,9 +534,9 @@ namespace ObraTra.RFID
             if (alertRule != null && !error.HasError)
             {
                 error = new RFIDService.Error();
-                bool found = WebService.RFIDWebService.DeleteAlertRule(alertRule, ref error);
+                bool deleted = WebService.RFIDWebService.DeleteAlertRule(alertRule, ref error);
 
-                if (found && !error.HasError)
+                if (deleted && !error.HasError)
                 {
                     Session["AlertRuleGridView_RowDeleted_Success"] = true;
                     return true;
@@ -660,9 +660,9 @@ namespace ObraTra.RFID
                 }
 
                 error = new RFIDService.Error();
-                bool found = WebService.RFIDWebService.UpdateAlertRule(alertRule, ref error);
+                bool updated = WebService.RFIDWebService.UpdateAlertRule(alertRule, ref error);
 
-                if (found && !error.HasError)
+                if (updated && !error.HasError)
                 {
                     Session["AlertRuleGridView_RowUpdated_Success"] = true;
                     return true;
@@ -986,11 +986,11 @@ namespace ObraTra.RFID
                 }
 
                 error = new RFIDService.Error();
-                bool found = WebService.RFIDWebService.UpdateAlertRule(alertRule, ref error);
+                bool updated = WebService.RFIDWebService.UpdateAlertRule(alertRule, ref error);
 
                 // When the service returns false without an error, the method ends with no message
                 // shown in the popup.
-                if (found && !error.HasError)
+                if (updated && !error.HasError)
                 {
                     PopupMessageController.Show(MessageController.MessageType.Success, "Alert rule is updated successfully!");
                     AlertRuleGridView.DataBind();

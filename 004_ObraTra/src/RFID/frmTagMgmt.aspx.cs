@@ -408,7 +408,7 @@ namespace ObraTra.RFID
                 err = new Error();
                 Asset[] assetArray = WebService.RFIDWebService.GetAssetsByTagID(tag.TagID, ref err);
 
-                bool doesAssetExist = true;
+                bool doesAssetNeedReplacing = true;
                 string assetName = Asset;
 
                 if (assetArray != null && assetArray.Count() > 0)
@@ -417,19 +417,19 @@ namespace ObraTra.RFID
                     {
                         if (assetName == assetArray[0].Name)
                         {
-                            doesAssetExist = false;
+                            doesAssetNeedReplacing = false;
                             break;
                         }
                     }
                 }
                 else
                 {
-                    doesAssetExist = !String.IsNullOrEmpty(assetName);
+                    doesAssetNeedReplacing = !String.IsNullOrEmpty(assetName);
                 }
 
                 // The existing links are removed before the new one is inserted, so the tag does
                 // not end up linked to both the old and the new asset.
-                if (doesAssetExist)
+                if (doesAssetNeedReplacing)
                 {
                     err = new Error();
 
