@@ -197,8 +197,8 @@ namespace ObraTra.API
 
             if (sysController.isValidSession(pSessionID))
             {
-                AMS.API.API_DAO_Departments api_dao_deptList = new API_DAO_Departments();
-                _deptList = api_dao_deptList.getDepartments();
+                AMS.API.API_DAO_Departments deptDAO = new API_DAO_Departments();
+                _deptList = deptDAO.getDepartments();
             }
             else
             {
@@ -413,8 +413,8 @@ namespace ObraTra.API
 
             if (sysController.isValidSession(pSessionID))
             {
-                AMS.API.API_DAO_Event_Logs api_dao_evtList = new API_DAO_Event_Logs();
-                _evtList = api_dao_evtList.getEvent_Logs(pCriteria);
+                AMS.API.API_DAO_Event_Logs evtDAO = new API_DAO_Event_Logs();
+                _evtList = evtDAO.getEvent_Logs(pCriteria);
             }
             else
             {

@@ -173,11 +173,7 @@ namespace ObraTra.API
         /// 
         public bool ValidateSession(long pSessionID)
         {
-            Boolean _retVal = false;
-
-            _retVal = Common.ValidateSession(pSessionID);
-
-            return _retVal;
+            return Common.ValidateSession(pSessionID);
         }
         #endregion
     }

@@ -82,8 +82,7 @@ namespace ObraTra.Account
 
         public static string GetConfigConnectionString()
         {
-            string connstr = "Data Source= " + controlDatabaseFile + "; Max Buffer Size=1024;Persist Security Info=False;";
-            return connstr;
+            return "Data Source= " + controlDatabaseFile + "; Max Buffer Size=1024;Persist Security Info=False;";
         }
 
 
@@ -1973,7 +1972,7 @@ namespace ObraTra.Account
 
                 SqlCeCommand cmdGetDBSetting = new SqlCeCommand(sqlGetDBSetting, dbConnAccess);
                 SqlCeParameter param = new SqlCeParameter("@ApplicationID", System.Data.SqlDbType.Int);
-                param.Value = (int)pApplication;
+                param.Value = pApplication;
                 cmdGetDBSetting.Parameters.Add(param);
 
 

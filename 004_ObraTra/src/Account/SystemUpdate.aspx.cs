@@ -511,8 +511,7 @@ namespace ObraTra.Account
         }
         private static string Data_App_path()
         {
-            string folderpath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\BelsaNix\";
-            return folderpath;
+            return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\BelsaNix\";
         }
         /// <summary>
         /// Displays the email settings

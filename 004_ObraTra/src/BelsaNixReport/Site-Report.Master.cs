@@ -49,7 +49,7 @@ namespace ObraTra.BelsaNixReport
             {
                 // A row with ApplicationID 1 and Enabled 0 shuts the whole report area for every
                 // user, admins included, because this check runs before the admin shortcut.
-                if (int.Parse(lDr["ApplicationID"].ToString()) == 1 && int.Parse(lDr["Enabled"].ToString()) == 0)
+                if (int.Parse(lDr["ApplicationID"].ToString()) == (int)APPLICATION_TYPE.REPORT && int.Parse(lDr["Enabled"].ToString()) == 0)
                 {
                     AppLogClass.WriteLog("ControlPanel", LogLevel.ERROR, "Report - No access(reason 4)");
                     Response.Redirect("~/NoAccess.aspx?Reason=4");

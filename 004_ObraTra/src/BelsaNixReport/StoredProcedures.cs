@@ -2276,7 +2276,7 @@ namespace ObraTra.BelsaNixReport {
 							
 								// Prepare the text query
 								loopStartDateTimeParamName = PrefixParamName("LoopStartDateTime1");
-								string loopStartDateTimeParamName11 = PrefixParamName("LoopStartDateTime2");
+								string loopStartDateTime2ParamName = PrefixParamName("LoopStartDateTime2");
 								pUserIDParamName = PrefixParamName("LogUserID");
 								
 								strSQLQuery = 
@@ -2291,7 +2291,7 @@ namespace ObraTra.BelsaNixReport {
                                     // from the day's start up to but not including the next
                                     // midnight. Unlike the FILO report, an event exactly at
                                     // midnight belongs to one day only.
-                                    strSQLQuery += "And LOCALTIMESTAMP >= " + loopStartDateTimeParamName + " And LOCALTIMESTAMP < DATEADD(DAY, 1, " + loopStartDateTimeParamName11 + ") ";
+                                    strSQLQuery += "And LOCALTIMESTAMP >= " + loopStartDateTimeParamName + " And LOCALTIMESTAMP < DATEADD(DAY, 1, " + loopStartDateTime2ParamName + ") ";
                                 }
                                 else if (_DatabaseType == DatabaseType.ORACLE)
                                 {
@@ -3303,8 +3303,7 @@ namespace ObraTra.BelsaNixReport {
 			// When y's LogDate is empty, the two rows are treated as equal rather than ordered.
 			if (!string.IsNullOrEmpty(y["LogDate"].ToString()))
 			{
-				int result = Convert.ToDateTime(x["LogDate"]).CompareTo(Convert.ToDateTime(y["LogDate"].ToString()));
-				return result;
+				return Convert.ToDateTime(x["LogDate"]).CompareTo(Convert.ToDateTime(y["LogDate"].ToString()));
 			}
 
 			return 0;
@@ -3397,8 +3396,7 @@ namespace ObraTra.BelsaNixReport {
 			else if (y["PivotValue"] == null)
 				return 1;
 
-			int result = System.Convert.ToInt32(x["PivotValue"]).CompareTo(Convert.ToInt32(y["PivotValue"]));
-			return result;
+			return System.Convert.ToInt32(x["PivotValue"]).CompareTo(Convert.ToInt32(y["PivotValue"]));
         }
 
 

@@ -576,20 +576,20 @@ namespace ObraTra.DorleVan
             }
 
             // always allocate 2 space even if the time round1 or time round2 may not have been selected
-            ShiftTimeRoundObject[] aryJT = new ShiftTimeRoundObject[2];
+            ShiftTimeRoundObject[] aryTimeRound = new ShiftTimeRoundObject[2];
             int index = 0;
 
             // populate the time round shift record
-            ShiftTimeRoundObject objJT = new ShiftTimeRoundObject();
-            objJT.RoundID = 1;
+            ShiftTimeRoundObject objTimeRound = new ShiftTimeRoundObject();
+            objTimeRound.RoundID = 1;
             // "-1" is the value of the disabled choice. When it is picked, only RoundID and
             // Disabled are set, and the other fields keep their defaults.
             if (rblTimeRoundType1.SelectedValue != "-1")
             {
-                objJT.Disabled = false;
-                objJT.Amount = int.Parse(ddlAmount1.SelectedValue);
-                objJT.MidPoint = int.Parse(txtBreak1.Text.Trim());
-                objJT.RoundType = int.Parse(rblTimeRoundType1.SelectedValue);
+                objTimeRound.Disabled = false;
+                objTimeRound.Amount = int.Parse(ddlAmount1.SelectedValue);
+                objTimeRound.MidPoint = int.Parse(txtBreak1.Text.Trim());
+                objTimeRound.RoundType = int.Parse(rblTimeRoundType1.SelectedValue);
 
                 tmpTime = txtFrom1.Text;
                 tmpTimeHour1 = tmpTime;
@@ -606,25 +606,25 @@ namespace ObraTra.DorleVan
 
                 // hrs and mins are not zero-padded here. For example, 7 and 5 give "7:5:00", which
                 // Convert.ToDateTime still reads as 07:05.
-                objJT.FromDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd") + " " + hrs.ToString() + ":" + mins.ToString() + ":00");
-                objJT.ToDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd") + " " + toHrs.ToString() + ":" + toMins.ToString() + ":00");
+                objTimeRound.FromDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd") + " " + hrs.ToString() + ":" + mins.ToString() + ":00");
+                objTimeRound.ToDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd") + " " + toHrs.ToString() + ":" + toMins.ToString() + ":00");
             }
             else
             {
-                objJT.Disabled = true;
+                objTimeRound.Disabled = true;
             }
-            aryJT[index] = objJT;
+            aryTimeRound[index] = objTimeRound;
             index++;
 
             // populate the time round shift record
-            objJT = new ShiftTimeRoundObject();
-            objJT.RoundID = 2;
+            objTimeRound = new ShiftTimeRoundObject();
+            objTimeRound.RoundID = 2;
             if (rblTimeRoundType2.SelectedValue != "-1")
             {
-                objJT.Disabled = false;
-                objJT.Amount = int.Parse(ddlAmount2.SelectedValue);
-                objJT.MidPoint = int.Parse(txtBreak2.Text.Trim());
-                objJT.RoundType = int.Parse(rblTimeRoundType2.SelectedValue);
+                objTimeRound.Disabled = false;
+                objTimeRound.Amount = int.Parse(ddlAmount2.SelectedValue);
+                objTimeRound.MidPoint = int.Parse(txtBreak2.Text.Trim());
+                objTimeRound.RoundType = int.Parse(rblTimeRoundType2.SelectedValue);
 
                 tmpTime = txtFrom2.Text;
                 tmpTimeHour1 = tmpTime;
@@ -639,20 +639,20 @@ namespace ObraTra.DorleVan
                 toHrs = int.Parse(tmpTimeHour2.Substring(0, 2));
                 toMins = int.Parse(tmpTimeHour2.Substring(3, 2));
 
-                objJT.FromDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd") + " " + hrs.ToString() + ":" + mins.ToString() + ":00");
-                objJT.ToDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd") + " " + toHrs.ToString() + ":" + toMins.ToString() + ":00");
+                objTimeRound.FromDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd") + " " + hrs.ToString() + ":" + mins.ToString() + ":00");
+                objTimeRound.ToDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd") + " " + toHrs.ToString() + ":" + toMins.ToString() + ":00");
             }
             else
             {
-                objJT.Disabled = true;
+                objTimeRound.Disabled = true;
             }
-            aryJT[index] = objJT;
+            aryTimeRound[index] = objTimeRound;
 
             // update shift, shift break and shift time round
             pError = new AccessError();
             // The shift, its optional break and both rounding entries go to UpdateShift in one
             // call. Any failure is shown in the main message box, not in the popup.
-            ShiftClass.UpdateShift(objShift, objSB, aryJT, pError);
+            ShiftClass.UpdateShift(objShift, objSB, aryTimeRound, pError);
             if (pError.NoErrorStatus == false)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, pError.ErrorMessage);

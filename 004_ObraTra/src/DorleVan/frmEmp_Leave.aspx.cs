@@ -70,7 +70,7 @@ namespace ObraTra.DorleVan
         private void LoadUserID()
         {
             AccessError errCode = new AccessError();
-            DataSet ds = (DataSet)UserEmpClass.GetAllEmployees(errCode);
+            DataSet ds = UserEmpClass.GetAllEmployees(errCode);
             if (!errCode.NoErrorStatus)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, "LoadUserID(frmEmp_LeaveCls), " + errCode.ErrorMessage);
@@ -88,7 +88,7 @@ namespace ObraTra.DorleVan
         private void LoadLeaveType()
         {
             AccessError errCode = new AccessError();
-            DataSet ds = (DataSet)LeaveClass.GetAllLeaveType(errCode);
+            DataSet ds = LeaveClass.GetAllLeaveType(errCode);
             if (!errCode.NoErrorStatus)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, "LoadLeaveType(frmEmp_LeaveCls), " + errCode.ErrorMessage);
@@ -310,15 +310,15 @@ namespace ObraTra.DorleVan
         {
             // retrieve the necessary data
             string strUserID = ddlUserID.SelectedValue;
-            int strLeaveType = int.Parse(ddlLeaveType.SelectedValue);
-            DateTime strFromDate, strToDate;
-            strFromDate = DateTime.Parse(DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd"));
-            strToDate = DateTime.Parse(DateTime.Parse(txtToDate.Text).ToString("yyyy-MM-dd"));
+            int leaveType = int.Parse(ddlLeaveType.SelectedValue);
+            DateTime fromDate, toDate;
+            fromDate = DateTime.Parse(DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd"));
+            toDate = DateTime.Parse(DateTime.Parse(txtToDate.Text).ToString("yyyy-MM-dd"));
 
             AccessError errCode = new AccessError();
             // Existing leave in the range is deleted before re-adding; if the delete fails,
             // nothing is added.
-            LeaveClass.DeleteEmployeeLeaveByDateRange(strUserID, strFromDate, strToDate, errCode);
+            LeaveClass.DeleteEmployeeLeaveByDateRange(strUserID, fromDate, toDate, errCode);
             if(!errCode.NoErrorStatus)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, errCode.ErrorMessage);
@@ -326,21 +326,21 @@ namespace ObraTra.DorleVan
                                     errCode.ErrorMessage);
                 return;
             }
-            AddLeave(strUserID, strFromDate, strToDate, strLeaveType, false);
+            AddLeave(strUserID, fromDate, toDate, leaveType, false);
         }
 
         protected void btnNo_Click(object sender, System.EventArgs e)
         {
             // retrieve the necessary data
             string strUserID = ddlUserID.SelectedValue;
-            int strLeaveType = int.Parse(ddlLeaveType.SelectedValue);
-            DateTime strFromDate, strToDate;
+            int leaveType = int.Parse(ddlLeaveType.SelectedValue);
+            DateTime fromDate, toDate;
 
             // The dates are re-parsed from the text boxes; they were checked in btnAdd_Click, but
             // an edit after that is not checked again.
-            strFromDate = DateTime.Parse(DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd"));
-            strToDate = DateTime.Parse(DateTime.Parse(txtToDate.Text).ToString("yyyy-MM-dd"));
-            AddLeave(strUserID, strFromDate, strToDate, strLeaveType, true);
+            fromDate = DateTime.Parse(DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd"));
+            toDate = DateTime.Parse(DateTime.Parse(txtToDate.Text).ToString("yyyy-MM-dd"));
+            AddLeave(strUserID, fromDate, toDate, leaveType, true);
         }
 
         /// <summary>

@@ -90,8 +90,8 @@ namespace ObraTra.DorleVan
                 ddlUserID.Items.Add(new ListItem("<-- All -->", ""));
                 while (_myEnum.MoveNext())
                 {
-                    UserMap _users = (UserMap)_myEnum.Current;
-                    ddlUserID.Items.Add(new ListItem(_users.UserID.ToString() + " - " + _users.FirstName, _users.UserID.ToString()));
+                    UserMap _user = _myEnum.Current;
+                    ddlUserID.Items.Add(new ListItem(_user.UserID.ToString() + " - " + _user.FirstName, _user.UserID.ToString()));
                 }
             }
         }
@@ -100,7 +100,7 @@ namespace ObraTra.DorleVan
         {
             AccessError _error = new AccessError();
 
-            List<DepartmentMap> _dept = DepartmentClass.GetAllDepartment("DepartmentID", "asc", _error);
+            List<DepartmentMap> _deptList = DepartmentClass.GetAllDepartment("DepartmentID", "asc", _error);
 
             if (_error.NoErrorStatus == false)
             {
@@ -109,12 +109,12 @@ namespace ObraTra.DorleVan
             }
             else
             {
-                System.Collections.Generic.List<DepartmentMap>.Enumerator _myEnum = _dept.GetEnumerator();
+                System.Collections.Generic.List<DepartmentMap>.Enumerator _myEnum = _deptList.GetEnumerator();
                 ddlDepartment.Items.Add(new ListItem("<-- All -->", ""));
                 while (_myEnum.MoveNext())
                 {
-                    DepartmentMap _depts = (DepartmentMap)_myEnum.Current;
-                    ddlDepartment.Items.Add(new ListItem(_depts.DepartmentName, _depts.DepartmentID.ToString()));
+                    DepartmentMap _dept = _myEnum.Current;
+                    ddlDepartment.Items.Add(new ListItem(_dept.DepartmentName, _dept.DepartmentID.ToString()));
                 }
             }
         }
@@ -254,8 +254,7 @@ namespace ObraTra.DorleVan
             AccessError _error = new AccessError();
             // Every filter is passed as null here, so this returns the report without any search
             // option from the page.
-            DataSet _result = ReportClass.GetReportFILOBySearchOptions(null, null, null, null, null, null, null, null, null, _error);
-            return _result;
+            return ReportClass.GetReportFILOBySearchOptions(null, null, null, null, null, null, null, null, null, _error);
         } //end GetFILOReport()
 
 

@@ -215,8 +215,7 @@ namespace ObraTra.DorleVan
         public DataSet GetInOutAttendanceReport()
         {
             AccessError error = new AccessError();
-            DataSet ds = ReportClass.GetReportInOutAttendanceBySearchOptions(null, null, null, null, null, null, null, null, error);
-            return ds;
+            return ReportClass.GetReportInOutAttendanceBySearchOptions(null, null, null, null, null, null, null, null, error);
         }
 
         protected void btnSearch_Click(object sender, EventArgs e)

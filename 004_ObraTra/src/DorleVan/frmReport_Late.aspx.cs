@@ -133,11 +133,11 @@ namespace ObraTra.DorleVan
             }
             else
             {
-                IEnumerator<DepartmentMap> empEnumerator = deptList.GetEnumerator();
+                IEnumerator<DepartmentMap> deptEnumerator = deptList.GetEnumerator();
                 ddlDepartment.Items.Add(new ListItem("<-- All -->", ""));
-                while (empEnumerator.MoveNext())
+                while (deptEnumerator.MoveNext())
                 {
-                    DepartmentMap dept = empEnumerator.Current;
+                    DepartmentMap dept = deptEnumerator.Current;
                     ddlDepartment.Items.Add(new ListItem(dept.DepartmentName, dept.DepartmentID.ToString()));
                 }                
             }

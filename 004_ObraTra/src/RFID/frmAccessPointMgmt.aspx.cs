@@ -77,8 +77,7 @@ namespace ObraTra.RFID
             AccessError error = new AccessError();
 
             // The error object is filled by the call but never inspected here.
-            List<TerminalMap> terminalList = TerminalClass.GetAllTerminals("TerminalID", "asc", error);
-            return terminalList;
+            return TerminalClass.GetAllTerminals("TerminalID", "asc", error);
         }
 
         public List<RFIDService.Zone> GetAllZones()
