@@ -61,8 +61,7 @@ namespace ObraTra.BelsaNixAccessManager
                 hidcardbin = binsn + Decimal_To_BinNo(Convert.ToInt64(hidcarddec.ToString()), 16);
             }
             string hidcardfinalbin = addparity(hidcardbin);
-            string sn = BinNo_To_BelsaNix_HexNo(hidcardfinalbin);
-            return sn;
+            return BinNo_To_BelsaNix_HexNo(hidcardfinalbin);
         }
         /// <summary>
         /// Prepends an even parity bit over the first 12 bits and appends an odd parity bit over

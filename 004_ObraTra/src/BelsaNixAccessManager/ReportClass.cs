@@ -1286,8 +1286,7 @@ namespace ObraTra.BelsaNixAccessManager
                                                     DateTime? pTime,
                                                     AccessError pError)
         {
-            DataSet d = new DataSet();
-            return d;
+            return new DataSet();
         }
     }
 }

@@ -528,8 +528,8 @@ namespace ObraTra.BelsaNixAccessManager
                     pError.SetErrorMessage("Terminal Group [" + updateTerminalSetting.Terminal_Group + "] cannot be more than 15 characters");
                     return;
                 }
-                bool tmap = terminalDAO.CheckTerminalGroupNameExists(updateTerminalSetting.Terminal_Group,updateTerminalSetting.access_server_ip);
-                if (tmap)
+                bool groupNameExists = terminalDAO.CheckTerminalGroupNameExists(updateTerminalSetting.Terminal_Group,updateTerminalSetting.access_server_ip);
+                if (groupNameExists)
                 {
                     pError.SetErrorMessage("Terminal Group name already exist in database");
                     return;

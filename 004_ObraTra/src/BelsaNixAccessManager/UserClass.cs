@@ -20,7 +20,7 @@ namespace ObraTra.BelsaNixAccessManager
         /// <param name="pError">Error tracker</param>
         public static void AddUser(UserMap umap, UserSMS_EmailMap uSMSmap, AccessError pError)
         {
-            List<TerminalDept> userDeptMapList;
+            List<TerminalDept> deptTerminals;
             System.Collections.Generic.ISet<UserDeptMap> userDeptMaps;
             bool isEnableAutoSync;
             nHibernateSession session = AccessManagerCore.nHibernateSession.Instance;
@@ -162,11 +162,11 @@ namespace ObraTra.BelsaNixAccessManager
                     // terminal, or to an empty terminal ID when there is none.
                     foreach (UserDeptMap uDeptMap in userDeptMaps)
                     {
-                        userDeptMapList = new List<TerminalDept>();
-                        userDeptMapList = TerminalClass.GetUnregisterTerminalsByDeptID(uDeptMap.DeptID, pError);
-                        if (userDeptMapList.Count > 0)
+                        deptTerminals = new List<TerminalDept>();
+                        deptTerminals = TerminalClass.GetUnregisterTerminalsByDeptID(uDeptMap.DeptID, pError);
+                        if (deptTerminals.Count > 0)
                         {
-                            userDAO.SaveDeptTerminalUser(umap, userDeptMapList[0].TerminalID);
+                            userDAO.SaveDeptTerminalUser(umap, deptTerminals[0].TerminalID);
                         }
                         else
                         {
@@ -330,18 +330,18 @@ namespace ObraTra.BelsaNixAccessManager
                 // In manual mode, remove terminal access for departments no longer assigned
                 if (isEnableAutoSync == false)
                 {
-                    List<TerminalDept> userDeptMapList;
+                    List<TerminalDept> deptTerminals;
                     foreach(string data in listResult)
                     {
-                        userDeptMapList = new List<TerminalDept>();
+                        deptTerminals = new List<TerminalDept>();
                         // Department IDs were stored as strings above, so they are converted back
                         // for the terminal lookup.
-                        userDeptMapList = TerminalClass.GetUnregisterTerminalsByDeptID(Convert.ToInt32(data), pError);
-                        if (userDeptMapList.Count > 0)
+                        deptTerminals = TerminalClass.GetUnregisterTerminalsByDeptID(Convert.ToInt32(data), pError);
+                        if (deptTerminals.Count > 0)
                         {
                             // Only the first unregistered terminal of each dropped department is
                             // cleared, matching how AddUser registers only the first one.
-                            userDAO.DeleteDeptTerminalUser(usr.UserID, userDeptMapList[0].TerminalID);
+                            userDAO.DeleteDeptTerminalUser(usr.UserID, deptTerminals[0].TerminalID);
                         }
                     }
                 }
@@ -391,13 +391,13 @@ namespace ObraTra.BelsaNixAccessManager
                     // Retrieve userrdeptmap from user
                     foreach (UserDeptMap uDeptMap in user.UserDeptMap)
                     {
-                        List<TerminalDept> userDeptMapList;
+                        List<TerminalDept> deptTerminals;
                         
-                        userDeptMapList = new List<TerminalDept>();
-                        userDeptMapList = TerminalClass.GetUnregisterTerminalsByDeptID(uDeptMap.DeptID, pError);
-                        if (userDeptMapList.Count > 0)
+                        deptTerminals = new List<TerminalDept>();
+                        deptTerminals = TerminalClass.GetUnregisterTerminalsByDeptID(uDeptMap.DeptID, pError);
+                        if (deptTerminals.Count > 0)
                         {
-                            userDAO.SaveDeptTerminalUser(user, userDeptMapList[0].TerminalID);
+                            userDAO.SaveDeptTerminalUser(user, deptTerminals[0].TerminalID);
                         }
                     }
                 }

@@ -832,8 +832,8 @@ namespace ObraTra.BelsaNixAccessManager
             #region Employee Profile
 
             string EmpCompareDateString = "1900-01-01";
-            DateTime dtEmombareDateString = DateTime.Parse(EmpCompareDateString);
-            DateTime empCompareDate = DateTime.Parse(dtEmombareDateString.ToString("yyyy-MM-dd"));
+            DateTime dtEmpCompareDate = DateTime.Parse(EmpCompareDateString);
+            DateTime empCompareDate = DateTime.Parse(dtEmpCompareDate.ToString("yyyy-MM-dd"));
 
                 
 

@@ -162,8 +162,8 @@ namespace ObraTra.BelsaNixAccessManager
         {
             for (int i = 0; i < 24; i++)
             {
-                string chkNo = string.Format("{0:00}", i);
-                ddlHour.Items.Add(chkNo);
+                string hour = string.Format("{0:00}", i);
+                ddlHour.Items.Add(hour);
             }
         }
 
@@ -171,8 +171,8 @@ namespace ObraTra.BelsaNixAccessManager
         {
             for (int i = 0; i < 60; i++)
             {
-                string chkNo = string.Format("{0:00}", i);
-                ddlMinute.Items.Add(chkNo);
+                string minute = string.Format("{0:00}", i);
+                ddlMinute.Items.Add(minute);
             }
         }
         #endregion

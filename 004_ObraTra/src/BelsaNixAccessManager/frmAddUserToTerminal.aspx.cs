@@ -167,7 +167,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 while (e.MoveNext())
                 {
-                    DepartmentMap department = (DepartmentMap)e.Current;
+                    DepartmentMap department = e.Current;
                     ddlDepartment.Items.Add(new ListItem(department.DepartmentName.ToString(), department.DepartmentID.ToString()));
                 }
             }
@@ -211,7 +211,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 while (e.MoveNext())
                 {
-                    GroupMap group = (GroupMap)e.Current;
+                    GroupMap group = e.Current;
                     // Groups are labelled with their department so that groups with the same name
                     // in different departments can be told apart.
                     ddlGroup.Items.Add(new ListItem(group.DepartmentMap.DepartmentName + " / " + group.GroupName.ToString(), group.GroupID.ToString()));
@@ -235,7 +235,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                 while (e.MoveNext())
                 {
-                    GroupMap group = (GroupMap)e.Current;
+                    GroupMap group = e.Current;
                     ddlGroup.Items.Add(new ListItem(group.DepartmentMap.DepartmentName + " / " + group.GroupName.ToString(), group.GroupID.ToString()));
                 }
             }

@@ -816,14 +816,14 @@ namespace ObraTra.BelsaNixAccessManager
             gvUser.DataBind();
 
             //put back the selected checkboxes to the gridview
-            ArrayList infoEng = (ArrayList)this.ViewState["CheckUser"];
+            ArrayList checkedUserIDs = (ArrayList)this.ViewState["CheckUser"];
             for (int i = 0; i < this.gvUser.Rows.Count; i++)
             {
                 GridViewRow gRow = this.gvUser.Rows[i];
                 Label lbluserID = (Label)gRow.FindControl("lblUserID");
-                for (int j = 0; j < infoEng.Count; j++)
+                for (int j = 0; j < checkedUserIDs.Count; j++)
                 {
-                    if (lbluserID.Text == infoEng[j].ToString())
+                    if (lbluserID.Text == checkedUserIDs[j].ToString())
                     {
                         CheckBox gvcheckbox = (CheckBox)gRow.Cells[0].FindControl("chkGridview");
                         gvcheckbox.Checked = true;
@@ -923,14 +923,14 @@ namespace ObraTra.BelsaNixAccessManager
 
 
             //put back the selected checkboxes to the gridview
-            ArrayList infoEng = (ArrayList)this.ViewState["CheckUser"];
+            ArrayList checkedUserIDs = (ArrayList)this.ViewState["CheckUser"];
             for (int i = 0; i < this.gvUser.Rows.Count; i++)
             {
                 GridViewRow gRow = this.gvUser.Rows[i];
                 Label lbluserID = (Label)gRow.FindControl("lblUserID");
-                for (int j = 0; j < infoEng.Count; j++)
+                for (int j = 0; j < checkedUserIDs.Count; j++)
                 {
-                    if (lbluserID.Text == infoEng[j].ToString())
+                    if (lbluserID.Text == checkedUserIDs[j].ToString())
                     {
                         CheckBox gvcheckbox = (CheckBox)gRow.Cells[0].FindControl("chkGridview");
                         gvcheckbox.Checked = true;
@@ -1026,14 +1026,14 @@ namespace ObraTra.BelsaNixAccessManager
 
 
             //put back the selected checkboxes to the gridview
-            ArrayList infoEng = (ArrayList)this.ViewState["CheckUser"];
+            ArrayList checkedUserIDs = (ArrayList)this.ViewState["CheckUser"];
             for (int i = 0; i < this.gvUser.Rows.Count; i++)
             {
                 GridViewRow gRow = this.gvUser.Rows[i];
                 Label lbluserID = (Label)gRow.FindControl("lblUserID");
-                for (int j = 0; j < infoEng.Count; j++)
+                for (int j = 0; j < checkedUserIDs.Count; j++)
                 {
-                    if (lbluserID.Text == infoEng[j].ToString())
+                    if (lbluserID.Text == checkedUserIDs[j].ToString())
                     {
                         CheckBox gvcheckbox = (CheckBox)gRow.Cells[0].FindControl("chkGridview");
                         gvcheckbox.Checked = true;

@@ -305,7 +305,7 @@ namespace ObraTra.BelsaNixAccessManager
         {
             if ((e.Row.RowType == DataControlRowType.DataRow))
             {
-                TableCell dayCell = (TableCell)e.Row.Cells[24];
+                TableCell dayCell = e.Row.Cells[24];
                 dayCell.CssClass = "TimeScheduleDayCell";
 
                 for (int i = 0; i < 24; i++)
@@ -313,7 +313,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                     string timeString = e.Row.Cells[i].Text.ToString();
 
-                    TableCell tc = (TableCell)e.Row.Cells[i+25];
+                    TableCell tc = e.Row.Cells[i+25];
                     
                     string fieldName = "lbl" + String.Format("{0:00}", i);
 

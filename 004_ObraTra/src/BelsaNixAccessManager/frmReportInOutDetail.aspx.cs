@@ -269,7 +269,7 @@ public class frmReportInOutDetail : System.Web.UI.Page
 
             return;
         }
-        else if (((TimeSpan)(EndDate - StartDate)).TotalDays > 90)
+        else if ((EndDate - StartDate).TotalDays > 90)
         {
             this.ucMessageBox.Show(MessageController.MessageType.Error, this.msgDuration);
             AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, msgDuration);

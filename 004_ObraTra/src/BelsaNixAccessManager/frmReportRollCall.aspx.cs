@@ -94,7 +94,7 @@ namespace ObraTra.BelsaNixAccessManager
                     ddlDeptSetting.Items.Add(new ListItem(this.GetLocalResourceObject("ListItemAll").ToString(), ""));
                     while (iEnum.MoveNext())
                     {
-                        DepartmentMap department = (DepartmentMap)iEnum.Current;
+                        DepartmentMap department = iEnum.Current;
                         ddlDepartment.Items.Add(new ListItem(department.DepartmentName, department.DepartmentID.ToString()));
                         ddlDeptSetting.Items.Add(new ListItem(department.DepartmentName, department.DepartmentID.ToString()));
                     }

@@ -567,7 +567,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                     foreach (GroupRightsMap groupRightsSel in groupRightsBeans)
                     {
-                        WEEKDAY day = (WEEKDAY)Enum.Parse(typeof(WEEKDAY), (string)groupRightsSel.WeekDay, true);
+                        WEEKDAY day = (WEEKDAY)Enum.Parse(typeof(WEEKDAY), groupRightsSel.WeekDay, true);
                         arrTimeSchedule[(int)day] = groupRightsSel.TimePattern;
                     }
 
@@ -867,7 +867,7 @@ namespace ObraTra.BelsaNixAccessManager
 
                     foreach (GroupRightsMap groupRightsSel in groupRightsBeans)
                     {
-                        WEEKDAY day = (WEEKDAY)Enum.Parse(typeof(WEEKDAY), (string)groupRightsSel.WeekDay, true);
+                        WEEKDAY day = (WEEKDAY)Enum.Parse(typeof(WEEKDAY), groupRightsSel.WeekDay, true);
                         arrTimeSchedule[(int)day] = groupRightsSel.TimePattern;
                     }
 

@@ -68,8 +68,7 @@ namespace ObraTra.BelsaNixAccessManager
         {
             nHibernateSession hib = nHibernateSession.Instance;
             DepartmentDAO deptDAO = new DepartmentDAO(hib.SessionFactory);
-            List<DepartmentMap> depts = (List<DepartmentMap>)deptDAO.getDepartments();
-            return depts;
+            return (List<DepartmentMap>)deptDAO.getDepartments();
         }
 
         private bool IsTerminalExists(List<TermDeptView> terminalDeptList, string terminalID)

@@ -511,15 +511,15 @@ namespace ObraTra.BelsaNixAccessManager
                 }//else on -if (usermap == null)
 
             }//end of foreach
-            AccessError dummyAccessError = new AccessError();
+            AccessError packageError = new AccessError();
             // The package result is checked, and success is shown only when no step failed.
-            myIUC.CreateUserSQLPackage(dummyAccessError);///we have this package to be executed in the insert query
-            if (!dummyAccessError.NoErrorStatus)
+            myIUC.CreateUserSQLPackage(packageError);///we have this package to be executed in the insert query
+            if (!packageError.NoErrorStatus)
             {
-                lblResyncStatus.Text = ("Prepare DB sync(package) - " + dummyAccessError.ErrorMessage);
+                lblResyncStatus.Text = ("Prepare DB sync(package) - " + packageError.ErrorMessage);
                 lblResyncStatus.ForeColor = System.Drawing.Color.Red;
                 //add logging entry
-                AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync(package) - " + dummyAccessError.ErrorMessage);
+                AppLogClass.WriteLog("AccessManager", LogLevel.ERROR, "Prepare DB sync(package) - " + packageError.ErrorMessage);
                 resyncFailed = true;
             }
             if (resyncFailed)

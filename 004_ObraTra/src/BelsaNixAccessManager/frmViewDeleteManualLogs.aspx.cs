@@ -158,11 +158,11 @@ namespace ObraTra.BelsaNixAccessManager
                 }
 
                 Type _myType = objGrid.GetType();
-                PropertyInfo _propertyName = _myType.GetProperty(pProperty);
+                PropertyInfo _propertyInfo = _myType.GetProperty(pProperty);
 
-                if (_propertyName != null)
+                if (_propertyInfo != null)
                 {
-                    return _propertyName.GetValue(objGrid, null).ToString();
+                    return _propertyInfo.GetValue(objGrid, null).ToString();
                 }
 
                 return "no such field";

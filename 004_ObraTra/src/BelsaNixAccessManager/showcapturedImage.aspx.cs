@@ -71,8 +71,7 @@ namespace ObraTra.BelsaNixAccessManager
             return photoimg;
             else
             {
-             byte[] nobyte = noimgbyte();
-              return nobyte;
+             return noimgbyte();
             }
          }
          catch { return null; }
@@ -86,8 +85,7 @@ namespace ObraTra.BelsaNixAccessManager
                System.Drawing.Image noimg = System.Drawing.Image.FromFile(noimgurl);
                MemoryStream mStream = new MemoryStream();
                noimg.Save(mStream, System.Drawing.Imaging.ImageFormat.Bmp);
-               byte[] imageVar = mStream.ToArray();
-               return imageVar;
+               return mStream.ToArray();
            }
            catch (Exception ex)
            {
