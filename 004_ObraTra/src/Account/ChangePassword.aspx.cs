@@ -30,10 +30,6 @@ namespace ObraTra.Account
             string newPassword = txtNewPassword.Text.Trim();
             string confirmPassword = txtConfirmPassword.Text.Trim();
 
-            txtOldPassword.Attributes.Remove("value");
-            txtNewPassword.Attributes.Remove("value");
-            txtConfirmPassword.Attributes.Remove("value");
-
             if (ControlClass.currentLoginPassword != oldPassword)
             {
                 ucMessageBox.Show(MessageController.MessageType.Error, msgNoMatchOldPswd);

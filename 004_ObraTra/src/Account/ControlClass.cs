@@ -24,49 +24,35 @@ namespace ObraTra.Account
         public static string commonFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + @"\Belsanix\AccessManager";
         public static string controlDatabaseFile = commonFolder + @"\AccessManager_Config";
         public static string sourceControlDatabaseFile = AppDomain.CurrentDomain.BaseDirectory + @"\data\AccessManager_Config";
+        // The login of the current session; outside a request, one value for the process.
         private static string _currentLoginName = "";
         public static string currentLoginName
         {
-            get
-            {
-                HttpContext ctx = HttpContext.Current;
-                if (ctx != null && ctx.Session != null)
-                {
-                    object v = ctx.Session["currentLoginName"];
-                    return v == null ? "" : (string)v;
-                }
-                return _currentLoginName;
-            }
-            set
-            {
-                HttpContext ctx = HttpContext.Current;
-                if (ctx != null && ctx.Session != null)
-                    ctx.Session["currentLoginName"] = value;
-                else
-                    _currentLoginName = value;
-            }
+            get { return SessionValue("currentLoginName", _currentLoginName); }
+            set { if (!SetSessionValue("currentLoginName", value)) _currentLoginName = value; }
         }
         private static string _currentLoginPassword = "";
         public static string currentLoginPassword
         {
-            get
-            {
-                HttpContext ctx = HttpContext.Current;
-                if (ctx != null && ctx.Session != null)
-                {
-                    object v = ctx.Session["currentLoginPassword"];
-                    return v == null ? "" : (string)v;
-                }
-                return _currentLoginPassword;
-            }
-            set
-            {
-                HttpContext ctx = HttpContext.Current;
-                if (ctx != null && ctx.Session != null)
-                    ctx.Session["currentLoginPassword"] = value;
-                else
-                    _currentLoginPassword = value;
-            }
+            get { return SessionValue("currentLoginPassword", _currentLoginPassword); }
+            set { if (!SetSessionValue("currentLoginPassword", value)) _currentLoginPassword = value; }
+        }
+
+        private static string SessionValue(string pKey, string pOutsideRequest)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null)
+                return pOutsideRequest;
+            return (string)ctx.Session[pKey] ?? "";
+        }
+
+        private static bool SetSessionValue(string pKey, string pValue)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null)
+                return false;
+            ctx.Session[pKey] = pValue;
+            return true;
         }
         public static string SQLSERVER_DbInstallScript = AppDomain.CurrentDomain.BaseDirectory + @"\data\dbinstall_script.sql"; 
         public static string DbInstallReportingScriptFile = AppDomain.CurrentDomain.BaseDirectory + @"\data\dbinstall_reporting_script.sql";  
