@@ -75,7 +75,7 @@ namespace AMWebService
         }
         
         /// <summary>
-        /// Like DeleteSync, a failed save is only logged, never rethrown.
+        /// A failed save is logged and rethrown, so the caller does not take the package as saved.
         /// </summary>
         public void SaveSync(SyncDBMap pSyncMap)
         {
@@ -85,7 +85,8 @@ namespace AMWebService
             } 
             catch(Exception e )
             {
-                Log.Info("SaveSync exception: " + e.Message);
+                Log.Error("SaveSync exception: " + e.Message);
+                throw;
             }
         }
 

@@ -73,6 +73,12 @@ namespace Tests
             service.AddEmployeeShiftMap(shift);
             service.AddEmployeeShiftMap(new EmployeeShiftMap { ShiftName = "Other shift of " + user, ShiftStart = shift.ShiftStart, ShiftEnd = shift.ShiftEnd });
             Assert.Equal(shift.ShiftName, service.GetSingleEmployeeShiftMap(shift.ShiftID).Single().ShiftName);
+            // Updated with roundings 1 and 2, then with 2 alone: only 2 stays.
+            foreach (int[] roundings in new[] { new[] { 1, 2 }, new[] { 2 } })
+                service.UpdateEmployeeShiftMap(new EmployeeShiftMap { ShiftID = shift.ShiftID, ShiftName = shift.ShiftName, ShiftStart = shift.ShiftStart,
+                    ShiftEnd = shift.ShiftEnd, Enable_MON = true, BreakEnable = true, BreakAmount = 30,
+                    TimeRoundings = new HashSet<EmployeeShiftTimeRounding>(roundings.Select(r => new EmployeeShiftTimeRounding { TimeRounding_ID = r })) });
+            Assert.Equal(new[] { 2 }, service.GetSingleEmployeeShiftMap(shift.ShiftID).Single().TimeRoundings.Select(r => r.TimeRounding_ID));
             service.AddEmployeeShift(new EmployeeShift { ShiftID = shift.ShiftID, UserID = user });
             DateTime monday = new DateTime(2024, 3, 4);
             EventLogsDAO logs = new EventLogsDAO();

@@ -237,12 +237,15 @@ namespace Tests
         [Fact]
         public void AccountIsEditedAndDeletedInTheGrid()
         {
-            string config = Path.Combine(app.Folder, "AccessManager_Config"), sql = "SELECT AccountName, Admin FROM access_account WHERE AccountLogin = 'op21'";
+            string config = Path.Combine(app.Folder, "AccessManager_Config"), sql = "SELECT AccountName, Admin, AccountPassword FROM access_account WHERE AccountLogin = 'op21'";
             Browser page = app.Browser().Get("/Account/Register.aspx").Click("btnSubmit", "txtLoginID", "op21", "txtName", "Op Before", "txtPassword", "pw21");
             Func<string> row = () => "gvAccount$" + Regex.Match(page.Html, "gvAccount_(ctl\\d+)_lblGVLogin_\\d+\">op21<").Groups[1].Value + "$";
-            page.PostBack(row() + "lbtnEdit", "").PostBack(row() + "lbtnUpdate", "", "gvEditAccountName", "Op After", "gvEditAdmin", "on");
+            // The edit row does not carry the stored password; left blank, it is kept.
+            string viewState = Regex.Match(page.PostBack(row() + "lbtnEdit", "").Html, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            Assert.DoesNotContain("pw21", page.Html + System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(viewState)));
+            page.PostBack(row() + "lbtnUpdate", "", "gvEditAccountName", "Op After", "gvEditAdmin", "on");
             Assert.Contains("Account is updated successfully.", page.Text);
-            Assert.Equal("Op After|1", string.Join("|", PagesFixture.Sqlite(config, sql).Rows[0].ItemArray));
+            Assert.Equal("Op After|1|pw21", string.Join("|", PagesFixture.Sqlite(config, sql).Rows[0].ItemArray));
             page.PostBack(row() + "lbtnDelete", "");
             Assert.Contains("Account is deleted successfully.", page.Text);
             Assert.Empty(PagesFixture.Sqlite(config, sql).Rows);

@@ -101,5 +101,29 @@ namespace Tests
             Assert.Contains("Could not find stored procedure 'SP_GenerateAutoInOutReport'.", error.ErrorMessage);
             Assert.Equal(0, report.Tables.Count);
         }
+
+        // The first in/last out and late reports as built for SQL Server Express: a user with no access_user row
+        // is listed, and times are measured against the template's hours on the report day, whatever its date.
+        [Fact]
+        public void FirstInLastOutReportMeasuresTheDayAgainstTheTemplateHours()
+        {
+            string connection = "server=127.0.0.1," + server.Port + ";database=AccessManager;uid=sa;pwd=standin;Pooling=false";
+            using (var sql = new System.Data.SqlClient.SqlConnection(connection))
+            {
+                sql.Open();
+                new System.Data.SqlClient.SqlCommand("INSERT INTO access_event_logs (USERID, EVENTID, TERMINALSN, TIMESTAMPS, LOCALTIMESTAMP) VALUES " +
+                    "('GONE1', 'IN', 'T1', '2026-04-06 09:20:00', '2026-04-06 09:20:00'), ('GONE1', 'OUT', 'T1', '2026-04-06 17:05:00', '2026-04-06 17:05:00')", sql).ExecuteNonQuery();
+            }
+            var error = new AccessError();
+            var procedures = new ObraTra.BelsaNixReport.StoredProcedures(ObraTra.BelsaNixReport.StoredProcedures.DatabaseType.SQLSERVER_EXPRESS);
+            object[] search = { connection, null, null, new DateTime(2026, 4, 6), new DateTime(2026, 4, 6), null, null, new DateTime(2030, 1, 1, 9, 0, 0), new DateTime(2030, 1, 1, 17, 0, 0), error };
+            foreach (string generic in new[] { "GetReportFILOBySearchOptionsGeneric", "GetReportLateBySearchOptionsGeneric" })
+            {
+                DataSet report = (DataSet)procedures.GetType().GetMethod(generic).Invoke(procedures, search);
+                Assert.True(error.NoErrorStatus, error.ErrorMessage);
+                DataRow row = report.Tables[0].Rows[0];
+                Assert.Equal("GONE1 0 1200 0 300", string.Join(" ", row["UserID"], row["TimeInEarly"], row["TimeInLate"], row["TimeOutEarly"], row["TimeOutLate"]));
+            }
+        }
     }
 }

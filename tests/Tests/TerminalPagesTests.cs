@@ -94,6 +94,10 @@ namespace Tests
             Assert.Equal(new string('1', 4), Pattern("9b Day2", "MONDAY").Substring(16, 4));
             Assert.Equal(0, app.Query("SELECT * FROM access_group_rights WHERE AccessRightName = @p0", "9b Day").Rows.Count);
             Assert.Equal(0L, app.Query("SELECT MAX(QuickAccess) FROM access_group_rights WHERE AccessRightName = @p0", "9b Day2").Rows[0][0]);
+            // Renamed to another right's name: refused, and the right is kept.
+            Right("9b Taken", "9b Guards", dept, "T9B01", new string('0', 48));
+            Assert.Contains("[9b Taken] already exists", page.Click("btnUpdate", "txtRightName", "9b Taken").Text);
+            Assert.Equal(8, app.Query("SELECT * FROM access_group_rights WHERE AccessRightName = @p0", "9b Day2").Rows.Count);
         }
 
         [Fact]

@@ -340,6 +340,12 @@ namespace AccessApp_ShiftManager.Web.Services
             pResShift.ShiftName =  pSourceShift.ShiftName;
             pResShift.ShiftStart = pSourceShift.ShiftStart;
 
+            // Roundings the source no longer has are removed (their rows are deleted with them).
+            ISet<EmployeeShiftTimeRounding> sourceRoundings = pSourceShift.TimeRoundings;
+            foreach(EmployeeShiftTimeRounding Tr in pResShift.TimeRoundings.Where(r => !sourceRoundings.Any(t => t.TimeRounding_ID == r.TimeRounding_ID)).ToList())
+            {
+                pResShift.TimeRoundings.Remove(Tr);
+            }
             foreach(EmployeeShiftTimeRounding Tr in pSourceShift.TimeRoundings)
             {
                 pResShift.addTimeRounding(Tr);

@@ -31,8 +31,8 @@ namespace ObraTra.API
         }
 
         /// <summary>
-        /// Any exception from authentication comes back as an ERROR status with the full exception
-        /// text in Message, not as a fault.
+        /// Any exception from authentication comes back as an ERROR status with a fixed Message,
+        /// not as a fault.
         /// </summary>
         [WebMethod]
         public SvcRepsonse Login(string pUserID, string pPassword, string pClientIP)

@@ -57,7 +57,8 @@
     <h3><asp:Localize ID="Localize2" runat="server" Text="Accounts" /></h3>
     <%-- Cells 0 to 2 (account ID, admin and active flags as stored) are hidden by gvAccount_RowCreated;
          they carry the values the update and delete read (the stored flags read-only: the grid's old values
-         hold them, the new ones don't, so the update's parameters are UpdateAccount's). Delete asks first: Localize(...) is replaced
+         hold them, the new ones don't, so the update's parameters are UpdateAccount's). The stored password is not
+         bound into the page: a blank password box keeps it. Delete asks first: Localize(...) is replaced
          with the "msg" resource when the page renders. --%>
     <asp:GridView ID="gvAccount" runat="server" DataSourceID="objDataSourceAccount" AutoGenerateColumns="false"
         AllowPaging="true" PageSize="20" OnRowCreated="gvAccount_RowCreated" OnRowUpdating="gvAccount_RowUpdating"
@@ -71,7 +72,7 @@
             <asp:BoundField DataField="Activate" HeaderText="Active" ReadOnly="true" />
             <asp:TemplateField HeaderText="Password">
                 <ItemTemplate>******</ItemTemplate>
-                <EditItemTemplate><asp:TextBox ID="gvEditAccountPassword" runat="server" Text='<%# Bind("AccountPassword") %>' MaxLength="10" Width="90px" /></EditItemTemplate>
+                <EditItemTemplate><asp:TextBox ID="gvEditAccountPassword" runat="server" MaxLength="10" Width="90px" /></EditItemTemplate>
             </asp:TemplateField>
             <asp:TemplateField HeaderText="Login">
                 <ItemTemplate><asp:Label ID="lblGVLogin" runat="server" Text='<%# Bind("AccountLogin") %>' /></ItemTemplate>

@@ -132,6 +132,10 @@ namespace ObraTra.Account
             }
 
             //----------------------
+            TextBox gvEditAccountPassword = ((TextBox)gvAccount.Rows[e.RowIndex].FindControl("gvEditAccountPassword"));
+            e.NewValues["AccountPassword"] = gvEditAccountPassword.Text;
+
+            //----------------------
             DropDownList gvEditDept = ((DropDownList)gvAccount.Rows[e.RowIndex].FindControl("gvEditDept"));
             if (gvEditDept != null)
             {
@@ -184,6 +188,9 @@ namespace ObraTra.Account
             string pAccountPassword = e.InputParameters["AccountPassword"].ToString();
             int pAccountID          = Int32.Parse(e.InputParameters["AccountID"].ToString());
             int pDeptID             = Int32.Parse(e.InputParameters["DeptID"].ToString());
+            // A blank password box keeps the stored password, which the page does not carry.
+            if (pAccountPassword == "")
+                pAccountPassword = ControlClass.GetAccount(new AccessError()).Tables[0].Select("AccountID = " + pAccountID)[0]["AccountPassword"].ToString();
 
             e.InputParameters["pAccountName"] = pAccountName;
             e.InputParameters["pAccountLogin"] = pAccountLogin;
@@ -270,14 +277,13 @@ namespace ObraTra.Account
 
         protected void gvAccount_PreRender(object sender, EventArgs e)
         {
-            //4-nov 2008: convert password for viewing
+            //4-nov 2008: convert password for viewing (the stored password is not sent back to the browser)
             foreach (GridViewRow row in gvAccount.Rows)
             {
                 if (row.RowIndex == gvAccount.EditIndex)
                 {
                     TextBox tb = (TextBox)row.Cells[3].FindControl("gvEditAccountPassword");
                     tb.TextMode = TextBoxMode.Password;
-                    tb.Attributes.Add("value", tb.Text);
                 }
             }
         }

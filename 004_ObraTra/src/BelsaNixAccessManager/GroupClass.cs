@@ -416,7 +416,9 @@ namespace ObraTra.BelsaNixAccessManager
 
                 // An update is a delete followed by a re-add. The delete comes first so that the
                 // old name is gone before AddAccessRight checks it for duplicates. If the add then
-                // fails, the old rights stay deleted.
+                // fails, the old rights are saved again.
+                GroupRightsMap[] oldRights = GetGroupRights(pGroupID, pTerminalSN, pError)
+                    .Where(r => r.AccessID == pAccessID && r.TerminalSN == pTerminalSN).ToArray();
                 DeleteAccessRight(pAccessID, pGroupID, pTerminalSN, pError);
                 // A failed delete returns 0 and adds nothing.
                 if (!pError.NoErrorStatus)
@@ -427,6 +429,10 @@ namespace ObraTra.BelsaNixAccessManager
                 // The re-added rows get a newly generated access ID, not pAccessID. Callers must
                 // use the returned ID from here on.
                 accessID = AddAccessRight(pAccessRightName, pGroupID, pTerminalSN, pQuickAccess, pTimePattern, pError);
+                if (!pError.NoErrorStatus)
+                {
+                    groupDAO.SaveAccessRights(oldRights, pTerminalSN);
+                }
 
             }
             catch (Exception ex)

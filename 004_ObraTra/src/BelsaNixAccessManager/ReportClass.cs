@@ -17,10 +17,14 @@ namespace ObraTra.BelsaNixAccessManager
     {
         /// <summary>
         /// Selects the procedure used by the SQL Server in/out detail report. False calls
-        /// SP_GenerateInOutDetailReport and true calls SP_GenerateInOutDetailReportSimple. Being
-        /// static, a change made for one request also applies to every later request.
+        /// SP_GenerateInOutDetailReport and true calls SP_GenerateInOutDetailReportSimple. It is
+        /// kept in the session, so each user's report has its own choice.
         /// </summary>
-        public static Boolean isDetailSummary = false;
+        public static Boolean isDetailSummary
+        {
+            get { return HttpContext.Current?.Session?["isDetailSummary"] as bool? ?? false; }
+            set { HttpContext.Current.Session["isDetailSummary"] = value; }
+        }
         /// <summary>
         /// Builds the automatic in/out detail report. It reads the access manager database setup
         /// and runs the matching stored procedure for that database type. Every filter is optional,
@@ -677,9 +681,7 @@ namespace ObraTra.BelsaNixAccessManager
             {
                 connection.Open();
                 SqlCommand command = null;
-                // isDetailSummary is static, so one value is shared by every caller in the
-                // application domain. Whatever it holds when this line runs decides which of the
-                // two procedures is called.
+                // isDetailSummary holds this session's choice of the two procedures.
                 if (!isDetailSummary)
                 {
                     command = new SqlCommand("SP_GenerateInOutDetailReport", connection);

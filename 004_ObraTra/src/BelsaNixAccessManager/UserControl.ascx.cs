@@ -305,7 +305,9 @@ namespace ObraTra.BelsaNixAccessManager
                 user.FirstName = txtFirstName.Text;
                 user.OtherName = txtOtherName.Text;
                 user.AdminLevel = ddlAdminLevel.SelectedValue;
-                user.Password = txtPassword.Text.Trim();
+                // A blank box keeps a loaded user's stored password, which the form does not show.
+                if (uid <= 0 || txtPassword.Text.Trim() != "" || user.Password == null)
+                    user.Password = txtPassword.Text.Trim();
                 user.FPLevel = Convert.ToInt32(ddlSecurityLevel.SelectedValue);
                 user.CardSN = txtSmartCardSN.Text;
                 user.Active = chkActive.Checked;
@@ -668,7 +670,7 @@ namespace ObraTra.BelsaNixAccessManager
             txtFirstName.Text = pUsr.FirstName;
             txtUserID.Text = pUsr.UserID;
             txtOtherName.Text = pUsr.OtherName;
-            txtPassword.Attributes.Add("value", pUsr.Password);
+            txtPassword.Attributes.Remove("value");
 
 
             if (pUsr.ID.ToString() == pUsr.CardSN)

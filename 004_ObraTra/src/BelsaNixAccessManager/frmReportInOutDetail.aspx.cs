@@ -278,8 +278,7 @@ public class frmReportInOutDetail : System.Web.UI.Page
         }
 
         #region ReportClass Setting
-        // This is a static flag on ReportClass, so it is shared by every request in the
-        // application, not just this page.
+        // ReportClass keeps this flag in the user's session.
         if (!this.cbsimplereport.Checked)
             ReportClass.isDetailSummary = false;
         else

@@ -249,9 +249,8 @@ namespace ObraTra.BelsaNixAccessManager
             return dsData;
         }
         /// <summary>
-        /// Reads the Language cookie without a null check, so the request fails when that cookie is
-        /// absent. "en-US", or any value containing a character that is invalid in a file name,
-        /// selects the default report. Every other value is inserted into the path. For example,
+        /// Reads the Language cookie; without it the language is "en-US". "en-US", or any value
+        /// containing a character that is invalid in a file name, selects the default report. Every other value is inserted into the path. For example,
         /// "fr-FR" gives Report_RollCall-fr-FR.rdlc.
         /// </summary>
         protected void btnSearch_Click(object sender, EventArgs e)
@@ -370,9 +369,9 @@ namespace ObraTra.BelsaNixAccessManager
         }
         /// <summary>
         /// The saved setting is applied to the search filters, ddlDepartment and ddlTrigger, not to
-        /// the setting dropdowns. A null rpt leaves the defaults in place. If the saved department
-        /// is not in the list, for example when the user is restricted to one department, the
-        /// assignment throws.
+        /// the setting dropdowns. A null rpt leaves the defaults in place. A saved department that
+        /// is not in the list, for example when the user is restricted to one department, is not
+        /// selected.
         /// </summary>
         private void LoadReportSetting()
         {

@@ -17,31 +17,36 @@ namespace ObraTra.BelsaNixAccessManager
 {
     public partial class ucReport : System.Web.UI.UserControl
     {
-        public static ReportType currentReportpg = ReportType.NONE;
+        // The report and its settings are kept in the user's session, so users who set up reports
+        // at the same time each see their own.
+        private static T Setting<T>([System.Runtime.CompilerServices.CallerMemberName] string pName = null) { return (T)HttpContext.Current.Session["ucReport." + pName]; }
+        private static void Setting(object pValue, [System.Runtime.CompilerServices.CallerMemberName] string pName = null) { HttpContext.Current.Session["ucReport." + pName] = pValue; }
+
+        public static ReportType currentReportpg { get { return Setting<ReportType?>() ?? ReportType.NONE; } set { Setting(value); } }
 
         AccessError error;
-        private static String UserID;
-        private static int? DepartmentID;
-        private static DateTime? FromDate;
-        private static DateTime? ToDate;
-        private static DateTime? StartTime;
-        private static DateTime? EndTime;
-        private static int? IncludeOvernight;
-        private static int? IncludeBlankDate;
-        static string timeDisplay;
-        private static int? HolidaySelected;
-        private static int? MondaySelected;
-        private static int? TuesdaySelected;
-        private static int? WednesdaySelected;
-        private static int? ThursdaySelected;
-        private static int? FridaySelected;
-        private static int? SaturdaySelected;
-        private static int? SundaySelected;
-        static string dateDisplay;
-        private static String ResetTimeString;
-        private static DateTime? resetTimedate;
-        private static String EventID;
-        private static DateTime? Time;
+        private static String UserID { get { return Setting<String>(); } set { Setting(value); } }
+        private static int? DepartmentID { get { return Setting<int?>(); } set { Setting(value); } }
+        private static DateTime? FromDate { get { return Setting<DateTime?>(); } set { Setting(value); } }
+        private static DateTime? ToDate { get { return Setting<DateTime?>(); } set { Setting(value); } }
+        private static DateTime? StartTime { get { return Setting<DateTime?>(); } set { Setting(value); } }
+        private static DateTime? EndTime { get { return Setting<DateTime?>(); } set { Setting(value); } }
+        private static int? IncludeOvernight { get { return Setting<int?>(); } set { Setting(value); } }
+        private static int? IncludeBlankDate { get { return Setting<int?>(); } set { Setting(value); } }
+        private static string timeDisplay { get { return Setting<string>(); } set { Setting(value); } }
+        private static int? HolidaySelected { get { return Setting<int?>(); } set { Setting(value); } }
+        private static int? MondaySelected { get { return Setting<int?>(); } set { Setting(value); } }
+        private static int? TuesdaySelected { get { return Setting<int?>(); } set { Setting(value); } }
+        private static int? WednesdaySelected { get { return Setting<int?>(); } set { Setting(value); } }
+        private static int? ThursdaySelected { get { return Setting<int?>(); } set { Setting(value); } }
+        private static int? FridaySelected { get { return Setting<int?>(); } set { Setting(value); } }
+        private static int? SaturdaySelected { get { return Setting<int?>(); } set { Setting(value); } }
+        private static int? SundaySelected { get { return Setting<int?>(); } set { Setting(value); } }
+        private static string dateDisplay { get { return Setting<string>(); } set { Setting(value); } }
+        private static String ResetTimeString { get { return Setting<String>(); } set { Setting(value); } }
+        private static DateTime? resetTimedate { get { return Setting<DateTime?>(); } set { Setting(value); } }
+        private static String EventID { get { return Setting<String>(); } set { Setting(value); } }
+        private static DateTime? Time { get { return Setting<DateTime?>(); } set { Setting(value); } }
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -833,8 +833,8 @@ namespace ObraTra.BelsaNixReport {
 										DateTime templateStartTimeDTemp = pStartTime.GetValueOrDefault();
 										DateTime templateEndTimeDTemp = pEndTime.GetValueOrDefault();
 										DateTime templateStartTimeDT = new DateTime(fromDTemp.Year, fromDTemp.Month, fromDTemp.Day, templateStartTimeDTemp.Hour, templateStartTimeDTemp.Minute, templateStartTimeDTemp.Second);
-										DateTime templateEndTimeDT = new DateTime(templateStartTimeDTemp.Year, templateStartTimeDTemp.Month, templateStartTimeDTemp.Day, templateEndTimeDTemp.Hour, templateEndTimeDTemp.Minute, templateEndTimeDTemp.Second);
-										if (templateStartTimeDTemp >= fromDTemp)
+										DateTime templateEndTimeDT = new DateTime(fromDTemp.Year, fromDTemp.Month, fromDTemp.Day, templateEndTimeDTemp.Hour, templateEndTimeDTemp.Minute, templateEndTimeDTemp.Second);
+										if (templateStartTimeDT >= fromDTemp)
 										{
 											TimeSpan tempTS1 = templateStartTimeDT - firstInDateTime.GetValueOrDefault();
 											timeInEarly = (int) tempTS1.TotalSeconds;
@@ -1005,10 +1005,9 @@ namespace ObraTra.BelsaNixReport {
 							newRow["TimeOutEarly"] = pRow["TimeOutEarly"];
 							newRow["TimeOutLate"] = pRow["TimeOutLate"];
 
-							// The name lookup uses the indexer, which throws KeyNotFoundException
-							// for a user ID missing from access_user. That exception ends the copy
-							// through the outer catch.
-							NameStruct tempNS = DictUserID[userID];
+							// A user ID missing from access_user gets blank names.
+							NameStruct tempNS;
+							DictUserID.TryGetValue(userID, out tempNS);
 							if (!string.IsNullOrEmpty(tempNS.FirstName))
 								newRow["User_FirstName"] = tempNS.FirstName;
 							else
@@ -1064,7 +1063,8 @@ namespace ObraTra.BelsaNixReport {
 							newRow["TimeOutEarly"] = temp["TimeOutEarly"];
 							newRow["TimeOutLate"] = temp["TimeOutLate"];
 
-							NameStruct tempNS = DictUserID[userID];
+							NameStruct tempNS;
+							DictUserID.TryGetValue(userID, out tempNS);
 							if (!string.IsNullOrEmpty(tempNS.FirstName))
 								newRow["User_FirstName"] = tempNS.FirstName;
 							else
@@ -1823,9 +1823,9 @@ namespace ObraTra.BelsaNixReport {
 							newRow["TimeOutEarly"] = pRow["TimeOutEarly"];
 							newRow["TimeOutLate"] = pRow["TimeOutLate"];
 
-							// A user ID with no access_user row throws here and ends the copy
-							// through the outer catch.
-							NameStruct tempNS = DictUserID[userID];
+							// A user ID with no access_user row gets blank names.
+							NameStruct tempNS;
+							DictUserID.TryGetValue(userID, out tempNS);
 							if (!string.IsNullOrEmpty(tempNS.FirstName))
 								newRow["User_FirstName"] = tempNS.FirstName;
 							else
@@ -1881,7 +1881,8 @@ namespace ObraTra.BelsaNixReport {
 							newRow["TimeOutEarly"] = temp["TimeOutEarly"];
 							newRow["TimeOutLate"] = temp["TimeOutLate"];
 
-							NameStruct tempNS = DictUserID[userID];
+							NameStruct tempNS;
+							DictUserID.TryGetValue(userID, out tempNS);
 							if (!string.IsNullOrEmpty(tempNS.FirstName))
 								newRow["User_FirstName"] = tempNS.FirstName;
 							else
@@ -3413,6 +3414,7 @@ namespace ObraTra.BelsaNixReport {
 			switch(_DatabaseType)
 			{
 				case DatabaseType.SQLSERVER:			
+				case DatabaseType.SQLSERVER_EXPRESS:
 					retParam = new SqlParameter("@" + paramName, SqlDbType.Int);
 					break;
 				case DatabaseType.ORACLE:
@@ -3434,6 +3436,7 @@ namespace ObraTra.BelsaNixReport {
 			switch(_DatabaseType)
 			{
 				case DatabaseType.SQLSERVER:			
+				case DatabaseType.SQLSERVER_EXPRESS:
 					retParam = new SqlParameter("@" + paramName,SqlDbType.NVarChar,nLen);
 					break;
 				case DatabaseType.ORACLE:
@@ -3454,6 +3457,7 @@ namespace ObraTra.BelsaNixReport {
 			switch(_DatabaseType)
 			{
 				case DatabaseType.SQLSERVER:			
+				case DatabaseType.SQLSERVER_EXPRESS:
 					retParam = new SqlParameter("@" + paramName, SqlDbType.DateTime);
 					break;
 				case DatabaseType.ORACLE:
@@ -3471,6 +3475,7 @@ namespace ObraTra.BelsaNixReport {
 			switch(_DatabaseType)
 			{
 				case DatabaseType.SQLSERVER:			
+				case DatabaseType.SQLSERVER_EXPRESS:
 					retString = "@" + paramName;
 					break;
 				case DatabaseType.ORACLE:
@@ -3492,6 +3497,7 @@ namespace ObraTra.BelsaNixReport {
             switch (_DatabaseType)
             {
                 case DatabaseType.SQLSERVER:
+                case DatabaseType.SQLSERVER_EXPRESS:
                     dbConn = new SqlConnection(connStr);
                     break;
                 case DatabaseType.ORACLE:
@@ -3509,6 +3515,7 @@ namespace ObraTra.BelsaNixReport {
 			switch (_DatabaseType)
             {
                 case DatabaseType.SQLSERVER:
+                case DatabaseType.SQLSERVER_EXPRESS:
                     dbCmd = new SqlCommand();
                     break;
                 case DatabaseType.ORACLE:
@@ -3532,6 +3539,7 @@ namespace ObraTra.BelsaNixReport {
 			switch (_DatabaseType)
             {
                 case DatabaseType.SQLSERVER:
+                case DatabaseType.SQLSERVER_EXPRESS:
                     dbAdaptor = new SqlDataAdapter(command as SqlCommand);
                     break;
                 case DatabaseType.ORACLE:
